@@ -1,0 +1,10 @@
+namespace MesaUtilities
+{
+    public enum PlaidMode
+    {
+        Invalid = -1,
+        Sandbox = 0,
+        Development = 1,
+        Production = 2
+    }
+}

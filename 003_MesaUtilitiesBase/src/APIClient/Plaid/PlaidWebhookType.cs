@@ -1,0 +1,9 @@
+namespace MesaUtilities
+{
+    public enum PlaidWebhookType
+    {
+        TRANSACTIONS,
+        ITEM,
+        INCOME
+    }
+}

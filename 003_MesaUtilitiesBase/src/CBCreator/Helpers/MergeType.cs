@@ -1,0 +1,8 @@
+namespace MesaUtilities
+{
+    public enum MergeType
+    {
+        AND = 1,
+        OR = 2
+    }
+}

@@ -1,0 +1,9 @@
+namespace MesaUtilities
+{
+    public enum RecurrenceSelectionType
+    {
+        None,
+        Occurrence,
+        Series
+    }
+}

@@ -1,0 +1,10 @@
+namespace MesaUtilities
+{
+    public enum MatterMetricSeparatorType
+    {
+        Invalid = 0,
+        General = 1,
+        Total = 2,
+        Other = 3
+    }
+}

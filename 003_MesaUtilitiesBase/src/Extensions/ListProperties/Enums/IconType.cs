@@ -1,0 +1,8 @@
+namespace MesaUtilities
+{
+    public enum IconType
+    {
+        BlackAndWhite = 1,
+        Color = 2
+    }
+}

@@ -1,0 +1,7 @@
+namespace MesaUtilities
+{
+    public interface ICBAPIRequestSSOBase
+    {
+        string Secret { get; set; }
+    }
+}

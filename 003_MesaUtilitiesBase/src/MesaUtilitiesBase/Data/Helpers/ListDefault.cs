@@ -1,0 +1,13 @@
+using System;
+
+namespace MesaUtilities
+{
+    [Flags]
+    public enum ListDefault
+    {
+        None = 0,
+        UserDefault = 1,
+        SystemDefault = 2
+
+    }
+}

@@ -1,0 +1,8 @@
+namespace MesaUtilities
+{
+    public enum NameGuidTypeSortField
+    {
+        Name = 0,
+        Guid = 1
+    }
+}

@@ -1,0 +1,8 @@
+namespace MesaUtilities
+{
+    public enum ObjectTaggingTypes
+    {
+        None = 0,
+        AssignedUsers = 1
+    }
+}

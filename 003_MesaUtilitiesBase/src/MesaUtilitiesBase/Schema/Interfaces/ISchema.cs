@@ -1,0 +1,7 @@
+namespace MesaUtilities
+{
+    public interface ISchema
+    {
+        string ItemLabelGet(int objectType, int itemType);
+    }
+}

@@ -1,0 +1,14 @@
+namespace MesaUtilities
+{
+    public enum RepeatDays
+    {
+        Sunday = 0,
+        Monday = 1,
+        Tuesday = 2,
+        Wednesday = 3,
+        Thursday = 4,
+        Friday = 5,
+        Saturday = 6,
+        Weekday = 7,
+    }
+}

@@ -1,0 +1,13 @@
+using System;
+
+namespace MesaUtilities
+{
+    [Flags]
+    public enum PaymentOptions
+    {
+        None = 0,
+        Outstanding = 1,
+        CurrentInvoice = 2,
+        Custom = 4
+    }
+}

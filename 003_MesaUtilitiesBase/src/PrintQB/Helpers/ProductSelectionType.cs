@@ -1,0 +1,8 @@
+namespace MesaUtilities
+{
+    public enum ProductSelectionType
+    {
+        DEFAULT,
+        SELECTED
+    }
+}

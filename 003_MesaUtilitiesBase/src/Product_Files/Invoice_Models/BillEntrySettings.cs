@@ -1,0 +1,9 @@
+namespace MesaUtilities.InvoiceModels
+{
+    public enum BillEntrySettings
+    {
+        All,
+        Billed,
+        Unbilled
+    }
+}

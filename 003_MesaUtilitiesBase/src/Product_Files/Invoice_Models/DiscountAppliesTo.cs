@@ -1,0 +1,9 @@
+namespace MesaUtilities.InvoiceModels
+{
+    public enum DiscountAppliesTo
+    {
+        Both,
+        Time,
+        Expense
+    }
+}

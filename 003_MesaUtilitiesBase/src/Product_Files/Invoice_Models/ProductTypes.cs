@@ -1,0 +1,12 @@
+using System.ComponentModel;
+
+namespace MesaUtilities.InvoiceModels
+{
+    public enum ProductTypes
+    {
+        [Description("Time")]
+        Time = 1,
+        [Description("Expense")]
+        Expense = 2
+    }
+}

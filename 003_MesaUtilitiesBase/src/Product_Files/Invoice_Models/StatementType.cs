@@ -1,0 +1,16 @@
+using System.ComponentModel;
+
+namespace MesaUtilities.InvoiceModels
+{
+    public enum StatementType
+    {
+        [Description("Transaction History")]
+        TransactionHistory = 1,
+        [Description("Open Items with Payments")]
+        OpenItemsWithPayment,
+        [Description("Statement of Account")]
+        StatementOfAccount,
+        [Description("History Bill")]
+        HistoryBill
+    }
+}

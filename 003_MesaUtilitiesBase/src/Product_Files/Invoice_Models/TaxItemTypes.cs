@@ -1,0 +1,12 @@
+using System.ComponentModel;
+
+namespace MesaUtilities.InvoiceModels
+{
+    public enum TaxItemTypes
+    {
+        [Description("Item")]
+        Item = 1,
+        [Description("Group")]
+        Group = 2,
+    }
+}

@@ -1,0 +1,410 @@
+using MesaUtilities.EntityFramework;
+using MesaUtilities.Models;
+using System;
+using System.Collections.Generic;
+using System.Linq;
+
+namespace MesaUtilities
+{
+    public class BillableObject
+    {
+        public Guid ObjectId { get; set; }
+        public Int32 ObjectType { get; set; }
+        public string Name { get; set; }
+        public Guid LastBillId { get; set; }
+        public string LastBillDate { get; set; }
+        public string LastBillNumber { get; set; }
+        public bool LastBillIsPosted { get; set; }
+        public decimal UnbilledHours { get; set; }
+        public decimal UnbilledFees { get; set; }
+        public decimal UnbilledExpenses { get; set; }
+        public decimal ARbalance { get; set; }
+        public FeeArrangementCategories FeeArrangementCategory { get; set; }
+        public int RemainingBills { get; set; }
+        public InvoiceFeeExpenseDisplayType FeeExpenseDisplayType { get; set; }
+        public List<BasicField> Fields { get; set; }
+        public List<BasicField> AdditionalFields { get; set; }
+        public List<FieldInformation> FieldInformation { get; set; }
+
+        public BillableObject()
+        {
+            Fields = new List<BasicField>();
+            AdditionalFields = new List<BasicField>();
+            FieldInformation = new List<FieldInformation>();
+        }
+
+        public BasicField GetField(Int32 itemType)
+        {
+            if (itemType < 100)
+            {
+                if (!NorleNiaBase.CollectionIsNullOrEmpty(AdditionalFields))
+                {
+                    BasicField field;
+                    for (int i = 0; i < AdditionalFields.Count; i++)
+                    {
+                        field = AdditionalFields[i];
+                        if (field.ItemType == itemType)
+                        {
+                            return field;
+                        }
+                    }
+                }
+            }
+            if (!NorleNiaBase.CollectionIsNullOrEmpty(AdditionalFields))
+            {
+                BasicField field;
+                for (int i = 0; i < AdditionalFields.Count; i++)
+                {
+                    field = AdditionalFields[i];
+                    if (field.ItemType == itemType)
+                    {
+                        return field;
+                    }
+                }
+            }
+            return null;
+        }
+
+        public string GetDisplayValue(Int32 itemType)
+        {
+            BasicField field = GetField(itemType);
+            if (field != null)
+                return field.DisplayValue;
+            else
+                return null;
+        }
+
+        public string GetDataValue(Int32 itemType)
+        {
+            BasicField field = GetField(itemType);
+            if (field != null)
+                return field.DataValue;
+            else
+                return null;
+        }
+
+        public BasicField GetField(string fieldId)
+        {
+            if (!string.IsNullOrEmpty(fieldId))
+            {
+                BasicField field;
+                if (!NorleNiaBase.CollectionIsNullOrEmpty(Fields))
+                {
+                    for (int i = 0; i < Fields.Count; i++)
+                    {
+                        field = Fields[i];
+                        if (field.FieldId == fieldId)
+                        {
+                            return field;
+                        }
+                    }
+                }
+                if (!NorleNiaBase.CollectionIsNullOrEmpty(AdditionalFields))
+                {
+                    for (int i = 0; i < AdditionalFields.Count; i++)
+                    {
+                        field = AdditionalFields[i];
+                        if (field.FieldId == fieldId)
+                        {
+                            return field;
+                        }
+                    }
+                }
+            }
+            return null;
+        }
+
+        public string GetDisplayValue(string fieldId)
+        {
+            BasicField field = GetField(fieldId);
+            if (field != null)
+                return field.DisplayValue;
+            else
+                return null;
+        }
+
+        public string GetDataValue(string fieldId)
+        {
+            BasicField field = GetField(fieldId);
+            if (field != null)
+                return field.DataValue;
+            else
+                return null;
+        }
+
+        public FieldInformation GetFieldInfo(Int32 itemType)
+        {
+            if (!NorleNiaBase.CollectionIsNullOrEmpty(FieldInformation))
+            {
+                return FieldInformation.FirstOrDefault(field => field.ItemType == itemType);
+            }
+            return null;
+        }
+
+        public FieldInformation GetFieldInfo(string fieldId)
+        {
+            if (!NorleNiaBase.CollectionIsNullOrEmpty(FieldInformation))
+            {
+                return FieldInformation.FirstOrDefault(field => field.FieldId == fieldId);
+            }
+            return null;
+        }
+
+        public string GetFieldValue(object value, string dataType, string format)
+        {
+            if (string.IsNullOrEmpty(format))
+            {
+                // use some default formats
+                if (NorleNiaBase.StringsAreEqual(dataType, "DateTime"))
+                {
+                    format = "d";
+                }
+                else if (NorleNiaBase.StringsAreEqual(dataType, "Decimal"))
+                {
+                    format = "C2";
+                }
+                else if (NorleNiaBase.StringsAreEqual(dataType, "Int32"))
+                {
+                    format = "N0";
+                }
+            }
+            if (!string.IsNullOrEmpty(format) && !string.IsNullOrEmpty(dataType))
+            {
+                bool success = true;
+                switch (Type.GetTypeCode(NorleNiaBase.GetType(dataType)))
+                {
+                    case TypeCode.DateTime:
+                        DateTime date = NorleNiaBase.ParseDate(value, ref success);
+                        if (success)
+                            return date.ToString(format);
+                        break;
+                    case TypeCode.Decimal:
+                        decimal dec = NorleNiaBase.ParseDecimal(value, out success);
+                        if (success)
+                            return dec.ToString(format);
+                        break;
+                    case TypeCode.Double:
+                        double doub = NorleNiaBase.ParseDouble(value, out success);
+                        if (success)
+                            return doub.ToString(format);
+                        break;
+                    case TypeCode.Int16:
+                    case TypeCode.Int32:
+                        int iNum = NorleNiaBase.ParseInteger(value, ref success);
+                        if (success)
+                            return iNum.ToString(format);
+                        break;
+                    default:
+                        break;
+                }
+            }
+            return NorleNiaBase.ParseString(value);
+        }
+    }
+
+    public class ARSweepBillableObject
+    {
+        public Guid ObjectId { get; set; }
+        public Int32 ObjectType { get; set; }
+        public string Name { get; set; }
+        public Guid ClientId { get; set; }
+        public string ClientName { get; set; }
+        public decimal ARbalance { get; set; }
+        public decimal AvailableFunds { get; set; }
+        public List<BasicField> Fields { get; set; }
+        public List<BasicField> AdditionalFields { get; set; }
+        public List<FieldInformation> FieldInformation { get; set; }
+
+        public ARSweepBillableObject()
+        {
+            Fields = new List<BasicField>();
+            AdditionalFields = new List<BasicField>();
+            FieldInformation = new List<FieldInformation>();
+        }
+
+        public BasicField GetField(Int32 itemType)
+        {
+            if (itemType < 100)
+            {
+                if (!NorleNiaBase.CollectionIsNullOrEmpty(AdditionalFields))
+                {
+                    BasicField field;
+                    for (int i = 0; i < AdditionalFields.Count; i++)
+                    {
+                        field = AdditionalFields[i];
+                        if (field.ItemType == itemType)
+                        {
+                            return field;
+                        }
+                    }
+                }
+            }
+            if (!NorleNiaBase.CollectionIsNullOrEmpty(AdditionalFields))
+            {
+                BasicField field;
+                for (int i = 0; i < AdditionalFields.Count; i++)
+                {
+                    field = AdditionalFields[i];
+                    if (field.ItemType == itemType)
+                    {
+                        return field;
+                    }
+                }
+            }
+            return null;
+        }
+
+        public string GetDisplayValue(Int32 itemType)
+        {
+            BasicField field = GetField(itemType);
+            if (field != null)
+                return field.DisplayValue;
+            else
+                return null;
+        }
+
+        public string GetDataValue(Int32 itemType)
+        {
+            BasicField field = GetField(itemType);
+            if (field != null)
+                return field.DataValue;
+            else
+                return null;
+        }
+
+        public BasicField GetField(string fieldId)
+        {
+            if (!string.IsNullOrEmpty(fieldId))
+            {
+                BasicField field;
+                if (!NorleNiaBase.CollectionIsNullOrEmpty(Fields))
+                {
+                    for (int i = 0; i < Fields.Count; i++)
+                    {
+                        field = Fields[i];
+                        if (field.FieldId == fieldId)
+                        {
+                            return field;
+                        }
+                    }
+                }
+                if (!NorleNiaBase.CollectionIsNullOrEmpty(AdditionalFields))
+                {
+                    for (int i = 0; i < AdditionalFields.Count; i++)
+                    {
+                        field = AdditionalFields[i];
+                        if (field.FieldId == fieldId)
+                        {
+                            return field;
+                        }
+                    }
+                }
+            }
+            return null;
+        }
+
+        public string GetDisplayValue(string fieldId)
+        {
+            BasicField field = GetField(fieldId);
+            if (field != null)
+                return field.DisplayValue;
+            else
+                return null;
+        }
+
+        public string GetDataValue(string fieldId)
+        {
+            BasicField field = GetField(fieldId);
+            if (field != null)
+                return field.DataValue;
+            else
+                return null;
+        }
+
+        public FieldInformation GetFieldInfo(Int32 itemType)
+        {
+            if (!NorleNiaBase.CollectionIsNullOrEmpty(FieldInformation))
+            {
+                return FieldInformation.FirstOrDefault(field => field.ItemType == itemType);
+            }
+            return null;
+        }
+
+        public FieldInformation GetFieldInfo(string fieldId)
+        {
+            if (!NorleNiaBase.CollectionIsNullOrEmpty(FieldInformation))
+            {
+                return FieldInformation.FirstOrDefault(field => field.FieldId == fieldId);
+            }
+            return null;
+        }
+
+        public string GetFieldValue(object value, string dataType, string format)
+        {
+            if (string.IsNullOrEmpty(format))
+            {
+                // use some default formats
+                if (NorleNiaBase.StringsAreEqual(dataType, "DateTime"))
+                {
+                    format = "d";
+                }
+                else if (NorleNiaBase.StringsAreEqual(dataType, "Decimal"))
+                {
+                    format = "C2";
+                }
+                else if (NorleNiaBase.StringsAreEqual(dataType, "Int32"))
+                {
+                    format = "N0";
+                }
+            }
+            if (!string.IsNullOrEmpty(format) && !string.IsNullOrEmpty(dataType))
+            {
+                bool success = true;
+                switch (Type.GetTypeCode(NorleNiaBase.GetType(dataType)))
+                {
+                    case TypeCode.DateTime:
+                        DateTime date = NorleNiaBase.ParseDate(value, ref success);
+                        if (success)
+                            return date.ToString(format);
+                        break;
+                    case TypeCode.Decimal:
+                        decimal dec = NorleNiaBase.ParseDecimal(value, out success);
+                        if (success)
+                            return dec.ToString(format);
+                        break;
+                    case TypeCode.Double:
+                        double doub = NorleNiaBase.ParseDouble(value, out success);
+                        if (success)
+                            return doub.ToString(format);
+                        break;
+                    case TypeCode.Int16:
+                    case TypeCode.Int32:
+                        int iNum = NorleNiaBase.ParseInteger(value, ref success);
+                        if (success)
+                            return iNum.ToString(format);
+                        break;
+                    default:
+                        break;
+                }
+            }
+            return NorleNiaBase.ParseString(value);
+        }
+    }
+
+    public class ARSweepBillingSettings
+    {
+        public string Name { get; set; }
+        public int QueryId { get; set; }
+        public Guid? ClientId { get; set; }
+        public Guid? BillableId { get; set; }
+        public string AccountIds { get; set; }
+        public string AsOfDate { get; set; }
+        public bool IncludeNoBalance { get; set; }
+        public bool IncludeNoFunds { get; set; }
+
+        public ARSweepBillingSettings()
+        {
+            QueryId = -1;
+        }
+    }
+}

@@ -1,0 +1,7 @@
+namespace Domain.Concrete
+{
+    public enum StandardGridRegistrySettings
+    {
+        StandardGridState
+    }
+}

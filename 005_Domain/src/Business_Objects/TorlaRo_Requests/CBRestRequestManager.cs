@@ -1,0 +1,32 @@
+namespace Domain
+{
+    using Models;
+    using System;
+
+    public class CBRestRequestManager : CBRestRequestManagerBase
+    {
+        public CBRestRequestManager( UserData userData ) : base( userData )
+        {
+        }
+
+        /// <summary>
+        /// Gets or sets the rest server address
+        /// </summary>
+        public string ServerAddress { get; set; }
+
+        private CBRestClientProxy GetProxy()
+        {
+            return CBRestClientProxy.GetProxy( ServerAddress );
+        }
+
+        public override CBAPIResponse Request( CBAPIRequest request )
+        {
+            using ( CBRestClientProxy proxy = GetProxy() )
+            {
+                proxy.Endpoint.Binding.SendTimeout = new TimeSpan( 0, 5, 0 );
+                CBAPIResponse response = proxy.Request( request );
+                return response;
+            }
+        }
+    }
+}

@@ -1,0 +1,9 @@
+using Models;
+
+namespace Domain
+{
+    public interface IChartProcessor
+    {
+        object PrepareChartModel(CBChartResponse chartInformation);
+    }
+}

@@ -1,0 +1,11 @@
+using System.Web;
+
+namespace Models.ExagoReportModels
+{
+    public enum ExagoExecuteDataTypes
+    {
+        Auto,
+        Data,
+        Url
+    }
+}

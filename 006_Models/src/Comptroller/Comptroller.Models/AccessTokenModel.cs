@@ -1,0 +1,12 @@
+using MesaUtilitiesBase;
+using Newtonsoft.Json;
+
+namespace Models
+{
+    public class AccessTokenModel
+    {
+        public string AccessToken { get; set; }
+        public string AccessTokenExpiresAt { get; set; }
+
+    }
+}

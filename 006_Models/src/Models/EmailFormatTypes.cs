@@ -1,0 +1,9 @@
+namespace Models
+{
+    public enum EmailFormatTypes
+    {
+        Invalid = -1,
+        Text,
+        HTML
+    }
+}

@@ -1,0 +1,8 @@
+namespace Models.ExagoReportModels
+{
+    public class EntityResponseModel
+    {
+        public string Id { get; set; }
+        public string Name { get; set; }
+    }
+}

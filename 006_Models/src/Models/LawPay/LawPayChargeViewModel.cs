@@ -1,0 +1,8 @@
+namespace Models
+{
+	public class LawPayChargeViewModel
+	{
+		public decimal AmountInDollars { get; set; }
+		public string Token { get; set; }
+	}
+}

@@ -1,0 +1,10 @@
+namespace Models
+{
+	public enum NotificationType
+	{
+		Invalid = -1,
+		Reminder,
+		Disconnected,
+		SystemMessage
+	}
+}

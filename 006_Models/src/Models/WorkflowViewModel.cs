@@ -1,0 +1,10 @@
+using MesaUtilities;
+using Newtonsoft.Json;
+
+namespace Models
+{
+    public class WorkflowViewModel
+    {
+       
+    }
+}

@@ -1,0 +1,26 @@
+using System.Collections.Generic;
+
+namespace Models
+{
+    public class YourMembershipModel
+    {
+        public string profileID { get; set; }
+
+        public string memberGuid { get; set; }
+
+        public string memberID { get; set; }
+
+        public string myError { get; set; }
+
+        public List<KeyValuePair<string, string>> profileFields { get; set; }
+
+        public string memberName { get; set; }
+
+        public string memberExpiration { get; set; }
+
+        public YourMembershipModel()
+        {
+            this.profileFields = new List<KeyValuePair<string, string>>();
+        }
+    }
+}
