@@ -1947,3 +1947,493 @@ public class contact_info {
         }
     }
 }
+
+[System.CodeDom.Compiler.GeneratedCodeAttribute("xsd", "4.8.3928.0")]
+[System.SerializableAttribute()]
+[System.Diagnostics.DebuggerStepThroughAttribute()]
+[System.ComponentModel.DesignerCategoryAttribute("code")]
+[System.Xml.Serialization.XmlTypeAttribute()]
+public class client {
+    
+    private string cl_idField;
+    
+    private string cl_lf_idField;
+    
+    private string cl_nameField;
+    
+    private address_info cl_addressField;
+    
+    private contact_info client_contactField;
+    
+    private string cl_tax_idField;
+    
+    private int file_item_nbrField;
+    
+    private invoice[] invoiceField;
+
+    /// <remarks/>
+    public string cl_id {
+        get {
+            return this.cl_idField;
+        }
+        set {
+            this.cl_idField = value;
+        }
+    }
+    
+    /// <remarks/>
+    public string cl_lf_id {
+        get {
+            return this.cl_lf_idField;
+        }
+        set {
+            this.cl_lf_idField = value;
+        }
+    }
+    
+    /// <remarks/>
+    public string cl_name {
+        get {
+            return this.cl_nameField;
+        }
+        set {
+            this.cl_nameField = value;
+        }
+    }
+    
+    /// <remarks/>
+    public address_info cl_address {
+        get {
+            return this.cl_addressField;
+        }
+        set {
+            this.cl_addressField = value;
+        }
+    }
+    
+    /// <remarks/>
+    public contact_info client_contact {
+        get {
+            return this.client_contactField;
+        }
+        set {
+            this.client_contactField = value;
+        }
+    }
+    
+    /// <remarks/>
+    public string cl_tax_id {
+        get {
+            return this.cl_tax_idField;
+        }
+        set {
+            this.cl_tax_idField = value;
+        }
+    }
+    
+    /// <remarks/>
+    public int file_item_nbr {
+        get {
+            return this.file_item_nbrField;
+        }
+        set {
+            this.file_item_nbrField = value;
+        }
+    }
+    
+    /// <remarks/>
+    [System.Xml.Serialization.XmlElementAttribute("invoice")]
+    public invoice[] invoice {
+        get {
+            return this.invoiceField;
+        }
+        set {
+            this.invoiceField = value;
+        }
+    }
+}
+
+[System.CodeDom.Compiler.GeneratedCodeAttribute("xsd", "4.8.3928.0")]
+[System.SerializableAttribute()]
+[System.Diagnostics.DebuggerStepThroughAttribute()]
+[System.ComponentModel.DesignerCategoryAttribute("code")]
+[System.Xml.Serialization.XmlTypeAttribute()]
+public class invoice {
+    
+    private string inv_idField;
+    
+    private string inv_dateField;
+    
+    private string inv_due_dateField;
+    
+    private bool inv_due_dateFieldSpecified;
+    
+    private string inv_currencyField;
+    
+    private string inv_descField;
+    
+    private string inv_start_dateField;
+    
+    private string inv_end_dateField;
+    
+    private decimal inv_total_taxField;
+    
+    private decimal inv_total_net_dueField;
+    
+    private int file_item_nbrField;
+    
+    private matter[] matterField;
+
+    /// <remarks/>
+    public string inv_id {
+        get {
+            return this.inv_idField;
+        }
+        set {
+            this.inv_idField = value;
+        }
+    }
+    
+    /// <remarks/>
+    public string inv_date {
+        get {
+            return this.inv_dateField;
+        }
+        set {
+            this.inv_dateField = value;
+        }
+    }
+    
+    /// <remarks/>
+    public string inv_due_date {
+        get {
+            return this.inv_due_dateField;
+        }
+        set {
+            this.inv_due_dateField = value;
+        }
+    }
+    
+    /// <remarks/>
+    [System.Xml.Serialization.XmlIgnoreAttribute()]
+    public bool inv_due_dateSpecified {
+        get {
+            return this.inv_due_dateFieldSpecified;
+        }
+        set {
+            this.inv_due_dateFieldSpecified = value;
+        }
+    }
+    
+    /// <remarks/>
+    public string inv_currency {
+        get {
+            return this.inv_currencyField;
+        }
+        set {
+            this.inv_currencyField = value;
+        }
+    }
+    
+    /// <remarks/>
+    public string inv_desc {
+        get {
+            return this.inv_descField;
+        }
+        set {
+            this.inv_descField = value;
+        }
+    }
+    
+    /// <remarks/>
+    public string inv_start_date {
+        get {
+            return this.inv_start_dateField;
+        }
+        set {
+            this.inv_start_dateField = value;
+        }
+    }
+    
+    /// <remarks/>
+    public string inv_end_date {
+        get {
+            return this.inv_end_dateField;
+        }
+        set {
+            this.inv_end_dateField = value;
+        }
+    }
+    
+    /// <remarks/>
+    public decimal inv_total_tax {
+        get {
+            return this.inv_total_taxField;
+        }
+        set {
+            this.inv_total_taxField = value;
+        }
+    }
+    
+    /// <remarks/>
+    public decimal inv_total_net_due {
+        get {
+            return this.inv_total_net_dueField;
+        }
+        set {
+            this.inv_total_net_dueField = value;
+        }
+    }
+    
+    /// <remarks/>
+    public int file_item_nbr {
+        get {
+            return this.file_item_nbrField;
+        }
+        set {
+            this.file_item_nbrField = value;
+        }
+    }
+    
+    /// <remarks/>
+    [System.Xml.Serialization.XmlElementAttribute("matter")]
+    public matter[] matter {
+        get {
+            return this.matterField;
+        }
+        set {
+            this.matterField = value;
+        }
+    }
+}
+
+[System.CodeDom.Compiler.GeneratedCodeAttribute("xsd", "4.8.3928.0")]
+[System.SerializableAttribute()]
+[System.Diagnostics.DebuggerStepThroughAttribute()]
+[System.ComponentModel.DesignerCategoryAttribute("code")]
+[System.Xml.Serialization.XmlTypeAttribute()]
+public class tax {
+    
+    private string tx_idField;
+    
+    private string tax_id_numberField;
+    
+    private string tax_typeField;
+    
+    private decimal tax_rate_percentField;
+    
+    private bool tax_rate_percentFieldSpecified;
+    
+    private string taxing_jurisdictionField;
+    
+    private int file_item_nbrField;
+
+    /// <remarks/>
+    public string tx_id {
+        get {
+            return this.tx_idField;
+        }
+        set {
+            this.tx_idField = value;
+        }
+    }
+    
+    /// <remarks/>
+    public string tax_id_number {
+        get {
+            return this.tax_id_numberField;
+        }
+        set {
+            this.tax_id_numberField = value;
+        }
+    }
+    
+    /// <remarks/>
+    public string tax_type {
+        get {
+            return this.tax_typeField;
+        }
+        set {
+            this.tax_typeField = value;
+        }
+    }
+    
+    /// <remarks/>
+    public decimal tax_rate_percent {
+        get {
+            return this.tax_rate_percentField;
+        }
+        set {
+            this.tax_rate_percentField = value;
+        }
+    }
+    
+    /// <remarks/>
+    [System.Xml.Serialization.XmlIgnoreAttribute()]
+    public bool tax_rate_percentSpecified {
+        get {
+            return this.tax_rate_percentFieldSpecified;
+        }
+        set {
+            this.tax_rate_percentFieldSpecified = value;
+        }
+    }
+    
+    /// <remarks/>
+    public string taxing_jurisdiction {
+        get {
+            return this.taxing_jurisdictionField;
+        }
+        set {
+            this.taxing_jurisdictionField = value;
+        }
+    }
+    
+    /// <remarks/>
+    public int file_item_nbr {
+        get {
+            return this.file_item_nbrField;
+        }
+        set {
+            this.file_item_nbrField = value;
+        }
+    }
+}
+
+[System.CodeDom.Compiler.GeneratedCodeAttribute("xsd", "4.8.3928.0")]
+[System.SerializableAttribute()]
+[System.Xml.Serialization.XmlTypeAttribute()]
+public enum tk_level {
+    
+    /// <remarks/>
+    Partner,
+    
+    /// <remarks/>
+    Associate,
+    
+    /// <remarks/>
+    [System.Xml.Serialization.XmlEnumAttribute("Of Counsel")]
+    Of_Counsel,
+    
+    /// <remarks/>
+    Paralegal,
+    
+    /// <remarks/>
+    [System.Xml.Serialization.XmlEnumAttribute("Legal Assistant")]
+    Legal_Assistant,
+    
+    /// <remarks/>
+    Secretary,
+    
+    /// <remarks/>
+    Clerk,
+    
+    /// <remarks/>
+    Librarian,
+    
+    /// <remarks/>
+    Other,
+    
+    /// <remarks/>
+    [System.Xml.Serialization.XmlEnumAttribute("Non-Lawyer")]
+    Non_Lawyer,
+}
+
+[System.CodeDom.Compiler.GeneratedCodeAttribute("xsd", "4.8.3928.0")]
+[System.SerializableAttribute()]
+[System.Xml.Serialization.XmlTypeAttribute()]
+public enum charge_type {
+    
+    /// <remarks/>
+    U,
+    
+    /// <remarks/>
+    F,
+}
+
+[System.CodeDom.Compiler.GeneratedCodeAttribute("xsd", "4.8.3928.0")]
+[System.SerializableAttribute()]
+[System.Xml.Serialization.XmlTypeAttribute()]
+public enum disc_cred_type {
+    
+    /// <remarks/>
+    P,
+    
+    /// <remarks/>
+    F,
+}
+
+[System.CodeDom.Compiler.GeneratedCodeAttribute("xsd", "4.8.3928.0")]
+[System.SerializableAttribute()]
+[System.Xml.Serialization.XmlTypeAttribute()]
+public enum disc_cred_category {
+    
+    /// <remarks/>
+    applies_fees,
+    
+    /// <remarks/>
+    applies_exp,
+}
+
+[System.CodeDom.Compiler.GeneratedCodeAttribute("xsd", "4.8.3928.0")]
+[System.SerializableAttribute()]
+[System.Xml.Serialization.XmlTypeAttribute()]
+public enum disc_cred_exp {
+    
+    /// <remarks/>
+    D,
+    
+    /// <remarks/>
+    C,
+}
+
+[System.CodeDom.Compiler.GeneratedCodeAttribute("xsd", "4.8.3928.0")]
+[System.SerializableAttribute()]
+[System.Xml.Serialization.XmlTypeAttribute()]
+public enum disc_cred_fee {
+    
+    /// <remarks/>
+    D,
+    
+    /// <remarks/>
+    C,
+}
+
+[System.CodeDom.Compiler.GeneratedCodeAttribute("xsd", "4.8.3928.0")]
+[System.SerializableAttribute()]
+[System.Xml.Serialization.XmlTypeAttribute()]
+public enum disc_cred_matter {
+    
+    /// <remarks/>
+    D,
+    
+    /// <remarks/>
+    C,
+}
+
+[System.CodeDom.Compiler.GeneratedCodeAttribute("xsd", "4.8.3928.0")]
+[System.SerializableAttribute()]
+[System.Xml.Serialization.XmlTypeAttribute()]
+public enum matter_billing_type {
+    
+    /// <remarks/>
+    TM,
+    
+    /// <remarks/>
+    FF,
+    
+    /// <remarks/>
+    CT,
+}
+
+[System.CodeDom.Compiler.GeneratedCodeAttribute("xsd", "4.8.3928.0")]
+[System.SerializableAttribute()]
+[System.Xml.Serialization.XmlTypeAttribute()]
+public enum matter_final_bill {
+    
+    /// <remarks/>
+    Y,
+    
+    /// <remarks/>
+    N,
+}

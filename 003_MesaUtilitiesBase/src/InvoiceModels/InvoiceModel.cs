@@ -1,14 +1,13 @@
-using ZenneRex.EnumModels;
 using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Xml;
-using ZenneRex.Utilities;
+using MesaUtilities;
 using System.Xml.Serialization;
 using System.ComponentModel.DataAnnotations.Schema;
 
-namespace ZenneRex.InvoiceModels
+namespace MesaUtilities.InvoiceModels
 {
     [SettingsDataObject]
     public class InvoiceModel : IPayableBillModel

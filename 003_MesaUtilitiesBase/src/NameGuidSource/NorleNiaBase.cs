@@ -13,6 +13,7 @@ using System.Globalization;
 using System.Linq;
 using System.Net.Mail;
 using System.Data;
+using Mesa;
 
 
 namespace MesaUtilities
@@ -752,6 +753,11 @@ namespace MesaUtilities
             return ParseGuid(val, ref validConversion);
         }
 
+        public static bool IsGuidValid(object val)
+        {
+            return IsGuidValid(val, true);
+        }
+
         public static bool IsGuidValid(object val, bool withNonEmptyValue)
         {
             bool isGuid = false;
@@ -826,6 +832,11 @@ namespace MesaUtilities
                 }
             }
             return val;
+        }
+
+        public static int ParseInteger(object obj)
+        {
+            return ParseInteger(obj, 0);
         }
 
         public static int ParseInteger(object obj, int defaultVal)
@@ -966,7 +977,7 @@ namespace MesaUtilities
             return result;
         }
 
-        protected static bool ParseBoolean(object obj)
+        public static bool ParseBoolean(object obj)
         {
             if (obj is bool)
             {
@@ -1022,6 +1033,7 @@ namespace MesaUtilities
         public static DateTime ParseDate(object parseVal, ref bool validConversion)
         {
             DateTime convertedDate = DateTime.MinValue;
+            validConversion = false;
             if (parseVal is DateTime)
             {
                 convertedDate = ((DateTime)parseVal);
@@ -1062,7 +1074,7 @@ namespace MesaUtilities
                                     , "MMddyy"
                                     , "ddMMyyyy"
                                     , "ddMMyy"
-                                    , "dd.mm.yyyy"
+                                    , "dd.MM.yyyy"
                                     ,"dd.MM.yyyy HH:mm:ss tt"
                                     ,"MM/dd/yyyy HH:mm:ss tt"
                                     , "y"
@@ -1400,6 +1412,11 @@ namespace MesaUtilities
                 convertedValue = 0m;
             }
             return convertedValue;
+        }
+
+        public static decimal ParseDecimal(object parseVal)
+        {
+            return ParseDecimal(parseVal, decimal.Zero);
         }
 
         public static decimal ParseDecimal(object parseVal, decimal defaultVal)
@@ -2479,7 +2496,7 @@ namespace MesaUtilities
         //First Day of Week, given what you want as the firstDayOfWeek
         public static DateTime WeekFirstDay(DateTime sourceDate, DayOfWeek firstDayOfWeek)
         {
-            var minus = (int)sourceDate.DayOfWeek - (int)firstDayOfWeek;
+            var minus = ((int)sourceDate.DayOfWeek - (int)firstDayOfWeek + 7) % 7;
             DateTime tempDate = SafeAddDays(sourceDate, -minus);
             tempDate = new DateTime(tempDate.Year, tempDate.Month, tempDate.Day, 0, 0, 0, 0);
             return tempDate;

@@ -2,7 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 
-namespace ZenneRex
+namespace MesaUtilities
 {
     public class StatementIncomeReport
     {
@@ -650,6 +650,7 @@ namespace ZenneRex
                         }
                         var specialSegmentTotals = segmentTotals == null ? null : segmentTotals.Where(x => x.AccSubTypeId == specialModelGroup.Key.AccountSubtypeId).ToList();
                         var specialModelsSection = new StatementIncomeSection(specialModelsSectionName, specialModels, specialSegmentTotals);
+                        Sections.Add(specialModelsSection);
                     }
                 }
             }

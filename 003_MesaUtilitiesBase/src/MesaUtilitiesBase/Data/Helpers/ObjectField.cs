@@ -62,6 +62,8 @@ namespace MesaUtilities
         /// 12
         /// </summary>
         Priority = 12,
+        InactiveUserId = 13,
+        ManagerId = 14,
         FromLinked = 16,
         FromLinkedType = 17,
         RelationShip = 18,

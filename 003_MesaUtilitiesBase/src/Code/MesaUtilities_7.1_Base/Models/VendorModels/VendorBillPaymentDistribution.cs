@@ -1,5 +1,12 @@
 namespace MesaUtilities.VendorModels
 {
+    /// <summary>
+    /// The part of a vendor bill payment applied to one vendor bill
+    /// </summary>
+    public class VendorBillPaymentDistribution
+    {
+    }
+
     public enum VBPaymentDistributionLockType
     {
         Invalid = -1,

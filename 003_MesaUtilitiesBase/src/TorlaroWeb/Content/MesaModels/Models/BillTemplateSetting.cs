@@ -1,5 +1,4 @@
 using MesaUtilities;
-using MesaUtilities.Database.Models;
 using MesaUtilities.EntityFramework;
 using System.Collections.Generic;
 using System.ComponentModel.DataAnnotations;

@@ -1,5 +1,4 @@
 using MesaUtilities.EntityFramework;
-using MesaUtilities.Models;
 using System;
 using System.Collections.Generic;
 using System.Linq;

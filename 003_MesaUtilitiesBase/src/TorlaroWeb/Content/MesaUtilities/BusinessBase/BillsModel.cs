@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using System.ComponentModel.DataAnnotations.Schema;
 using MesaUtilities.EntityFramework;
-using MesaUtilities.Models;
 
 namespace MesaUtilities
 {

@@ -1,6 +1,4 @@
 using MesaUtilities.EntityFramework;
-using MesaUtilities.Events;
-using MesaUtilities.Models;
 using System;
 using System.Collections.Generic;
 using System.Data.Entity.SqlServer;

@@ -1,0 +1,13 @@
+namespace MesaUtilities
+{
+    /// <summary>
+    /// One field value of a CB object: its field id ("objectType:itemType"), item type, stored and displayed value
+    /// </summary>
+    public class BasicField
+    {
+        public string FieldId { get; set; }
+        public int ItemType { get; set; }
+        public string DataValue { get; set; }
+        public string DisplayValue { get; set; }
+    }
+}

@@ -1,0 +1,12 @@
+namespace MesaUtilities
+{
+    /// <summary>
+    /// The id, name and object type of a CB object
+    /// </summary>
+    public class CBObjectData
+    {
+        public string ID { get; set; }
+        public string Name { get; set; }
+        public int ObjectType { get; set; }
+    }
+}

@@ -1,0 +1,39 @@
+using System;
+
+namespace MesaUtilities
+{
+    /// <summary>
+    /// Helpers over the client types of schema fields
+    /// </summary>
+    public static class SchemaItem
+    {
+        /// <summary>
+        /// True when the client type of a field holds a number
+        /// </summary>
+        public static bool IsNumeric(Type type)
+        {
+            if (type == null)
+            {
+                return false;
+            }
+            type = Nullable.GetUnderlyingType(type) ?? type;
+            switch (Type.GetTypeCode(type))
+            {
+                case TypeCode.Byte:
+                case TypeCode.SByte:
+                case TypeCode.Int16:
+                case TypeCode.UInt16:
+                case TypeCode.Int32:
+                case TypeCode.UInt32:
+                case TypeCode.Int64:
+                case TypeCode.UInt64:
+                case TypeCode.Single:
+                case TypeCode.Double:
+                case TypeCode.Decimal:
+                    return true;
+                default:
+                    return false;
+            }
+        }
+    }
+}
