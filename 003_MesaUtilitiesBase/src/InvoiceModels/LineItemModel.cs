@@ -11,6 +11,8 @@ namespace MesaUtilities.InvoiceModels
     {
         public Guid InvoiceId { get; set; }
         public Guid LinkedObjectId { get; set; }
+        public string LinkedObjectName { get; set; }
+        public string AccountName { get; set; }
         public int Class { get; set; }
         public DateTime Date { get; set; }
         public string Description { get; set; }
@@ -20,6 +22,7 @@ namespace MesaUtilities.InvoiceModels
         public decimal Price { get; set; }
         public decimal FlatRateAdjustment { get; set; }
         public decimal Total { get; set; }
+        public decimal ActualTotal { get; set; }
         public decimal VendorTotal { get; set; }
         public bool IsTaxable { get; set; }
         public bool IsNonBillable { get; set; }

@@ -606,6 +606,7 @@ namespace MesaUtilities
         Maximum,
         Minimum,
         Sum,
+        None,
     }
     public enum CBChartRoles
     {
@@ -952,7 +953,9 @@ namespace MesaUtilities
         [Description("table")]
         Table,
         [Description("basicreport")]
-        BasicReport
+        BasicReport,
+        [Description("msline")]
+        MultiSeriesLine
     }
 
     public enum GLBudgetingSectionNames

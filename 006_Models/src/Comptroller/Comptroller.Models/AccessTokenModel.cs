@@ -1,4 +1,3 @@
-using MesaUtilitiesBase;
 using Newtonsoft.Json;
 
 namespace Models

@@ -7,12 +7,12 @@ namespace Models
     {
         public string SearchFor { get; set; }
 
-        private ActivityTypeFilter _typeFilter = ActivityTypeFilter.Events;
+        private ActivityTypeFilter _typeFilter = ActivityTypeFilter.Both;
         public ActivityTypeFilter TypeFilter { get { return _typeFilter; } set { this._typeFilter = value; } }
 
         public List<int> ClassFilter { get; set; }
 
-        private ActivityUserFilter _userFilter = ActivityUserFilter.My_Activities;
+        private ActivityUserFilter _userFilter = ActivityUserFilter.CurrentUser;
         public ActivityUserFilter UserFilter { get { return _userFilter; } set { _userFilter = value; } }
 
         public TimelineLayout TimelineLayout { get; set; }

@@ -204,7 +204,7 @@ namespace Models
             return receiptRow;
         }
 
-        public static CheckReceiptRow GetReceiptRow(InvoiceModels.LineItemModel lineItem)
+        public static CheckReceiptRow GetReceiptRow(MesaUtilities.InvoiceModels.LineItemModel lineItem)
         {
             var receiptRow = new CheckReceiptRow()
             {

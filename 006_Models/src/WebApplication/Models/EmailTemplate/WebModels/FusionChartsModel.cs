@@ -250,13 +250,13 @@ namespace Models
             {
                 switch(aggEnumVal)
                 {
-                    case CBChartMeasureAggregates.Avg:
+                    case CBChartMeasureAggregates.Average:
                         aggVal = valuesList.Average();
                         break;
-                    case CBChartMeasureAggregates.Min:
+                    case CBChartMeasureAggregates.Minimum:
                         aggVal = valuesList.Min();
                         break;
-                    case CBChartMeasureAggregates.Max:
+                    case CBChartMeasureAggregates.Maximum:
                         aggVal = valuesList.Max();
                         break;
                     case CBChartMeasureAggregates.Sum:

@@ -1,0 +1,11 @@
+namespace MesaUtilities
+{
+    /// <summary>
+    /// An account of the chart of accounts
+    /// </summary>
+    public class AccountModel
+    {
+        public int AccountId { get; set; }
+        public string AccountName { get; set; }
+    }
+}
