@@ -106,9 +106,9 @@ namespace MesaUtilities
             return NorleNiaBase.ParseInteger(obj);
         }
 
-        public static int ParseInteger(this object obj, int defaultVal)
+        public static int ParseInteger(this object obj, int defaultValue)
         {
-            return NorleNiaBase.ParseInteger(obj, defaultVal);
+            return NorleNiaBase.ParseInteger(obj, defaultValue);
         }
 
         public static int ParseInteger(this object obj, ref bool validConversion)

@@ -19,6 +19,7 @@ namespace MesaUtilities.RateTableModels
     {
         None = 0,
         Past = 1,
-        Future = 2
+        Future = 2,
+        All = Past | Future
     }
 }

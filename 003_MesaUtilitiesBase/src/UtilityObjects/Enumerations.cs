@@ -656,7 +656,8 @@ namespace MesaUtilities
         /// <summary>If a matching statuses are changed, they no longer appear in the Webv3 Bank Feed.</summary>
         Excluded,
         /// <summary>Not currently used, but stubbed into the enum for reserved future use.</summary>
-        Archived
+        Archived,
+        All
     }
     public enum CBPlaidTransactionNewStatus
     {
@@ -839,7 +840,8 @@ namespace MesaUtilities
         ScheduledUsers = 21,
         LookupCollection = 22,
         Unknown = 23,
-        None = 24
+        None = 24,
+        ItemFindName = 25
     }
 
     public enum FormLayoutType

@@ -4,10 +4,7 @@ using System.Linq;
 using MesaUtilities;
 using MesaUtilities.EntityFramework;
 using MesaUtilities.PracticePacksModels;
-using MesaUtilities.JSONModels;
-using MesaUtilities.PracticePacks;
 using MesaUtilities.InvoiceModels;
-using MesaUtilities.ConsolidatedBillModels;
 
 namespace Domain
 {

@@ -7,6 +7,14 @@ namespace MesaUtilities
     /// </summary>
     public class CBKeyValuePairCollection : List<CBKeyValuePair>
     {
+        public CBKeyValuePairCollection()
+        {
+        }
+
+        public CBKeyValuePairCollection(IEnumerable<CBKeyValuePair> pairs) : base(pairs ?? new CBKeyValuePair[0])
+        {
+        }
+
         public void Add(string key, string value)
         {
             Add(new CBKeyValuePair() { Key = key, Value = value });

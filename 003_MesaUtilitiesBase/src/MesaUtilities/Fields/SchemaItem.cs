@@ -5,7 +5,7 @@ namespace MesaUtilities
     /// <summary>
     /// Helpers over the client types of schema fields
     /// </summary>
-    public static class SchemaItem
+    public class SchemaItem
     {
         /// <summary>
         /// True when the client type of a field holds a number

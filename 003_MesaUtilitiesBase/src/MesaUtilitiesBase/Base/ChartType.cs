@@ -5,6 +5,7 @@ namespace Mesa
     /// </summary>
     public enum ChartType
     {
+        None,
         Area,
         AreaBin,
         AreaChart,

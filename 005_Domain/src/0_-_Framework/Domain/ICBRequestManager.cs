@@ -1,15 +1,13 @@
 using System;
 using System.Collections.Generic;
+using System.Data;
 using Mesa;
 using MesaUtilities;
-using MesaUtilities.ConsolidatedBillModels;
 using MesaUtilities.EntityFramework;
 using MesaUtilities.InvoiceModels;
 using MesaUtilities.LicenseModels;
 using MesaUtilities.PracticePacksModels;
 using MesaUtilities.RateTableModels;
-using MesaUtilities.ReportsModels;
-using MesaUtilities.TimeSheetModels;
 using MesaUtilities.TrustTransactions;
 using MesaUtilities.VendorModels;
 using Models;

@@ -138,7 +138,7 @@ namespace Domain
         /// <typeparam name="T"></typeparam>
         /// <param name="index">The index.</param>
         /// <returns></returns>
-        public T[] GetArray<T>( int index )
+        public T[] GetArray<T>( int index = 0 )
         {
             object[] set = Get( index ) as object[];
             if ( ( set != null )

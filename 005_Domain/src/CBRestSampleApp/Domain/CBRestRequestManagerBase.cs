@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using MesaUtilities;
+using VendorModels = MesaUtilities.VendorModels;
 
 namespace Domain
 {

@@ -3,7 +3,6 @@ using System.Linq;
 using System.Collections.Generic;
 using RestSharp;
 using MesaUtilities;
-using ModelCommon;
 using Models;
 using Newtonsoft.Json;
 

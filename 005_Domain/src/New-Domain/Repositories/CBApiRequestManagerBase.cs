@@ -6,7 +6,6 @@ using MesaUtilities;
 using Models;
 using MesaUtilities.InvoiceModels;
 using Domain;
-using MesaUtilities.TimeSheetModels;
 using MesaUtilities.RateTableModels;
 
 namespace Domain

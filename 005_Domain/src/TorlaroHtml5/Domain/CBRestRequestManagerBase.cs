@@ -371,6 +371,10 @@ namespace Domain
             }
         }
 
+        // the secret shared with the server for the web admin login; sent as its SHA1 hash
+        private const string LEGACY_LOGIN_SECRET = "CBWebAdminLegacyLogin";
+        private string _encryptedLegacyLoginSecret;
+
         public string EncryptedLegacyLoginSecret
         {
             get
@@ -710,7 +714,7 @@ namespace Domain
         {
             StoredQuery query = new StoredQuery {ObjectType = objectType,Conditions = new List<SearchCondition>()
             {
-                new SearchCondition {Operator = SearchOperatorType.CONTAINS, SearchValue = searchValue,Field = new SearchField{FieldType = FieldType.ItemFindName,ObjectType = objectType,
+                new SearchCondition {Operator = SearchOperatorType.Contains, SearchValue = searchValue,Field = new SearchField{FieldType = FieldType.ItemFindName,ObjectType = objectType,
                         ItemType = fieldToSearch,Chain = new List<SearchChainItem>{new SearchChainItem{ObjectType = objectType,LookupFieldType = fieldToSearch}}}},
             }};
 

@@ -700,7 +700,7 @@ namespace Domain
 
     public void SetSaveSecureChatWebMessage(Guid chatGuid, string text, string localDate, string utcDate, string url)
     {
-      var request = GetRequest(new RequestMethod { RequestType = global::MesaUtilities.RequestType.Set, MethodName = "Crm_SendSecureChatMessage" });
+      var request = GetRequest(new RequestMethod { RequestType = RequestType.Set, MethodName = "Crm_SendSecureChatMessage" });
       request.Add(chatGuid);
       request.Add(text);
       request.Add(utcDate);
@@ -712,7 +712,7 @@ namespace Domain
 
     public Guid SetCreateSecureChatThread(Guid currentUser, Guid currentObject, int objectType, Guid linkedObject, int linkedObjectType, string phoneNumber)
     {
-      var request = GetRequest(new RequestMethod { RequestType = global::MesaUtilities.RequestType.Set, MethodName = "Crm_CreateSecureChatFromContact"});
+      var request = GetRequest(new RequestMethod { RequestType = RequestType.Set, MethodName = "Crm_CreateSecureChatFromContact"});
       var members = new SecureChatMember[3];
       if (objectType == 3 || objectType == 4)
       {

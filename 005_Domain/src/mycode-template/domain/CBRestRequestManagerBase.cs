@@ -1,13 +1,11 @@
 using MesaUtilities;
-using MesaUtilities.BillingModels;
 using MesaUtilities.InvoiceModels;
-using MesaUtilities.PrebillModels;
 using Newtonsoft.Json;
 using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Security.Cryptography;
-using static MesaUtilities.VendorModels;
+using MesaUtilities.VendorModels;
 namespace Domain
 {
     public partial class CBRestRequestManagerBase : ICBRequestManager

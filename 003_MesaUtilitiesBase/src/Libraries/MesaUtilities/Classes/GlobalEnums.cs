@@ -345,7 +345,8 @@ namespace MesaUtilities
         LookupField = 9,
         CustomGrid = 10,
         StandardGrid = 11,
-        SuperCustomGrid = 12
+        SuperCustomGrid = 12,
+        Finance = 13
     }
 
     /// <summary>

@@ -7,7 +7,8 @@ namespace MesaUtilities
     {
         None = 0,
         UserDefault = 1,
-        SystemDefault = 2
+        SystemDefault = 2,
+        Default = UserDefault | SystemDefault
 
     }
 }

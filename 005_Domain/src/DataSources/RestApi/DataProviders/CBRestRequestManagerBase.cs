@@ -5,10 +5,7 @@ namespace Domain
     using System.Linq;
     using Mesa;
     using MesaUtilities;
-    using MesaUtilities.ImportModels;
     using MesaUtilities.InvoiceModels;
-    using MesaUtilities.ModifyJournal;
-    using MesaUtilities.MonitorFormulasModels;
 
     /// <summary>
     /// Represents an implementation of ICbRequestManager.

@@ -1,4 +1,5 @@
 using MesaUtilities;
+using InvoiceModels = MesaUtilities.InvoiceModels;
 using System;
 using System.Collections.Generic;
 using System.Linq;

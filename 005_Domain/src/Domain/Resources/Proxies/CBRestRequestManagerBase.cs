@@ -3,7 +3,6 @@ using MesaUtilities;
 using Models;
 using Newtonsoft.Json;
 using RestSharp;
-using RestSharp.Authenticators;
 using System;
 using System.Collections.Generic;
 using System.Data;
@@ -127,7 +126,7 @@ namespace Domain
             }
             else if (cbChartResponse.IsLegacyChart)
             {
-                if (cbChartResponse.ChartSettings.ChartType == MesaChartTypes.None)
+                if (cbChartResponse.ChartSettings.ChartType == ChartType.None)
                 {
                     cbChartResponse.ChartSettings.ErrorText = "Error: No Data Returned; InValid Chart Type";
                 }

@@ -6,6 +6,8 @@ namespace MesaUtilities
     {
         [Description("Invalid")]
         Invalid = -1,
+        [Description("All")]
+        All = 0,
         [Description("None")]
         None = 1,
         [Description("Register Transaction")]

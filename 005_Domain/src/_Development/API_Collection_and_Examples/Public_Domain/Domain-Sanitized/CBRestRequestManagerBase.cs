@@ -51,14 +51,14 @@ namespace Domain
 
             if (parentType != (int)ObjectType.CE_Attachment)
             {
-                var fieldId = NorleNiaBase.GetFieldId((int)ObjectType.CE_Attachment, (int)FieldType.Name);
+                var fieldId = NorleNiaBase.GetFieldId((int)ObjectType.CE_Attachment, GenericFields.Name);
                 fields.Add(fieldId, name);
             }
 
-            var pathFieldId = NorleNiaBase.GetFieldId((int)ObjectType.CE_Attachment, (int)FieldType.Path);
+            var pathFieldId = NorleNiaBase.GetFieldId((int)ObjectType.CE_Attachment, AttachmentFields.FilePath);
             fields.Add(pathFieldId, filePath);
 
-            var fileSizeFieldId = NorleNiaBase.GetFieldId((int)ObjectType.CE_Attachment, (int)FieldType.FileSize);
+            var fileSizeFieldId = NorleNiaBase.GetFieldId((int)ObjectType.CE_Attachment, AttachmentFields.FileSize);
             fields.Add(fileSizeFieldId, fileSize.ToString());
 
             #endregion

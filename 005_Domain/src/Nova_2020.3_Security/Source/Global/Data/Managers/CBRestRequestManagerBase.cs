@@ -4,16 +4,10 @@ using Models;
 using MesaUtilities;
 using System.Linq;
 using System.Text;
-using MesaUtilities.ListServices;
-using MesaUtilities.Exceptions;
-using Domain.ServiceProxies;
 using MesaUtilities.InvoiceModels;
 using System.Web;
-using Torlaro.FileSystem.Facade;
 using System.Net.Http;
-using MesaUtilities.Headers;
 using System.Security.Cryptography.X509Certificates;
-using Torlaro.FileSystem.Data;
 
 namespace Domain
 {
@@ -57,11 +51,11 @@ namespace Domain
                     userList.Append(filter.LinkedFilter[i]);
                 }
             }
-            else if (filter.UserFilter == ActivityUserFilter.Mine)
+            else if (filter.UserFilter == ActivityUserFilter.CurrentUser)
             {
                 userList.Append(UserData.UserId);
             }
-            else if (filter.UserFilter == ActivityUserFilter.All)
+            else if (filter.UserFilter == ActivityUserFilter.AllUsers)
             {
                 allUsers = true;
             }
@@ -116,11 +110,11 @@ namespace Domain
                     userList.Append(filter.LinkedFilter[i]);
                 }
             }
-            else if (filter.UserFilter == ActivityUserFilter.Mine)
+            else if (filter.UserFilter == ActivityUserFilter.CurrentUser)
             {
                 userList.Append(UserData.UserId);
             }
-            else if (filter.UserFilter == ActivityUserFilter.All)
+            else if (filter.UserFilter == ActivityUserFilter.AllUsers)
             {
                 allUsers = true;
             }
@@ -156,7 +150,7 @@ namespace Domain
             request.Add(filter.FindCompleted);
 
             string userCategory = string.Empty;
-            if (filter.UserFilter == ActivityUserFilter.Mine)
+            if (filter.UserFilter == ActivityUserFilter.CurrentUser)
             {
                 userCategory = UserData.UserId.ToString();
             }

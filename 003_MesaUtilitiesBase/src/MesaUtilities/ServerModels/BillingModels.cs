@@ -1,0 +1,255 @@
+using System;
+using System.Collections.Generic;
+
+namespace MesaUtilities
+{
+    public class APCenterAtAGlanceModel
+    {
+    }
+
+    public class APCenterFilter
+    {
+    }
+
+    public class ApplyTrustModel
+    {
+    }
+
+    public class AutoIncrementSettings
+    {
+    }
+
+    public class BillGenerationSettings
+    {
+    }
+
+    public class BillableEventModel
+    {
+    }
+
+    public class BillableEventsRequest
+    {
+    }
+
+    public class BillingCodeAndFriendsSettingsModel
+    {
+    }
+
+    public class BillingGroupModel
+    {
+    }
+
+    public class BillingNames
+    {
+    }
+
+    public class BillingSettingsList
+    {
+    }
+
+    public class BillingSplitModel
+    {
+    }
+
+    public class BillingSystemSettings
+    {
+    }
+
+    public class BurdenDetail
+    {
+    }
+
+    public class BurdenDetailNamed
+    {
+        public decimal BurdenPercent { get; set; }
+    }
+
+    public class BurdenVersion
+    {
+    }
+
+    public class CBFileInfo
+    {
+    }
+
+    public class ClientPortalSettings
+    {
+    }
+
+    public class ClientPortalSettingsView
+    {
+    }
+
+    public class ClientPortalShareObjectModel
+    {
+    }
+
+    public class ClientPortalUser
+    {
+    }
+
+    public class ConsolidatedBillModel
+    {
+    }
+
+    public class EBillSetting
+    {
+    }
+
+    public class EbillSystemSettings
+    {
+    }
+
+    public class FeeArrangement
+    {
+    }
+
+    public class GeneralPaymentObjectSettings
+    {
+    }
+
+    public class ImportSettingsModel
+    {
+    }
+
+    public class IncorrectPaymentDistributionsFilter
+    {
+    }
+
+    public class Invoice
+    {
+    }
+
+    public class InvoiceEntryAggregate
+    {
+    }
+
+    public class Matter
+    {
+    }
+
+    public class MesaFile
+    {
+        public Guid MesaObjId { get; set; }
+        public int numberofUncompressedBytes { get; set; }
+        public byte[] FileContents_Bytes { get; set; }
+        public bool SaveOnServer { get; set; }
+        public bool IsPrivate { get; set; }
+    }
+
+    public class NavBarSettingsModel
+    {
+    }
+
+    public class PaymentBillingEntry
+    {
+    }
+
+    public class PaymentCredit
+    {
+    }
+
+    public class PaymentDistributionAllocation
+    {
+    }
+
+    public class PaymentHistoryByInvoice
+    {
+    }
+
+    public class PaymentInvoice
+    {
+    }
+
+    public class PaymentSettings
+    {
+    }
+
+    public class PaymentTransactionTrackingModel
+    {
+    }
+
+    public class PaymentTypes
+    {
+    }
+
+    public class PaymentTypesFilter
+    {
+    }
+
+    public class PortalEmailVerification
+    {
+    }
+
+    public class PrebillApprovalInvoiceInfo
+    {
+    }
+
+    public class PrebillApprovalLicense
+    {
+    }
+
+    public class PrebillSnapshotHistory
+    {
+    }
+
+    public class PrepaidBalance
+    {
+    }
+
+    public class RevenueAndCommissionsSummaryLine
+    {
+    }
+
+    public class SettingsModel
+    {
+    }
+
+    public class SplitBillSettings
+    {
+    }
+
+    public class TimeSheetEntryLine
+    {
+    }
+
+    public class TimeSheetFilter
+    {
+    }
+
+    public class TimeSheetMonthData
+    {
+    }
+
+    public class TorlaroLicense
+    {
+    }
+
+    public class TriggerInfoForMatter
+    {
+    }
+
+    public class TrustBankTransferSaveModel
+    {
+    }
+
+    public class TrustReplenishment
+    {
+    }
+
+    public class TrustTransactionFilter
+    {
+    }
+
+    public class UserOrGroupWithRate
+    {
+    }
+
+    public class VariableInterestRates
+    {
+    }
+
+    public class VatTaxSettingsModel
+    {
+    }
+}

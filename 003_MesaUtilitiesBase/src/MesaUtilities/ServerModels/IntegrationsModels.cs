@@ -1,0 +1,107 @@
+using System;
+using System.Collections.Generic;
+
+namespace MesaUtilities
+{
+    public class Activity_O365Event
+    {
+    }
+
+    public class IManageUserTokenModel
+    {
+    }
+
+    public class KanbanBoardModel
+    {
+    }
+
+    public class KanbanChecklistModel
+    {
+    }
+
+    public class KanbanUserModel
+    {
+    }
+
+    public class LinkedInCompany
+    {
+    }
+
+    public class LinkedInMember
+    {
+    }
+
+    public class MapAddressModel
+    {
+    }
+
+    public class NetDocumentsCustomAttribute
+    {
+    }
+
+    public class NetDocumentsLookupTable
+    {
+    }
+
+    public class NetDocumentsSettings
+    {
+        public string AccessToken { get; set; }
+        public string RefreshToken { get; set; }
+    }
+
+    public class O365ApplicationSettings
+    {
+    }
+
+    public class O365User
+    {
+    }
+
+    public class O365Users
+    {
+    }
+
+    public class Office365Info
+    {
+    }
+
+    public class OutlookCreateResult
+    {
+    }
+
+    public class OutlookEmail
+    {
+    }
+
+    public class PlaidMatchModel
+    {
+    }
+
+    public class PlaidTransactionExistsModel
+    {
+    }
+
+    public class PlaidTransactionModel
+    {
+    }
+
+    public class PluginInfo
+    {
+    }
+
+    public class QuickBooksSettings
+    {
+    }
+
+    public class QuickbooksAuthentication
+    {
+    }
+
+    public class QuickbooksResult
+    {
+    }
+
+    public class StripeSettings
+    {
+    }
+}

@@ -1,0 +1,114 @@
+using System;
+using System.Collections.Generic;
+
+namespace MesaUtilities
+{
+    public class CBColor
+    {
+    }
+
+    public class CBEditRelatedItems
+    {
+    }
+
+    public class CBFieldData
+    {
+    }
+
+    public class CBFormCell
+    {
+    }
+
+    public class FileSystemNodeCollection
+    {
+    }
+
+    public class FormLayoutDTO
+    {
+    }
+
+    public class FormLayoutPropertiesDTO
+    {
+    }
+
+    public class FormulaModel
+    {
+    }
+
+    public class ImportAutoNaming
+    {
+    }
+
+    public class ImportFieldModel
+    {
+        public int ObjectType { get; set; }
+        public int ItemType { get; set; }
+        public string Label { get; set; }
+        public int LookupType { get; set; }
+        public int LookupOptions { get; set; }
+        public ItemCtrlType BulkType { get; set; }
+        public string CtsDataType { get; set; }
+        public int Validations { get; set; }
+        public bool Required { get; set; }
+        public bool TrackChanges { get; set; }
+    }
+
+    public class ImportObjectModel
+    {
+        public int ObjectType { get; set; }
+        public string SingularName { get; set; }
+        public string PluralName { get; set; }
+        public int ShowMode { get; set; }
+        public int HideMode { get; set; }
+        public string IconKey { get; set; }
+        public bool TrackDeletion { get; set; }
+    }
+
+    public class ImportSettingsInfo
+    {
+    }
+
+    public class MailMergeTemplate
+    {
+    }
+
+    public class MergeTemplateInfo
+    {
+    }
+
+    public class ObjectTypeDefaultColumnsModel
+    {
+    }
+
+    public class QuickLink
+    {
+    }
+
+    public class SchemaObject
+    {
+    }
+
+    public class ServerRegistrySetting
+    {
+    }
+
+    public class SystemFormula
+    {
+    }
+
+    public class TemplateDetail
+    {
+    }
+
+    public class TemplatePreloadDetail
+    {
+    }
+
+    public class WebFormModel
+    {
+    }
+
+    public class WordAddinSession
+    {
+    }
+}

@@ -1,0 +1,13 @@
+using System;
+using System.Collections.Generic;
+
+namespace MesaUtilities.VendorModels
+{
+    public class VendorBillPaymentUnallocated
+    {
+    }
+
+    public class PaymentVendorBill
+    {
+    }
+}
