@@ -25,7 +25,7 @@ namespace Domain {
             };
             var endpoint = new EndpointAddress(remoteAddress);
             var proxy = new CBRestClientProxy(binding, endpoint);
-            proxy.Endpoint.Behaviors.Add(new WebHttpBehavior());
+            proxy.Endpoint.Behaviors.Add(new JsonRequestWebHttpBehavior());
             return proxy;
         }
 
