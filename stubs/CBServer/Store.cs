@@ -69,7 +69,7 @@ namespace CBServer
     /// The state the stand-in server holds: users, server settings, settings objects, object types, objects, file contents
     /// and open sessions.
     /// </summary>
-    public class CBStore
+    public partial class CBStore
     {
         /// <summary>Item type of an object's name field.</summary>
         public const int NameItemType = 1026;

@@ -57,7 +57,7 @@ namespace ZenreZo.Controllers {
 					ObjectId = DocumentObjectId.ToString(),
 					ObjectType = 17
 				};
-				_requestManager.SaveObject(saveTargetInfo, fields, saveFlag: true);
+				_requestManager.SaveObject(saveTargetInfo, fields, checkRequiredFields: true);
 				this.UploadDocument(DocumentObjectId, collectionPath, fileName, tagInfo, true);
 			}
 		}

@@ -22,6 +22,13 @@ namespace ZenreZo.Utilities {
 	public enum SaveMode {
 		New = 0,
 		Overwrite,
-		Revision
+		Revision,
+		// how the save forms open: for a document not yet on the server, or for one that is
+		Normal,
+		CopyDestination,
+		// the names the template saving uses
+		AddNew = New,
+		AddRevision = Revision,
+		UpdateExisting = Overwrite
 	}
 }

@@ -133,6 +133,7 @@ namespace MesaUtilities
         public Guid MesaObjId { get; set; }
         public int numberofUncompressedBytes { get; set; }
         public byte[] FileContents_Bytes { get; set; }
+        public long BytesRead { get; set; }
         public bool SaveOnServer { get; set; }
         public bool IsPrivate { get; set; }
     }

@@ -21,6 +21,8 @@ namespace MesaUtilities
 
     public class FileSystemNodeCollection
     {
+        public Guid? ParentObjectId { get; set; }
+        public long? ParentItemId { get; set; }
     }
 
     public class FormLayoutDTO
@@ -70,6 +72,12 @@ namespace MesaUtilities
 
     public class MailMergeTemplate
     {
+        public int? Id { get; set; }
+        public string Name { get; set; }
+        public int? ObjectType { get; set; }
+        public string ObjectTypeName { get; set; }
+        public long? FileSize { get; set; }
+        public bool AddRevision { get; set; }
     }
 
     public class MergeTemplateInfo
@@ -86,6 +94,9 @@ namespace MesaUtilities
 
     public class SchemaObject
     {
+        public int Id { get; set; }
+        public string Name { get; set; }
+        public string SingularName { get; set; }
     }
 
     public class ServerRegistrySetting
@@ -110,5 +121,9 @@ namespace MesaUtilities
 
     public class WordAddinSession
     {
+        public Guid? ObjectId { get; set; }
+        public Guid? ParentId { get; set; }
+        public int ParentType { get; set; }
+        public string ParentName { get; set; }
     }
 }

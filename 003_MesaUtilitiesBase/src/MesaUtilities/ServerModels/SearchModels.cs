@@ -116,6 +116,8 @@ namespace MesaUtilities
 
     public class SearchField
     {
+        public string Name { get; set; }
+        public string FieldId { get; set; }
         public FieldType FieldType { get; set; }
         public int ObjectType { get; set; }
         public int ItemType { get; set; }

@@ -10,6 +10,7 @@ namespace MesaUtilities
         LinkNewMenu = 2,
         LinkedItemList = 4,
         Search = 8,
-        AdminOnly = 16
+        AdminOnly = 16,
+        Mail_Merge = 32
     }
 }

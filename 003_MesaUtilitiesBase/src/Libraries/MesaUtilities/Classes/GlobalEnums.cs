@@ -474,7 +474,10 @@ namespace MesaUtilities
         TempMailAttachment,
 
         [Description("MSG")]
-        MSG
+        MSG,
+
+        [Description("Latest version of an attachment")]
+        Latest
     }
 
     /// <summary>
