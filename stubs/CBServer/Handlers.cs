@@ -165,6 +165,8 @@ namespace CBServer
         /// fieldChanges [{Key:"objectType:itemType", Value}], checkRequiredFields, pausedCalculationId,
         /// pausedCalculationResultsId, onlyValidate, isReversingPayment]
         /// -> [CBObjectData{ID, Name, ObjectType}]. A new object gets a new Guid; Name is its field 1026 value.
+        /// A key that is no field id is a save option (SkipFileSystemSave) and is not stored; an attachment saved with
+        /// itself as parent keeps its link and gets a new revision (Handlers.Documents.cs).
         /// An unknown object type, a malformed field id, a field of another object type, or (with checkRequiredFields)
         /// a required field left empty -> ErrorCode 1 with ValidationError DTOs. onlyValidate saves nothing.
         /// </summary>
@@ -201,6 +203,10 @@ namespace CBServer
                 var key = (string)kv["Key"];
                 var valueToken = kv["Value"];
                 var value = valueToken == null || valueToken.Type == JTokenType.Null ? null : valueToken.ToString();
+                if (IsSaveOption(key))
+                {
+                    continue;
+                }
                 if (!Wire.TryParseFieldId(key, objectType, out var fieldObjectType, out var itemType))
                 {
                     errors.Add($"Field id '{key}' is not of the form objectType:itemType.");
@@ -259,12 +265,13 @@ namespace CBServer
                     // An unknown non-empty id is created with that id (the document may name an object this store lost).
                     var obj = existing ?? new StoredObject { Id = id, ObjectType = objectType };
                     obj.Values = values;
-                    if (parentId.HasValue)
+                    if (parentId.HasValue && !IsNewRevision(objectId, objectType, parentId))
                     {
                         obj.ParentId = parentId;
                         obj.ParentType = parentType;
                     }
                     _store.Objects[id] = obj;
+                    if (IsNewRevision(objectId, objectType, parentId)) _store.AddRevision(id);
                 }
 
                 return Reply(Wire.Dto("CBObjectData", "MesaUtilities",

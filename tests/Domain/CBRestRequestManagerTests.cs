@@ -63,9 +63,9 @@ namespace Tests.Domain
         {
             var client = _fixture.LoggedInClient();
 
-            var error = Assert.Throws<CBException>(() => client.GetWordSessionInfo(Guid.NewGuid()));
+            var error = Assert.Throws<CBException>(() => client.ConvertAttachmentDocToDocx(Guid.NewGuid()));
 
-            Assert.Contains("Get_GetWordSessionInfo", error.Message);
+            Assert.Contains("Set_ConvertAttachmentDocToDocx", error.Message);
         }
 
         [Fact]

@@ -7,5 +7,7 @@ namespace MesaUtilities
     {
         public string FieldId { get; set; }
         public int ItemType { get; set; }
+        public string Label { get; set; }
+        public int LookupType { get; set; }
     }
 }

@@ -70,6 +70,9 @@ namespace MesaUtilities
 
     public class CBFileInfo
     {
+        public string FileName { get; set; }
+        public long FileSize { get; set; }
+        public Guid? WordSessionId { get; set; }
     }
 
     public class ClientPortalSettings

@@ -21,6 +21,9 @@ namespace MesaUtilities
 
     public class FileSystemNodeCollection
     {
+        public string Name { get; set; }
+        public string Path { get; set; }
+        public bool HasChildren { get; set; }
         public Guid? ParentObjectId { get; set; }
         public long? ParentItemId { get; set; }
     }

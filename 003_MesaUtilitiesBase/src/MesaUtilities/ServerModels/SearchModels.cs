@@ -76,6 +76,11 @@ namespace MesaUtilities
 
     public class ListItem
     {
+        public Guid Id { get; set; }
+        public string Name { get; set; }
+        public int ObjectType { get; set; }
+        public NameGuidType Parent { get; set; }
+        public List<BasicField> Fields { get; set; }
     }
 
     public class ListPickerModel
