@@ -16,6 +16,8 @@ namespace MesaUtilities.InvoiceModels
     public class InvoiceGridSettings : CbGridSettings
     {
         public bool ShowZeroPayments { get; set; }
+        public string CompanyPhone { get; set; }
+        public string CompanyFax { get; set; }
     }
 
     /// <summary>
@@ -23,6 +25,14 @@ namespace MesaUtilities.InvoiceModels
     /// </summary>
     public class BillToFieldsSettings
     {
+        public string BillToCompanyName { get; set; }
+        public string Address1 { get; set; }
+        public string Address2 { get; set; }
+        public string Address3 { get; set; }
+        public string City { get; set; }
+        public string State { get; set; }
+        public string Zip { get; set; }
+        public string BillToPhoneNumber { get; set; }
     }
 
     /// <summary>

@@ -100,7 +100,7 @@ namespace MesaUtilities.InvoiceModels
             return GetFieldValue(column.DataField, column.DataType, column.Format);
         }
 
-        public string GetFieldValue(string fieldName, string dataType, string format)
+        public string GetFieldValue(string fieldName, string dataType = null, string format = null)
         {
             if (string.IsNullOrEmpty(fieldName))
             {
@@ -174,5 +174,19 @@ namespace MesaUtilities.InvoiceModels
             }
             return NorleNiaBase.ParseString(value);
         }
+
+        // Adjustment (premium or discount) of the line's total, and the codes and timekeeper that e-billing (LEDES) files show
+        public decimal Adjustment { get; set; }
+        public bool IsFlatRate { get; set; }
+        public Guid VendorId { get; set; }
+        public string SecondaryCodeName { get; set; }
+        public string LocationName { get; set; }
+        public string LedesTaskCode { get; set; }
+        public string LedesActivityCode { get; set; }
+        public string LedesTimeKeeperId { get; set; }
+        public string TimekeeperFirstName { get; set; }
+        public string TimekeeperLastName { get; set; }
+        public string TimekeeperLevel { get; set; }
+        public string XmlTimekeeperLevel { get; set; }
     }
 }

@@ -7,5 +7,7 @@ namespace MesaUtilities
     {
         public int AccountId { get; set; }
         public string AccountName { get; set; }
+        public string RoutingNumber { get; set; }
+        public string FinancialInstitution { get; set; }
     }
 }

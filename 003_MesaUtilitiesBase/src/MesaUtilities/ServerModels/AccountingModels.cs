@@ -86,6 +86,10 @@ namespace MesaUtilities
 
     public class TaxItemModel
     {
+        public string Name { get; set; }
+        public decimal Rate { get; set; }
+        public int Type { get; set; }
+        public string TaxJurisdiction { get; set; }
     }
 
     public class VendorBillModel

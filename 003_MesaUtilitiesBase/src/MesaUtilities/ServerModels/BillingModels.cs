@@ -92,8 +92,12 @@ namespace MesaUtilities
     {
     }
 
-    public class EBillSetting
+    public class EBillSetting : EntityFramework.IEntityObject
     {
+        public int id { get; set; }
+        public EBillFormats Format { get; set; }
+        public string Extension { get; set; }
+        public List<EbillSettingsValue> Settings { get; set; }
     }
 
     public class EbillSystemSettings

@@ -100,10 +100,15 @@ namespace MesaUtilities
 
     public class ObjectListRequest
     {
+        public List<Guid> ObjectIds { get; set; }
+        public int ObjectType { get; set; }
+        public List<int> Fields { get; set; }
+        public List<string> FieldIds { get; set; }
     }
 
     public class ObjectListResult
     {
+        public List<BasicObject> Objects { get; set; }
     }
 
     public class ObjectSearchSettings

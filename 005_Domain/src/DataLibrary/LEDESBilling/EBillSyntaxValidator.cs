@@ -3,6 +3,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Text;
+using InvoiceModels = MesaUtilities.InvoiceModels;
 
 namespace Domain.GalreTec
 {
@@ -110,32 +111,29 @@ namespace Domain.GalreTec
             EbillProcessor processor;
             switch (settings.Format)
             {
-                case EBillFormats.LEDES_1998B:
+                case EBillFormats.LEDES1998B:
                     processor = new Ledes1998BProcessor(requestManager);
                     break;
-                case EBillFormats.LEDES_1998B_FlatFee:
-                    processor = new Ledes1998BProcessor(requestManager, isFlatfee: true);
+                case EBillFormats.LEDES1998BTAX:
+                    processor = new Ledes1998BProcessor(requestManager, isAddTaxLineE124: true);
                     break;
-                case EBillFormats.LEDES_1998B_Experts:
-                    processor = new Ledes1998BProcessor(requestManager, isExperts: true);
+                case EBillFormats.LEDES1998BTAXE123:
+                    processor = new Ledes1998BProcessor(requestManager, isAddTaxLineE123: true);
                     break;
-                case EBillFormats.LSSLedes:
-                    processor = new LssProcessor(requestManager);
-                    break;
-                case EBillFormats.LEDES_98BI:
+                case EBillFormats.LEDES1998BI:
                     processor = new Ledes98BIProcessor(requestManager);
                     break;
-                case EBillFormats.LEDES_2000:
+                case EBillFormats.LEDESXML2000:
                     processor = new Ledes2000Processor(requestManager);
                     break;
-                case EBillFormats.LEDES_20:
+                case EBillFormats.LEDESXML20:
                     processor = new Ledes2dot0Processor(requestManager);
                     break;
-                case EBillFormats.LEDES_20_PartnersPrestige:
+                case EBillFormats.LEDESXML20ZIP:
                     processor = new Ledes2dot0Processor(requestManager, true);
                     break;
-                case EBillFormats.LEDES_1998B_cpb:
-                    processor = new Ledes1998BProcessor(requestManager, isCPB: true);
+                case EBillFormats.LEDES1998BZIP:
+                    processor = new Ledes1998BProcessor(requestManager, isAddZip: true);
                     break;
                 default:
                     return null;
@@ -159,16 +157,16 @@ namespace Domain.GalreTec
                     throw new Exception("No Invoice ID was specified");
                 }
                 SkipValidation = skipValidation;
-                InvoiceData = RequestManager.GetModelDetails(invoiceId, columns: SettingsModel.BillingEntryFieldColumns, invoicefields: SettingsModel.InvoiceFieldColumns, prefetchXdataPicklists: false);
+                InvoiceData = RequestManager.GetModelDetails(invoiceId, SettingsModel.BillingEntryFieldColumns, null, SettingsModel.InvoiceFieldColumns, false);
                 InvoiceData.LineItems = InvoiceData.LineItems.Where(a => !a.HideFromInvoice).ToList();
 
-                var fields = new List<int>() { FieldsLibraryBase.FieldId.Invoice_TaxIdentifierLink.AsInt() };
-                var fieldIds = new List<string> { FieldsLibraryBase.FieldId.Invoice_TaxIdentifierLink.AsInt().ToString() };
+                var fields = new List<int>() { InvoiceFields.TaxItem };
+                var fieldIds = new List<string> { InvoiceFields.TaxItem.ToString() };
 
                 var objectListRequest = new ObjectListRequest
                 {
                     ObjectIds = new List<Guid> { invoiceId },
-                    ObjectType = WorkType.Invoices.AsInt(),
+                    ObjectType = (int)Mesa.ObjectType.Invoice,
                     Fields = fields,
                     FieldIds = fieldIds
                 };
@@ -176,7 +174,7 @@ namespace Domain.GalreTec
                 if (objectListResult != null && !NorleNiaBase.CollectionIsNullOrEmpty(objectListResult.Objects))
                 {
                     var invoiceObject = objectListResult.Objects[0];
-                    InvoiceData.TaxItem = invoiceObject.GetDataValue(FieldsLibraryBase.FieldId.Invoice_TaxIdentifierLink.AsInt()).ParseGuid();
+                    InvoiceData.TaxItem = invoiceObject.GetDataValue(InvoiceFields.TaxItem).ParseGuid();
                 }
 
                 var result = GenerateEBill();
@@ -228,7 +226,7 @@ namespace Domain.GalreTec
                     {
                     }
 
-                    var multiInvoicedata = RequestManager.GetModelDetails(id, columns: SettingsModel.BillingEntryFieldColumns, invoicefields: SettingsModel.InvoiceFieldColumns, prefetchXdataPicklists: false);
+                    var multiInvoicedata = RequestManager.GetModelDetails(id, SettingsModel.BillingEntryFieldColumns, null, SettingsModel.InvoiceFieldColumns, false);
                     multiInvoicedata.LineItems = multiInvoicedata.LineItems.Where(a => !a.HideFromInvoice).ToList();
 
                     MultiInvoiceData.Add(multiInvoicedata);
@@ -236,6 +234,7 @@ namespace Domain.GalreTec
                 }
 
                 var result = GenerateEBill();
+                InvoiceData = null;
                 if (result != null)
                 {
                     result.FileName = GetFileName();
@@ -309,10 +308,10 @@ namespace Domain.GalreTec
                     {
                         switch (settingsValue.ObjectType)
                         {
-                            case (int)WorkType.Invoices:
+                            case (int)Mesa.ObjectType.Invoice:
                                 SettingsModel.InvoiceFields.Add(settingsValue.FieldId);
                                 break;
-                            case (int)WorkType.TimeEntry:
+                            case (int)Mesa.ObjectType.Timecard:
                                 SettingsModel.BillingEntryFields.Add(settingsValue.FieldId);
                                 break;
                             default:

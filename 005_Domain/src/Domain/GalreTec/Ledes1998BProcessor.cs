@@ -448,7 +448,7 @@ namespace Domain.GalreTec
                 string finalValue = curSettingsValueView.ProcessValue(curLineItem, lineItemNum, isDiscountLine, baseValue);
                 EBillValidationError curError = null;
 
-                if (curSettingsValueView.IsRequired && string.IsNullOrEmpty(finalValue)) //required
+                if (curSettingsValueView.IsRequired && !isDiscountLine && string.IsNullOrEmpty(finalValue)) //required
                 {
                     curError = EBillValidationError.Required(currentExportRow.RowIndex, curKeyIndx, curSettingsValueView.DisplayedKey, InvoiceData.InvoiceId, InvoiceData.InvoiceName);
                 }

@@ -5,7 +5,7 @@ using System.Linq;
 using MesaUtilities;
 using MesaUtilities.InvoiceModels;
 using System.Xml.Serialization;
-using Torlaro.FileSystem.Data;
+using Mesa;
 
 namespace Domain.GalreTec
 {

@@ -250,7 +250,7 @@ namespace Domain.GalreTec
             };
             firm.source_app = "Torlaro";
             firm.app_version = _requestManager.GetServerSetting("EnterpriseServerId");
-            firm.firm_URL = HttpContext.Current.Request.Url.AbsoluteUri.Replace(HttpContext.Current.Request.Url.PathAndQuery, string.Empty);
+            firm.firm_URL = HttpContext.Current?.Request.Url.AbsoluteUri.Replace(HttpContext.Current.Request.Url.PathAndQuery, string.Empty);
             firm.file_item_nbr = _file_item_nbr;
 
             firm firmModified = firm;

@@ -1,0 +1,257 @@
+// Stand-in for the product's CB server (the real server is not rebuilt).
+// Handlers of the requests that e-billing (LEDES) and NACHA files send: the e-bill setting, the invoice model with its
+// line items and timekeepers, object lists, taxes, the EBilling settings group, the invoice grid settings and accounts.
+// Each answer is computed from the store: an invoice is an object of type 30, its line items the billing entries
+// (type 32) whose field 3230 links to it; field numbers are those of MesaUtilities' CBTypeFields.
+
+using System;
+using System.Collections.Generic;
+using System.Globalization;
+using System.Linq;
+using Newtonsoft.Json.Linq;
+
+namespace CBServer
+{
+    public partial class Handlers
+    {
+        #region Entities and accounts
+
+        /// <summary>
+        /// Get_GetEntityById: [assembly-qualified class name, id, include] -> [the record as that class, or null when there is none].
+        /// </summary>
+        [WireMethod("Get_GetEntityById")]
+        private JToken[] GetGetEntityById(RequestContext ctx)
+        {
+            var (name, ns) = Wire.SplitTypeName(ctx.String(0) ?? "");
+            var id = ctx.RequiredInt(1);
+            return Reply(RecordDto(name, ns, id, ("id", id)));
+        }
+
+        /// <summary>Get_GetAccountFullDetails: [accountId, getSegmentValues, isCashBasis] -> [AccountModel or null].</summary>
+        [WireMethod("Get_GetAccountFullDetails")]
+        private JToken[] GetGetAccountFullDetails(RequestContext ctx)
+        {
+            var id = ctx.RequiredInt(0);
+            return Reply(RecordDto("AccountModel", "MesaUtilities", id, ("AccountId", id)));
+        }
+
+        private JObject RecordDto(string name, string ns, int id, (string Name, object Value) key)
+        {
+            var record = _store.GetRecord(string.IsNullOrEmpty(ns) ? name : ns + "." + name, id);
+            if (record == null) return null;
+            var dto = Wire.Dto(name, ns, key);
+            foreach (var p in record.Properties().Where(p => dto.Property(p.Name) == null))
+            {
+                dto.Add(p.Name, p.Value.DeepClone());
+            }
+            return dto;
+        }
+
+        #endregion
+
+        #region Invoices
+
+        /// <summary>
+        /// Get_GetInvoiceModelDetails: [invoiceId, additionalFields (line item columns), moreFieldIds, groupPayments,
+        /// invoiceMoreFieldIds (invoice columns), forPrint, getDocument] -> [InvoiceModel]: number, date, tax rate, discount,
+        /// interest, the bill-to block of the invoice's company, the invoice columns asked for and the line items
+        /// (with their product, activity and location codes, timekeeper and the line item columns asked for).
+        /// An unknown invoice -> ErrorCode 3.
+        /// </summary>
+        [WireMethod("Get_GetInvoiceModelDetails")]
+        private JToken[] GetGetInvoiceModelDetails(RequestContext ctx)
+        {
+            var invoiceId = ctx.RequiredGuid(0);
+            var invoice = _store.GetObject(invoiceId);
+            if (invoice == null || invoice.ObjectType != 30)
+                throw new CBServerException(ErrorCodes.NotFound, $"Invoice {invoiceId} not found.");
+
+            var lineColumns = ColumnFieldIds(ctx.Arg(1));
+            var lines = _store.GetObjects(32).Where(o => _store.GetLinkedObject(o, 3230)?.Id == invoiceId)
+                .Select(o => LineItemDto(o, invoiceId, lineColumns)).ToList();
+
+            var company = _store.GetLinkedObject(invoice, 3004);
+            var address = _store.GetLinkedObject(company, 3641);
+            var billTo = Wire.Dto("BillToFieldsSettings", "MesaUtilities.InvoiceModels",
+                ("BillToCompanyName", FieldText(company, 3640) ?? company?.Name),
+                ("Address1", FieldText(address, 1027)),
+                ("Address2", FieldText(address, 1028)),
+                ("Address3", FieldText(address, 1029)),
+                ("City", FieldText(address, 1030)),
+                ("State", FieldText(address, 1031)),
+                ("Zip", FieldText(address, 1032)),
+                ("BillToPhoneNumber", FieldText(company, 3642)));
+
+            return Reply(Wire.Dto("InvoiceModel", "MesaUtilities.InvoiceModels",
+                ("InvoiceId", invoiceId),
+                ("InvoiceName", invoice.Name),
+                ("InvoiceNumber", FieldText(invoice, 3001)),
+                ("IssueDate", FieldText(invoice, 3002)),
+                ("TaxRate", FieldNumber(invoice, 3003)),
+                ("DiscountRate", FieldNumber(invoice, 3062)),
+                ("DiscountAmount", FieldNumber(invoice, 3065)),
+                ("DiscountableTotal", FieldNumber(invoice, 3066)),
+                ("Interest", FieldNumber(invoice, 3080)),
+                ("IsFlatRateTaxable", FieldFlag(invoice, 3099)),
+                ("BillToInfo", billTo),
+                ("AdditionalFields", FieldDtos(invoice, ColumnFieldIds(ctx.Arg(4)))),
+                ("LineItems", lines)));
+        }
+
+        // A billing entry as a LineItemModel; Class is field 3254 (1 time, 2 expense), the total quantity x price + adjustment
+        private JObject LineItemDto(StoredObject line, Guid invoiceId, List<string> columns)
+        {
+            var quantity = FieldNumber(line, 3201);
+            var price = FieldNumber(line, 3202);
+            var adjustment = FieldNumber(line, 3277);
+            var user = _store.GetLinkedObject(line, 3253);
+            var product = _store.GetLinkedObject(line, 3231);
+            var activity = _store.GetLinkedObject(line, 3268);
+            Guid.TryParse(FieldText(line, 3276) ?? "", out var vendorId);
+            return Wire.Dto("LineItemModel", "MesaUtilities.InvoiceModels",
+                ("InvoiceId", invoiceId),
+                ("LinkedObjectId", line.Id),
+                ("Class", (int)FieldNumber(line, 3254, 1)),
+                ("Date", DateTime.Parse(FieldText(line, 3252) ?? "0001-01-01", CultureInfo.InvariantCulture)),
+                ("Description", FieldText(line, 1211)),
+                ("Quantity", quantity),
+                ("Price", price),
+                ("FlatRateAdjustment", adjustment),
+                ("Adjustment", adjustment),
+                ("Total", Math.Round(quantity * price, 2, MidpointRounding.AwayFromZero) + adjustment),
+                ("IsTaxable", FieldFlag(line, 3203)),
+                ("IsNonBillable", FieldFlag(line, 3255)),
+                ("HideFromInvoice", FieldFlag(line, 3256)),
+                ("IsFlatRate", FieldFlag(line, 3257)),
+                ("VendorId", vendorId),
+                ("Username", user?.Name),
+                ("TimekeeperFirstName", FieldText(user, 1014)),
+                ("TimekeeperLastName", FieldText(user, 1015)),
+                ("LedesTimeKeeperId", FieldText(user, 1436)),
+                ("TimekeeperLevel", FieldText(user, 1438)),
+                ("XmlTimekeeperLevel", FieldText(user, 1439)),
+                ("ProductName", product?.Name),
+                ("LedesTaskCode", FieldText(product, 3108)),
+                ("SecondaryCodeName", activity?.Name),
+                ("LedesActivityCode", FieldText(activity, 3108)),
+                ("LocationName", _store.GetLinkedObject(line, 3298)?.Name),
+                ("AdditionalFields", FieldDtos(line, columns)));
+        }
+
+        /// <summary>
+        /// Get_ObjectListRequest: [ObjectListRequest{ObjectIds, ObjectType, Fields, FieldIds}] -> [ObjectListResult{Objects}]:
+        /// the objects of that type among the ids, each with the values of the field ids (and item types) asked for.
+        /// </summary>
+        [WireMethod("Get_ObjectListRequest")]
+        private JToken[] GetObjectListRequest(RequestContext ctx)
+        {
+            if (!(ctx.Arg(0) is JObject request))
+                throw new CBServerException(ErrorCodes.BadParameter, "Get_ObjectListRequest: parameter 0 is not an ObjectListRequest.");
+            var objectType = (int?)request["ObjectType"] ?? 0;
+            var fieldIds = ((request["FieldIds"] as JArray) ?? new JArray()).Select(t => (string)t)
+                .Union(((request["Fields"] as JArray) ?? new JArray()).Select(t => ((int)t).ToString(CultureInfo.InvariantCulture))).ToList();
+            var objects = ((request["ObjectIds"] as JArray) ?? new JArray())
+                .Select(t => _store.GetObject(Guid.Parse((string)t)))
+                .Where(o => o != null && (objectType == 0 || o.ObjectType == objectType))
+                .Select(o => Wire.Dto("BasicObject", "MesaUtilities", ("ObjectId", o.Id), ("ObjectType", o.ObjectType), ("Fields", FieldDtos(o, fieldIds))))
+                .ToList();
+            return Reply(Wire.Dto("ObjectListResult", "MesaUtilities", ("Objects", objects)));
+        }
+
+        private List<JObject> FieldDtos(StoredObject obj, IEnumerable<string> fieldIds)
+        {
+            return fieldIds.Select(id =>
+            {
+                var (data, display) = _store.ResolveField(obj, id);
+                return Wire.Dto("BasicField", "MesaUtilities", ("FieldId", id), ("ItemType", CBStore.ItemTypeOf(id)), ("DataValue", data), ("DisplayValue", display));
+            }).ToList();
+        }
+
+        private static List<string> ColumnFieldIds(JToken columns)
+        {
+            return ((columns as JArray) ?? new JArray()).OfType<JObject>().Select(c => (string)c["FieldId"]).Where(f => !string.IsNullOrEmpty(f)).ToList();
+        }
+
+        private string FieldText(StoredObject obj, int itemType) => obj == null ? null : _store.GetFieldValue(obj.Id, itemType);
+
+        private decimal FieldNumber(StoredObject obj, int itemType, decimal defaultValue = 0) =>
+            decimal.TryParse(FieldText(obj, itemType), NumberStyles.Number, CultureInfo.InvariantCulture, out var d) ? d : defaultValue;
+
+        private bool FieldFlag(StoredObject obj, int itemType) => ParseBool(FieldText(obj, itemType), false);
+
+        #endregion
+
+        #region Taxes
+
+        /// <summary>Get_GetTaxItem: [taxItemId] -> [TaxItemModel of the tax item (type 78), or null].</summary>
+        [WireMethod("Get_GetTaxItem")]
+        private JToken[] GetGetTaxItem(RequestContext ctx)
+        {
+            var taxItem = _store.GetObject(ctx.RequiredGuid(0));
+            return Reply(taxItem == null || taxItem.ObjectType != 78 ? null : TaxItemDto(taxItem));
+        }
+
+        /// <summary>Get_GetTaxGroupMembers: [groupId] -> [TaxItemModel[] of the tax items (type 78) whose parent is the group].</summary>
+        [WireMethod("Get_GetTaxGroupMembers")]
+        private JToken[] GetGetTaxGroupMembers(RequestContext ctx)
+        {
+            var groupId = ctx.RequiredGuid(0);
+            return Reply(_store.GetObjects(78).Where(o => o.ParentId == groupId).Select(TaxItemDto).ToList());
+        }
+
+        // Name 1026, Rate 7801 (percent), Type 7802 (1 item, 2 group), TaxJurisdiction 7807
+        private JObject TaxItemDto(StoredObject taxItem)
+        {
+            return Wire.Dto("TaxItemModel", "MesaUtilities",
+                ("Name", taxItem.Name),
+                ("Rate", FieldNumber(taxItem, 7801)),
+                ("Type", (int)FieldNumber(taxItem, 7802, 1)),
+                ("TaxJurisdiction", FieldText(taxItem, 7807)));
+        }
+
+        #endregion
+
+        #region Settings
+
+        /// <summary>
+        /// Get_GetSystemSettingsForNonDefinedGroupLedes: [groupName] -> [CBSettingsGroup] holding every server setting whose
+        /// key starts with "groupName_" (e.g. EBilling_LawFirmId).
+        /// </summary>
+        [WireMethod("Get_GetSystemSettingsForNonDefinedGroupLedes")]
+        private JToken[] GetGetSystemSettingsForNonDefinedGroupLedes(RequestContext ctx)
+        {
+            var group = ctx.String(0) ?? "";
+            List<JObject> settings;
+            lock (_store.SyncRoot)
+            {
+                settings = _store.ServerSettings.Where(s => s.Key.StartsWith(group + "_", StringComparison.OrdinalIgnoreCase))
+                    .Select(s => Wire.Dto("Setting", "MesaUtilities", ("GroupKey", group), ("SettingKey", s.Key), ("Value", s.Value)))
+                    .ToList();
+            }
+            return Reply(Wire.Dto("CBSettingsGroup", "MesaUtilities", ("GroupKey", group), ("Settings", settings)));
+        }
+
+        /// <summary>
+        /// Get_InvoiceGrid_Settings: [] -> [InvoiceGridSettings] with the members held in
+        /// Store.SettingsObjects["MesaUtilities.InvoiceModels.InvoiceGridSettings"].
+        /// </summary>
+        [WireMethod("Get_InvoiceGrid_Settings")]
+        private JToken[] GetInvoiceGridSettings(RequestContext ctx)
+        {
+            var dto = Wire.Dto("InvoiceGridSettings", "MesaUtilities.InvoiceModels");
+            lock (_store.SyncRoot)
+            {
+                if (_store.SettingsObjects.TryGetValue("MesaUtilities.InvoiceModels.InvoiceGridSettings", out var members) && members != null)
+                {
+                    foreach (var p in members.Properties().Where(p => p.Name != "__type"))
+                    {
+                        dto.Add(p.Name, p.Value.DeepClone());
+                    }
+                }
+            }
+            return Reply(dto);
+        }
+
+        #endregion
+    }
+}
