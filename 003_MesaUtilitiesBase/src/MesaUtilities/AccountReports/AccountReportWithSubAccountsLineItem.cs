@@ -33,6 +33,31 @@ namespace MesaUtilities
         {
             return ChildLines == null ? 0 : ChildLines.Sum(total);
         }
+
+        public int AccountId { get; set; }
+        public string AccountNumber { get; set; }
+        public string AccountName { get; set; }
+        public string ParentAccountName { get; set; }
+        public bool IsUncategorized { get; set; }
+        public string AmountString => Amount.ToString("C");
+        public string ComparisonAmountString => ComparisonAmount.ToString("C");
+        public string YTDAmountString => YTDAmount.ToString("C");
+        public string ComparisonYTDAmountString => ComparisonYTDAmount.ToString("C");
+        public decimal ComparisonAmountDiff => Amount - ComparisonAmount;
+        public decimal ComparisonYTDAmountDiff => YTDAmount - ComparisonYTDAmount;
+        public decimal TotalComparisonAmountDiff => TotalAmount - TotalComparisonAmount;
+
+        // a general ledger transaction of the account
+        public string TransactionType { get; set; }
+        public string TransactionDate { get; set; }
+        public string Payee { get; set; }
+        public string RefNumber { get; set; }
+        public string TransactionNotes { get; set; }
+        public string Account { get; set; }
+
+        // the account's amounts by account segment, and in no segment
+        public List<AccountSegmentTotalPerAccount> SegmentTotalPerAccount { get; set; }
+        public decimal AllOthersAmount { get; set; }
     }
 
     /// <summary>
@@ -42,6 +67,8 @@ namespace MesaUtilities
     {
         public bool IsIncome { get; set; }
         public int AccSubTypeId { get; set; }
+        public int SegmentValueId { get; set; }
+        public decimal SegmentTotal { get; set; }
     }
 
     /// <summary>
@@ -49,5 +76,10 @@ namespace MesaUtilities
     /// </summary>
     public class StatementIncomeAccountSegments
     {
+        public int SegmentValueId { get; set; }
+        public string Label { get; set; }
+        public decimal GrossProfit { get; set; }
+        public decimal NetOperatingIncome { get; set; }
+        public decimal NetIncome { get; set; }
     }
 }

@@ -30,6 +30,9 @@ namespace MesaUtilities
         public string YearlyActual { get; set; }
         public string YearlyBudget { get; set; }
         public string YearlyOverbud { get; set; }
+        public string MonthlyPercentOfBudget { get; set; }
+        public string QuarterlyPerOfBud { get; set; }
+        public string YearlyPerOfBud { get; set; }
     }
 
     /// <summary>
@@ -47,6 +50,9 @@ namespace MesaUtilities
         public string YearlyActualTotal { get; set; }
         public string YearlyBudgetTotal { get; set; }
         public string YearlyOverBudTotal { get; set; }
+        public string MonthlyPerOfBudTotal { get; set; }
+        public string QuarterlyPerOfBudTotal { get; set; }
+        public string YearlyPerOfBudTotal { get; set; }
     }
 
     /// <summary>

@@ -58,5 +58,15 @@ namespace MesaUtilities
                 IncomeOrExpense = IncomeOrExpense.Expense;
             }
         }
+
+        public string Name
+        {
+            get { return SectionsNameStruct.Name; }
+        }
+
+        public decimal ComparisonAmountSectionTotalDiff
+        {
+            get { return SectionTotal - ComparisonAmountSectionTotal; }
+        }
     }
 }

@@ -3,7 +3,7 @@ namespace MesaUtilities
     /// <summary>
     /// One field value of a CB object: its field id ("objectType:itemType"), item type, stored and displayed value
     /// </summary>
-    public class BasicField
+    public class BasicField : IExportDataCell
     {
         public string FieldId { get; set; }
         public int ItemType { get; set; }

@@ -1,3 +1,5 @@
+using System.Collections.Generic;
+
 namespace MesaUtilities
 {
     /// <summary>
@@ -5,6 +7,17 @@ namespace MesaUtilities
     /// </summary>
     public class Report
     {
+        public string Name { get; set; }
+        public List<ReportColumn> Columns { get; set; } = new List<ReportColumn>();
+        public List<ReportGroup> ReportGroupData { get; set; } = new List<ReportGroup>();
+        public List<ReportDataRow> ReportData { get; set; } = new List<ReportDataRow>();
+        public List<ReportDataCell> ReportFooterCells { get; set; } = new List<ReportDataCell>();
+        public int RecordCount { get; set; }
+        public bool ShowSummary { get; set; }
+        public string Summary { get; set; }
+        public bool ShowReportHeader { get; set; }
+        public string ReportHeaderContent { get; set; }
+        public string ReportFooterContent { get; set; }
     }
 
     /// <summary>

@@ -54,6 +54,8 @@ namespace MesaUtilities
 
     public class GLBudget
     {
+        public List<GLActualVsBudgetHeader> GLActualVsBudgetHeaders { get; set; } = new List<GLActualVsBudgetHeader>();
+        public List<GLBudgetSection> GLBudgetSections { get; set; } = new List<GLBudgetSection>();
     }
 
     public class GLBudgetHeader

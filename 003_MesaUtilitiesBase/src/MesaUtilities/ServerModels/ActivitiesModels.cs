@@ -67,6 +67,11 @@ namespace MesaUtilities
 
     public class ConflictCheckSearchResultItem
     {
+        public string objectName { get; set; }
+        public string objectTypeName { get; set; }
+        public string fieldName { get; set; }
+        // the matched text, with the match marked up in HTML
+        public string highlights { get; set; }
     }
 
     public class ConflictInfo

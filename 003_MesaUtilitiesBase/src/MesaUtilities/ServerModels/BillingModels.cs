@@ -37,6 +37,7 @@ namespace MesaUtilities
 
     public class BillingGroupModel
     {
+        public string GroupName { get; set; }
     }
 
     public class BillingNames
@@ -200,6 +201,15 @@ namespace MesaUtilities
 
     public class RevenueAndCommissionsSummaryLine
     {
+        public string UserName { get; set; }
+        public bool IsBillingPartner { get; set; }
+        public decimal TotalProduction { get; set; }
+        public decimal ProductionShare { get; set; }
+        public decimal SoleOrigination { get; set; }
+        public decimal SharedOrigination { get; set; }
+        public decimal SoleOriginationShare { get; set; }
+        public decimal SharedOriginationShare { get; set; }
+        public decimal TotalShare { get; set; }
     }
 
     public class SettingsModel

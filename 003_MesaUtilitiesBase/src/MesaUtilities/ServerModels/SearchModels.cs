@@ -16,8 +16,16 @@ namespace MesaUtilities
         public int LookupFieldType { get; set; }
     }
 
-    public class CBCustomizeListModel
+    public class CBCustomizeListModel : IExportSettings
     {
+        public int ObjectType { get; set; }
+        public List<string> ObjectFieldIds { get; set; }
+        public string GridName { get; set; }
+        public FieldInformation[] GridColumns { get; set; }
+        public int QueryId { get; set; }
+        public string NameDatePartFormat { get; set; }
+
+        IExportColumn[] IExportSettings.GridColumns => GridColumns;
     }
 
     public class CBCustomizeListSettings

@@ -1,4 +1,3 @@
-using Torlaro.FileSystem.Data;
 using Domain.Abstract;
 using MesaUtilities;
 using Newtonsoft.Json;

@@ -190,7 +190,7 @@ namespace Domain.GalreTec
 
             // Date Range
             string dateRangeString = String.Format("As of {0}", endDate);
-            MergeCellsInRow(ref worksheet, ref currRow, dateRangeString, 1, numCols, boldFont, alignCenter: false);
+            MergeCellsInRow(ref worksheet, ref currRow, dateRangeString, 1, numCols, boldFont);
             currRow++;
 
             // Column Headers
@@ -302,7 +302,7 @@ namespace Domain.GalreTec
 
             // Date Range
             string dateRangeString = String.Format("From {0} to {1}", startDate, endDate);
-            MergeCellsInRow(ref worksheet, ref currRow, dateRangeString, 1, numCols, boldFont, alignCenter: false);
+            MergeCellsInRow(ref worksheet, ref currRow, dateRangeString, 1, numCols, boldFont);
             currRow++;
             // Column Headers
             AddRowToSheet(ref worksheet, ref currRow, new List<string>() { "Type", "Date", "Payee", "Ref Number", "Memo", "Split", "Amount", "Balance" }, boldFont);
@@ -529,6 +529,7 @@ namespace Domain.GalreTec
         {
             decimal itemLineTotal = default;
             List<AccountReportWithSubAccountsLineItem> childItems = new List<AccountReportWithSubAccountsLineItem>();
+            IRange rangCurrencyColspan;
             foreach (AccountReportWithSubAccountsLineItem item in lineItems)
             {
                 acctOpeningBal = acctOpeningBal + item.Amount;
@@ -545,7 +546,7 @@ namespace Domain.GalreTec
                     IndentCell(ref worksheet, hierarchyLvl, currRow, 2);
 
                     //Amount column
-                    IRange rangCurrencyColspan = worksheet.Range[currRow, itemLine.Count + 1];
+                    rangCurrencyColspan = worksheet.Range[currRow, itemLine.Count + 1];
                     if (showCurrSymbol)
                     {
                         AddAmountCellToRow(ref rangCurrencyColspan, item.Amount, item.AmountString, format: "C");
@@ -575,7 +576,7 @@ namespace Domain.GalreTec
             // Account Totals
             AddRowToSheet(ref worksheet, ref currRow, new List<string>() { "Totals" });
             //Display totals after last item
-            IRange rangCurrencyColspan = worksheet.Range[currRow, totalColumns - 1];
+            rangCurrencyColspan = worksheet.Range[currRow, totalColumns - 1];
             if (showCurrSymbol)
             {
                 AddAmountCellToRow(ref rangCurrencyColspan, lineItems.Sum(x => x.Amount), lineItems.Sum(x => x.Amount).ToString("C"), boldFont, format: "C");

@@ -1,7 +1,5 @@
 using RestSharp;
 using Syncfusion.XlsIO;
-using Syncfusion.XlsIO.Implementation.Charts;
-using Syncfusion.XlsIO.Implementation.PivotTables;
 using System;
 using System.Collections.Generic;
 using System.Drawing;

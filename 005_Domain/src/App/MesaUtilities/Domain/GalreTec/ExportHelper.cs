@@ -1,4 +1,3 @@
-using Domain.CBExceptions;
 using MesaUtilities;
 using Syncfusion.XlsIO;
 using System;
@@ -7,7 +6,6 @@ using System.Drawing;
 using System.Globalization;
 using System.IO;
 using System.Linq;
-using static Models.enumClasses;
 
 namespace Domain.GalreTec
 {

@@ -18,7 +18,7 @@ namespace Domain.GalreTec
         private const string ExcelContentType = "application/vnd.openxmlformats-officedocument.spreadsheetml.sheet";
         private const string CSVContentType = "text/csv";
         private const string PlainTextContentType = "text/plain";
-        private const string NumberFormat = "N2";
+        private const string num = "N2";
         private IExportStrategy _exportStrategy;
 
         public ExportHelper(ICBRequestManager requestManager, bool getCSV = false)
@@ -86,11 +86,11 @@ namespace Domain.GalreTec
                 {
                     PrintMergedLineAndAdvance(ref worksheet, ref num, gridName, num2, iFont);
                     string text = "Run at " + currentDate.ToString(NorleNiaBase.GetDateFormatByCulture("f1"));
-                    MergeCellsInRow(ref worksheet, ref num, text, 1, num2, iFont2, mergeAcrossRows: false, applyItalics: false);
+                    MergeCellsInRow(ref worksheet, ref num, text, 1, num2, iFont2);
                     if (filterCriteria.Length > 0)
                     {
                         num++;
-                        MergeCellsInRow(ref worksheet, ref num, filterCriteria, 1, num2, iFont2, mergeAcrossRows: false, applyItalics: false);
+                        MergeCellsInRow(ref worksheet, ref num, filterCriteria, 1, num2, iFont2);
                     }
 
                     num += 2;
@@ -544,16 +544,16 @@ namespace Domain.GalreTec
                     this.PLReport_AddLineItems(ref workSheet, ref startingRow, sectionName, lineItem, 1, boldFont, showCurrSymbol);
                 }
 
-                this.AddTotalRowAndAdvance(ref workSheet, ref startingRow, "Total: " + sectionName, section.SectionTotal, num, boldFont, shortenSectionHeaderNameRow: true, applyBoldToAmount: false, showCurrSymbol);
+                this.AddTotalRowAndAdvance(ref workSheet, ref startingRow, "Total: " + sectionName, section.SectionTotal, num, boldFont, true, false, showCurrSymbol);
                 if ((section.Order == 1 && !flag2) || section.Order == 6)
                 {
                     startingRow++;
-                    this.AddTotalRowAndAdvance(ref workSheet, ref startingRow, "Grand Total: Gross Profit", report.GrossProfit, num, boldFont, shortenSectionHeaderNameRow: false, applyBoldToAmount: true, showCurrSymbol);
+                    this.AddTotalRowAndAdvance(ref workSheet, ref startingRow, "Grand Total: Gross Profit", report.GrossProfit, num, boldFont, false, true, showCurrSymbol);
                 }
                 else if (section.Order == 3)
                 {
                     startingRow++;
-                    this.AddTotalRowAndAdvance(ref workSheet, ref startingRow, "Grand Total: Net Operating Income", report.NetOperatingIncome, num, boldFont, shortenSectionHeaderNameRow: false, applyBoldToAmount: true, showCurrSymbol);
+                    this.AddTotalRowAndAdvance(ref workSheet, ref startingRow, "Grand Total: Net Operating Income", report.NetOperatingIncome, num, boldFont, false, true, showCurrSymbol);
                 }
                 else if (section.Order == 7 || section.Order == 8)
                 {
@@ -563,7 +563,7 @@ namespace Domain.GalreTec
             if (flag)
             {
                 startingRow++;
-                this.AddTotalRowAndAdvance(ref workSheet, ref startingRow, "Grand Total: Net Income", report.NetIncome, num, boldFont, shortenSectionHeaderNameRow: false, applyBoldToAmount: true, showCurrSymbol);
+                this.AddTotalRowAndAdvance(ref workSheet, ref startingRow, "Grand Total: Net Income", report.NetIncome, num, boldFont, false, true, showCurrSymbol);
             }
             startingRow++;
             this.ConcludeWorkbook(ref memoryStream, ref excelEngine, ref workbook, ref workSheet);

@@ -1,6 +1,4 @@
-using Domain.Common;
 using MesaUtilities;
-using MesaUtilities.Interfaces;
 using Syncfusion.XlsIO;
 using System;
 using System.Collections.Generic;
@@ -40,7 +38,7 @@ namespace Domain.GalreTec
 
             string pieceOfName = "(PP)";
             if (comparePeriod == PLComparePeriods.PreviousYear) { pieceOfName = "(PY)"; }
-            if (comparePeriod == PLComparePeriods.YTD) { pieceOfName = "(YTD)"; }
+            if (comparePeriod == PLComparePeriods.YearToDate) { pieceOfName = "(YTD)"; }
 
             worksheet.Name = "Profit Loss Comparison Report";
             PrepareDownloadDetails(out contentType, out fileExt);

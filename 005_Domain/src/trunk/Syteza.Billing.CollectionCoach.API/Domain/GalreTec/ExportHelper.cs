@@ -60,7 +60,7 @@ namespace Domain.GalreTec
                 cell = worksheet.Range[currRow, count++];
                 AddAmountCellToRow(ref cell, valueLineItems != null ? valueLineItems.MonthlyPercentOfBudget : valueTotalLineItem.MonthlyPerOfBudTotal, String.Empty, boldFont, "P");
             }
-            else if (interval == Interval.Quarterly)
+            else if (interval == Interval.Quaterly)
             {
                 IRange cell = worksheet.Range[currRow, count++];
                 AddAmountCellToRow(ref cell, valueLineItems != null ? valueLineItems.QuarterlyActual : valueTotalLineItem.QuarterlyActualTotal, String.Empty, boldFont, "C");
@@ -509,7 +509,7 @@ namespace Domain.GalreTec
             {
                 MatterMetricDetail detail = report.Metrics[0].Details[i];
                 string headerTitle = "";
-                if (detail.DetailType == MatterMetricDetailType.Hours)
+                if (detail.DetailType == MatterMetricDetailType.BillableHours)
                 {//Separator row header is the separator value for title of Specific separators and the type for others
                     if (detail.SeparatorValue != null)
                     {
@@ -517,11 +517,11 @@ namespace Domain.GalreTec
                     }
                     else
                     {
-                        if (detail.SeparatorType == MatterMetricSeparatorType.TotalColumns)
+                        if (detail.SeparatorType == MatterMetricSeparatorType.Total)
                         {
                             headerTitle = "Total Hours";
                         }
-                        else if (detail.SeparatorType == MatterMetricSeparatorType.OtherColumns)
+                        else if (detail.SeparatorType == MatterMetricSeparatorType.Other)
                         {
                             headerTitle = "Other Hours";
                         }
@@ -538,11 +538,11 @@ namespace Domain.GalreTec
                     }
                     else
                     {
-                        if (detail.SeparatorType == MatterMetricSeparatorType.TotalColumns)
+                        if (detail.SeparatorType == MatterMetricSeparatorType.Total)
                         {
                             headerTitle = "Total Fees";
                         }
-                        else if (detail.SeparatorType == MatterMetricSeparatorType.OtherColumns)
+                        else if (detail.SeparatorType == MatterMetricSeparatorType.Other)
                         {
                             headerTitle = "Other Fees";
                         }
@@ -553,11 +553,11 @@ namespace Domain.GalreTec
                 }
                 else if (detail.DetailType == MatterMetricDetailType.Expenses)
                 {//Separator row header is the type for others
-                    if (detail.SeparatorType == MatterMetricSeparatorType.TotalColumns)
+                    if (detail.SeparatorType == MatterMetricSeparatorType.Total)
                     {
                         headerTitle = "Total Expenses";
                     }
-                    else if (detail.SeparatorType == MatterMetricSeparatorType.OtherColumns)
+                    else if (detail.SeparatorType == MatterMetricSeparatorType.Other)
                     {
                         headerTitle = "Other Expenses";
                     }
