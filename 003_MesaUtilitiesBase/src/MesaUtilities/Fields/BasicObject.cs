@@ -7,7 +7,7 @@ namespace MesaUtilities
     /// <summary>
     /// A CB object with the values of the fields asked for
     /// </summary>
-    public class BasicObject
+    public class BasicObject : IExportDataRow
     {
         public Guid ObjectId { get; set; }
         public int ObjectType { get; set; }
@@ -30,5 +30,7 @@ namespace MesaUtilities
         {
             return Fields?.FirstOrDefault(f => f != null && f.FieldId == fieldId)?.DisplayValue ?? string.Empty;
         }
+
+        List<IExportDataCell> IExportDataRow.Fields => Fields?.Cast<IExportDataCell>().ToList();
     }
 }
