@@ -174,5 +174,36 @@ namespace MesaUtilities.InvoiceModels
             }
             return NorleNiaBase.ParseString(value);
         }
+
+        public string ID { get; set; }
+        public Guid ProductId { get; set; }
+        public Guid User { get; set; }
+        public Guid VendorId { get; set; }
+        public Guid CheckId { get; set; }
+        public int? AccountId { get; set; }
+        public int InvoicePos { get; set; }
+        public bool IsFlatRate { get; set; }
+        public decimal ActualQuantity { get; set; }
+        public decimal ActualPrice { get; set; }
+        public DateTime StartTime { get; set; }
+        public DateTime EndTime { get; set; }
+        public BillingRateTypes RateType { get; set; }
+        public Guid SourceRateTableId { get; set; }
+
+        // The values of the line's grid cells, with the ones the user changed marked
+        public List<LineItemGridField> GridFields { get; set; } = new List<LineItemGridField>();
+
+        /// <summary>
+        /// A timer runs on the line while it has a start time and no end time
+        /// </summary>
+        public bool HasActiveTimer()
+        {
+            return StartTime != DateTime.MinValue && EndTime == DateTime.MinValue;
+        }
+
+        public LineItemModel Copy()
+        {
+            return (LineItemModel)MemberwiseClone();
+        }
     }
 }

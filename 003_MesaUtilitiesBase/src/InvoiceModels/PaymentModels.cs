@@ -29,6 +29,10 @@ namespace MesaUtilities.InvoiceModels
     /// </summary>
     public class BillPaymentOption
     {
+        public PaymentOptions Option { get; set; }
+        public string Name { get; set; }
+        public decimal MaxAmount { get; set; }
+        public bool CurrentBillOnly { get; set; }
     }
 
     /// <summary>

@@ -11,6 +11,7 @@ namespace MesaUtilities.InvoiceModels
         public bool IsRetainer { get; set; }
         public decimal TrustReplenishmentRequired { get; set; }
         public List<TrustTransactionLineItem> TransactionLineItems { get; set; }
+        public bool UseDefault { get; set; }
     }
 
     /// <summary>

@@ -450,7 +450,9 @@ namespace MesaUtilities
         [Description("Other")]
         Other = 4, 
         [Description("Trust Account")]
-        TrustAccount = 5
+        TrustAccount = 5,
+        [Description("Check")]
+        Checks = Check
     }
 
     public enum BillingProcessing

@@ -2,6 +2,7 @@ namespace Domain
 {
     using MesaUtilities;
     using Models;
+    using InvoiceModels = MesaUtilities.InvoiceModels;
     using System;
     using System.Collections.Generic;
 
@@ -67,7 +68,7 @@ namespace Domain
             bool allowTrustOverdraw = false,
             bool onlyValidate = false);
         Guid SaveCheckObject(CheckObjectModel checkModel, bool onlyValidate = false);
-        VendorModels.VendorBillPayment SaveVendorBillPaymentWithLocks(VendorModels.VendorBillPayment pcObject,
+        VendorBillPayment SaveVendorBillPaymentWithLocks(VendorBillPayment pcObject,
                                                     ref string errorMsg,
                                                     bool doNotSaveCheck = false,
                                                     bool onlyValidate = false);

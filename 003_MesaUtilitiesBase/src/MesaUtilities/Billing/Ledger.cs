@@ -12,5 +12,15 @@ namespace MesaUtilities
     /// </summary>
     public class RemittanceCopy
     {
+        public InvoiceModels.StatementOfAccount StatementOfAccount { get; set; }
+
+        public RemittanceCopy()
+        {
+        }
+
+        public RemittanceCopy(InvoiceModels.StatementOfAccount statementOfAccount)
+        {
+            StatementOfAccount = statementOfAccount;
+        }
     }
 }

@@ -5,5 +5,8 @@ namespace MesaUtilities
     /// </summary>
     public class PaymentProcessorSettings
     {
+        public bool Active { get; set; }
+        public PaymentProcessorAccountType AccountType { get; set; }
+        public GeneralPaymentSettings GeneralSettings { get; set; }
     }
 }

@@ -7,5 +7,6 @@ namespace MesaUtilities
     {
         public string Name { get; set; }
         public bool IsRetainer { get; set; }
+        public bool IsDefault { get; set; }
     }
 }

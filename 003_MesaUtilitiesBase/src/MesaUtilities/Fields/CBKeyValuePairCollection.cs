@@ -19,5 +19,13 @@ namespace MesaUtilities
         {
             Add(new CBKeyValuePair() { Key = key, Value = value });
         }
+
+        /// <summary>
+        /// Adds the value of a field, keyed by its field id
+        /// </summary>
+        public void Add(int objectType, int itemType, string value)
+        {
+            Add(NorleNiaBase.GetFieldId(objectType, itemType), value);
+        }
     }
 }

@@ -61,5 +61,18 @@ namespace MesaUtilities
             column.ValueAlign = valueAlign ?? column.ValueAlign;
             return column;
         }
+        public string GridFieldName { get; set; }
+        // the fields an AR report column shows on its invoice, payment and credit detail rows
+        public string InvoiceDetailFieldId { get; set; }
+        public string PaymentDetailFieldId { get; set; }
+        public string CreditDetailFieldId { get; set; }
+
+        public bool HasDetailFieldId
+        {
+            get
+            {
+                return !string.IsNullOrEmpty(InvoiceDetailFieldId) || !string.IsNullOrEmpty(PaymentDetailFieldId) || !string.IsNullOrEmpty(CreditDetailFieldId);
+            }
+        }
     }
 }

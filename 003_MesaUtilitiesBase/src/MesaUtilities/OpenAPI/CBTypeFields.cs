@@ -403,6 +403,11 @@ namespace MesaUtilities
         public const int ClosedBy = 1460; //not on UI yet
 
         #endregion Enums
+
+        // the invoice's date and a billing entry's class and category, as the bill screens name them
+        public const int CaseDate = InvoiceFields.IssueDate;
+        public const int Category = (int)ObjectField.Class;
+        public const int CaseCategory = ProductLineItemFields.CategoryId;
     }
     #endregion
 

@@ -24,5 +24,9 @@ namespace MesaUtilities
         public decimal FeeTotal { get; set; }
         public decimal ExpenseTotal { get; set; }
         public decimal BillTotal { get; set; }
+        public string Timekeeper { get; set; }
+        public string Attourney { get; set; }
+        public decimal Trust { get; set; }
+        public decimal Retainer { get; set; }
     }
 }

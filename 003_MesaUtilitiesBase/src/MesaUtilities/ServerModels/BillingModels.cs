@@ -118,6 +118,21 @@ namespace MesaUtilities
 
     public class Invoice
     {
+        public Guid InvoiceId { get; set; }
+        public string InvoiceNumber { get; set; }
+        public DateTime IssueDate { get; set; }
+        public decimal TotalAmount { get; set; }
+        public decimal PaymentsAmount { get; set; }
+        public decimal Balance { get; set; }
+        public bool IsPosted { get; set; }
+
+        /// <summary>
+        /// Item types of the invoice (object type 30) fields
+        /// </summary>
+        public enum Variable
+        {
+            TaxAmount = InvoiceFields.Tax
+        }
     }
 
     public class InvoiceEntryAggregate
@@ -148,10 +163,29 @@ namespace MesaUtilities
 
     public class PaymentCredit
     {
+        public Guid Id { get; set; }
+        public decimal Amount { get; set; }
+        public int AccountId { get; set; }
+        public string PaymentCreditType { get; set; }
+        public PaymentTypeCategories PaymentCreditTypeCategory { get; set; }
+        public decimal ConvenienceFee { get; set; }
+        public int ConvenienceFeeAccountId { get; set; }
+        public decimal ConvenienceFeeTax { get; set; }
+        public int ConvenienceFeeTaxAccountId { get; set; }
+        public decimal RefundedAmount { get; set; }
+        public Guid DepositId { get; set; }
+        public Guid? TrustBankTransferId { get; set; }
+        public Guid ReversalId { get; set; }
+        public Guid ReversalOf { get; set; }
+        public List<PaymentCreditDistribution> Distributions { get; set; } = new List<PaymentCreditDistribution>();
+        public List<PaymentUnallocated> PaymentsUnallocated { get; set; } = new List<PaymentUnallocated>();
     }
 
     public class PaymentDistributionAllocation
     {
+        public Guid Id { get; set; }
+        public Guid PaymentDistributionId { get; set; }
+        public decimal Amount { get; set; }
     }
 
     public class PaymentHistoryByInvoice
@@ -232,6 +266,20 @@ namespace MesaUtilities
 
     public class TrustBankTransferSaveModel
     {
+        public int AccountId { get; set; }
+        public int TrustBankAccountId { get; set; }
+        public int LiabilityAccountId { get; set; }
+        public int OperatingAccountId { get; set; }
+        public string Operation { get; set; }
+        public decimal Amount { get; set; }
+        public DateTime TransferDate { get; set; }
+        public List<Guid> TransactionIds { get; set; }
+        public string ReferenceNumber { get; set; }
+        public string PaymentType { get; set; }
+        public string PlaidTransactionId { get; set; }
+        public bool ToBePrinted { get; set; }
+        public string CheckMemo { get; set; }
+        public Guid ReversalOf { get; set; }
     }
 
     public class TrustReplenishment

@@ -75,6 +75,9 @@ namespace MesaUtilities
 
     public class PlaidMatchModel
     {
+        public string PlaidTransactionId { get; set; }
+        public int MatchedAccountId { get; set; }
+        public List<NameGuidType> CBObjects { get; set; }
     }
 
     public class PlaidTransactionExistsModel

@@ -9,6 +9,7 @@ namespace MesaUtilities
 
     public class ARReportPartialData
     {
+        public List<ARReportPartialRow> Rows { get; set; }
     }
 
     public class AccountingReportFilterSettingsList

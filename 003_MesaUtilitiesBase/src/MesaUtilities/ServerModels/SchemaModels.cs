@@ -13,6 +13,10 @@ namespace MesaUtilities
 
     public class CBFieldData
     {
+        public string FieldID { get; set; }
+        public int ItemType { get; set; }
+        public string DataType { get; set; }
+        public int LookupType { get; set; }
     }
 
     public class CBFormCell

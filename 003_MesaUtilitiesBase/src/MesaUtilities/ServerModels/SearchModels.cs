@@ -100,10 +100,20 @@ namespace MesaUtilities
 
     public class ObjectListRequest
     {
+        public List<Guid> ObjectIds { get; set; }
+        public int ObjectType { get; set; }
+        public List<int> Fields { get; set; }
+        public List<string> FieldIds { get; set; }
+        public List<ObjectField> PropertyFields { get; set; }
+        public Guid ResultsId { get; set; }
+        public int StartIndex { get; set; }
+        public int PageSize { get; set; }
+        public bool IncludeFieldInformation { get; set; }
     }
 
     public class ObjectListResult
     {
+        public List<BasicObject> Objects { get; set; }
     }
 
     public class ObjectSearchSettings

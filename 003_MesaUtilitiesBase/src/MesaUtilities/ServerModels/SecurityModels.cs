@@ -5,6 +5,17 @@ namespace MesaUtilities
 {
     public class BankAccountSecuritySettings
     {
+        public AccessRightsLevel Deposits { get; set; }
+        public AccessRightsLevel Disbursements { get; set; }
+
+        /// <summary>
+        /// Whether the user has at least the given level of the right
+        /// </summary>
+        public bool GetAccessRight(AccessRightType rightType, AccessRightsLevel level)
+        {
+            var granted = rightType == AccessRightType.Deposits ? Deposits : Disbursements;
+            return granted >= level;
+        }
     }
 
     public class CBUser

@@ -11,6 +11,8 @@ namespace MesaUtilities
         CreditCard = 3,
         Check = 4,
         Electronic = 5,
-        TrustAccount = 6
+        TrustAccount = 6,
+        Primary = Other,
+        TrustBankTransfer = TrustAccount
     }
 }

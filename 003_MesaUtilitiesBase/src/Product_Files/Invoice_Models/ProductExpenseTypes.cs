@@ -7,6 +7,10 @@ namespace MesaUtilities.InvoiceModels
         [Description("Hard Cost")]
         HardCost = 1,
         [Description("Soft Cost")]
-        SoftCost = 2
+        SoftCost = 2,
+        [Description("Hard Cost")]
+        Item = HardCost,
+        [Description("Soft Cost")]
+        Charge = SoftCost
     }
 }

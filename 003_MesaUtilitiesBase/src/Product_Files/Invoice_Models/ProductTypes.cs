@@ -7,6 +7,10 @@ namespace MesaUtilities.InvoiceModels
         [Description("Time")]
         Time = 1,
         [Description("Expense")]
-        Expense = 2
+        Expense = 2,
+        [Description("Time")]
+        Service = Time,
+        [Description("Expense")]
+        Item = Expense
     }
 }

@@ -11,6 +11,10 @@ namespace MesaUtilities.InvoiceModels
         [Description("Statement of Account")]
         StatementOfAccount,
         [Description("History Bill")]
-        HistoryBill
+        HistoryBill,
+        [Description("Open Items with Payments")]
+        OpenItems = OpenItemsWithPayment,
+        [Description("Invoice")]
+        Invoice = 5
     }
 }

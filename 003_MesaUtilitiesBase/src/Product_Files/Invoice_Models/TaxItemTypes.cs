@@ -8,5 +8,7 @@ namespace MesaUtilities.InvoiceModels
         Item = 1,
         [Description("Group")]
         Group = 2,
+        [Description("Payable To Tax Agency")]
+        PayableToTaxAgency = 3
     }
 }

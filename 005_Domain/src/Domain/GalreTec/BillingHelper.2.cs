@@ -9,7 +9,6 @@ namespace Domain.GalreTec
 
     public partial class BillingHelper : IBillingHelper
     {
-        private readonly ICBRequestManager _requestManager;
 
         public Guid MakeReversePayment(PaymentCredit payment, int billableObjectField, bool reverseConvFee)
         {
@@ -205,7 +204,7 @@ namespace Domain.GalreTec
             }
             if (pmtObj.PaymentsUnallocated.Count > 0)
             {
-                _requestManager.SavePaymentUnallocatedByPayment(pmtObj);
+                _requestManager.SavePaymentUnallocatedByPayment(pmtObj, true);
             }
 
             return reversedPmtId;

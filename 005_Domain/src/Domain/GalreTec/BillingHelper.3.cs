@@ -4,22 +4,8 @@ using System.Globalization;
 using System.Linq;
 using MesaUtilities;
 using MesaUtilities.VendorModels;
-using Torlaro.Models.Legacy;
-using CreatePDFClasses;
-using DocumentFormat.OpenXml;
-using DocumentFormat.OpenXml.Wordprocessing;
-using Domain.GalreTec.FilingMangement;
-using Domain.Handlers.DocProcessing;
 using System.Threading;
 using Newtonsoft.Json;
-using Domain.Business;
-using Domain.GalreTec.Reports;
-using Torlaro.Business.Modules;
-using Domain.Utilities;
-using MesaUtilities.ManageObjectPayment;
-using Torlaro.PaymentProcessing;
-using Torlaro.PaymentProcessing.Models.Stored;
-using Domain.GalreTec.EmailServices;
 using Models;
 
 namespace Domain.GalreTec
@@ -263,7 +249,7 @@ namespace Domain.GalreTec
 
             if (createObject)
             {
-                var cbData = _requestManager.SaveObject(objInfo, cbObjVals, onlyValidate: onlyValidate);
+                var cbData = _requestManager.SaveObject(objInfo, cbObjVals, false, onlyValidate: onlyValidate);
 
                 if (cbData != null)
                 {
@@ -317,11 +303,11 @@ namespace Domain.GalreTec
 
                         nameVar.Add(referenceNumberFields);
                         nameVar.Add(notesCbKeyValuePair);
-                        cbData = _requestManager.SaveObject(objInfo, nameVar, onlyValidate: onlyValidate);
+                        cbData = _requestManager.SaveObject(objInfo, nameVar, false, onlyValidate: onlyValidate);
                     }
                     else
                     {
-                        cbData = _requestManager.SaveObject(objInfo, cbObjVals, onlyValidate: onlyValidate);
+                        cbData = _requestManager.SaveObject(objInfo, cbObjVals, false, onlyValidate: onlyValidate);
                     }
 
                     if (objInfo.ObjectType == (int)CBConvert.ObjectType.VendorBillPayment && cbData != null)
@@ -331,7 +317,7 @@ namespace Domain.GalreTec
                 }
                 else
                 {
-                    var cbData = _requestManager.SaveObject(objInfo, cbObjVals, onlyValidate: onlyValidate);
+                    var cbData = _requestManager.SaveObject(objInfo, cbObjVals, false, onlyValidate: onlyValidate);
 
                     if (objInfo.ObjectType == (int)CBConvert.ObjectType.VendorBillPayment && cbData != null)
                     {
@@ -411,7 +397,7 @@ namespace Domain.GalreTec
                     Value = paymentDateToSave
                 });
                 sVarsDist.Add(new CBKeyValuePair { Key = "SkipAutoAllocation", Value = "True" });
-                var newDist = _requestManager.SaveObject(objType, sVarsDist, onlyValidate: onlyValidate);
+                var newDist = _requestManager.SaveObject(objType, sVarsDist, false, onlyValidate: onlyValidate);
 
                 if (!onlyValidate)
                 {
@@ -541,7 +527,7 @@ namespace Domain.GalreTec
                 allVars.Add((int)CBConvert.ObjectType.Check, (int)Check.Variable.VoidOf, voidOf.ToString());
             }
 
-            var cbObj = _requestManager.SaveObject(objType, allVars, onlyValidate: onlyValidate);
+            var cbObj = _requestManager.SaveObject(objType, allVars, false, onlyValidate: onlyValidate);
             var id = Guid.Empty;
             if (cbObj != null)
             {
@@ -582,7 +568,7 @@ namespace Domain.GalreTec
             }
 
 
-            var cbObj = _requestManager.SaveObject(objType, allVars, onlyValidate: onlyValidate);
+            var cbObj = _requestManager.SaveObject(objType, allVars, false, onlyValidate: onlyValidate);
             var id = Guid.Empty;
             if (cbObj != null)
             {

@@ -4,7 +4,6 @@ using System.Linq;
 
 using MesaUtilities;
 
-using Models.Infrastructure.Messaging;
 using Models;
 
 namespace Domain.GalreTec {
@@ -57,7 +56,7 @@ namespace Domain.GalreTec {
                     ObjectType = 17,
                     Fields = new List<int> { 1408, 1410, 
                         1414, 1235, 1417, 1111},
-                    PropertyFields = new List<ObjectField> { ObjectField.ID, ObjectField.Name, ObjectField.Description }
+                    PropertyFields = new List<ObjectField> { ObjectField.ObjectID, ObjectField.Name, ObjectField.Description }
                 };
 
                 //include the columns that were configured by the user for this grid in this request

@@ -1,23 +1,5 @@
 using MesaUtilities;
-using MesaUtilities.CBCommonModels;
-using MesaUtilities.Common;
-using MesaUtilities.EmailModels;
-using MesaUtilities.EntryModels;
-using MesaUtilities.EntryModels.Billing;
-using MesaUtilities.EntryModels.ClientIntake;
-using MesaUtilities.EntryModels.ClientIntake.Models;
-using MesaUtilities.EntryModels.Elmah;
-using MesaUtilities.EntryModels.TimeSheet;
-using MesaUtilities.FileLibraryModels;
 using MesaUtilities.InvoiceModels;
-using MesaUtilities.JSONModels;
-using MesaUtilities.MatterModels;
-using MesaUtilities.PortalModels;
-using MesaUtilities.PurchaseOrderModels;
-using MesaUtilities.RelatedObjectModels;
-using MesaUtilities.StaffModels;
-using MesaUtilities.TableViewModels;
-using MesaUtilities.TaskModels;
 using MesaUtilities.VendorModels;
 using System;
 using System.Collections.Generic;
@@ -27,16 +9,8 @@ using System.Reflection.Emit;
 using System.ServiceModel;
 using System.Web;
 using System.Web.Hosting;
-using Torlaro.FileSystem.Data;
-using Models.ApiRequestModels;
-using Models.ApiResultModels;
-using Models.RequestModels;
-using Models.ResultModels;
-using Models.Stripe;
-using MesaUtilities.SecurityModels;
 using Newtonsoft.Json;
 using RestSharp;
-using Stripe;
 
 namespace Domain.GalreTec
 {

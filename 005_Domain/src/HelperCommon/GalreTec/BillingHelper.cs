@@ -2,7 +2,6 @@ using MesaUtilities;
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using MesaUtilities.Enums;
 using MesaUtilities.InvoiceModels;
 
 

@@ -4,13 +4,10 @@ using System.Linq;
 
 using RestSharp;
 using Newtonsoft.Json;
-using Models.AgreementModels;
-using Models.Billing;
 using MesaUtilities;
 using MesaUtilities.InvoiceModels;
 using MesaUtilities.VendorModels;
 using Domain;
-using Models.Infrastructure.Messaging;
 using Models;
 
 namespace Domain.GalreTec

@@ -440,7 +440,19 @@ namespace MesaUtilities
         RefundReversal,
 
         [Description("Reversal of Transfer")]
-        TransferReversal
+        TransferReversal,
+        [Description("Deposit")]
+        Deposit_Check = Deposit,
+        [Description("Disburse Funds")]
+        Transfer_Out = Disburse,
+        [Description("Reversal of Disburse Funds")]
+        Checks_and_Transfers = DisburseReversal,
+        [Description("Reversal of Deposit")]
+        Deposit_Reversal = DepositReversal,
+        [Description("Transfer")]
+        TransferBetweenTrustLedger = Transfer,
+        [Description("Apply Payment To Invoice")]
+        TrustToBilling = ApplyToInvoice
     }
 
     public enum UploadFileType

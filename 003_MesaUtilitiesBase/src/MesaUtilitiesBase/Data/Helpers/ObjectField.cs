@@ -77,6 +77,8 @@ namespace MesaUtilities
         /// <summary>
         /// 1026
         /// </summary>
-        Name = 1026
+        Name = 1026,
+        Description = GenericFields.Description,
+        EmailAddress = EmailAddressFields.EmailAddress
     }
 }

@@ -8,6 +8,9 @@ namespace MesaUtilities
         None = 0,
         Outstanding = 1,
         CurrentInvoice = 2,
-        Custom = 4
+        Custom = 4,
+        OutstandingBalance = Outstanding,
+        CurrentCharges = CurrentInvoice,
+        OtherAmount = Custom
     }
 }

@@ -3,7 +3,9 @@ using System.Collections.Generic;
 using System.Globalization;
 using System.Linq;
 using System.Threading.Tasks;
+using Mesa;
 using MesaUtilities;
+using InvoiceModels = MesaUtilities.InvoiceModels;
 using Models;
 
 namespace Domain.GalreTec

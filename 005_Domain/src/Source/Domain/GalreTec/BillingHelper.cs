@@ -4,12 +4,10 @@ using System;
 using System.Collections.Generic;
 using System.Globalization;
 using MesaUtilities.InvoiceModels;
-using Pelvira.Utilities;
+using Invoice = MesaUtilities.InvoiceDetailsField;
 using System.Data;
 using MesaUtilities.VendorModels;
 using System.Linq;
-using MesaUtilities.PlaidModels;
-using MesaUtilities.EmailHelpers;
 
 namespace Domain.GalreTec
 {
@@ -19,7 +17,7 @@ namespace Domain.GalreTec
         private TimeSpan _totalTime;
         private BillingHelperSettings _settings;
         private int _billableObjectType;
-        public BillingHelper(ICBRequestManager requestManager, CBInfo cbSettings)
+        public BillingHelper(ICBRequestManager requestManager, CBInfo cbSettings = null)
         {
             _requestManager = requestManager;
             InitBillingHelper(cbSettings);
@@ -266,7 +264,7 @@ namespace Domain.GalreTec
 
                 CBObjectInfo cbInfo = new CBObjectInfo { ObjectId = NorleNiaBase.ParseString(invoiceId), ObjectType = (int)CBTableEnum.Invoice };
 
-                _requestManager.SaveObject(cbInfo, fieldValues);
+                _requestManager.SaveObject(cbInfo, fieldValues, false);
                 return "";
             }
             else
@@ -312,7 +310,7 @@ namespace Domain.GalreTec
 
                 CBObjectInfo cbInfo = new CBObjectInfo { ObjectId = NorleNiaBase.ParseString(invoiceId), ObjectType = (int)CBTableEnum.Invoice };
 
-                _requestManager.SaveObject(cbInfo, fieldValues);
+                _requestManager.SaveObject(cbInfo, fieldValues, false);
                 return "";
             }
             else
@@ -567,9 +565,9 @@ namespace Domain.GalreTec
             Guid lineItemGuid = NorleNiaBase.ParseGuid(lineItem.ID);
 
             // setup our collection
-            var saveFields = GetAllLineItemFields(invoiceId, vendorBillId, checkGuid, lineItem);
+            var saveFields = GetChangedLineItemFields(invoiceId, vendorBillId, checkGuid, lineItem);
 
-            var serverReturn = _requestManager.SaveObject(objectData, saveFields, pausedCalcResultId: pausedCalcResultId,
+            var serverReturn = _requestManager.SaveObject(objectData, saveFields, false, pausedCalculationResultsId: pausedCalcResultId,
                 onlyValidate: onlyValidate);
 
             if (!onlyValidate && serverReturn != null)

@@ -1,14 +1,7 @@
-using Domain.Models.CbdataObjects;
 using MesaUtilities;
-using MesaUtilities.ApplyTransactions;
-using MesaUtilities.ApplyTransactionsRequest;
-using MesaUtilities.ApplyTransactionsRequest.Screens.Invoice;
 using MesaUtilities.InvoiceModels;
-using MesaUtilities.Sales;
-using MesaUtilities.TrustLedger;
 using MesaUtilities.VendorModels;
 using Models;
-using Models.CbdataObjects;
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -711,7 +704,7 @@ namespace Domain.GalreTec
                 Value = productModel.LEDESCode
             });
 
-            return _requestManager.SaveObject(objInfo, fieldsToSave);
+            return _requestManager.SaveObject(objInfo, fieldsToSave, false);
         }
 
         public CBObjectData SaveTaxItem(TaxItemModel taxItemModel)
@@ -775,7 +768,7 @@ namespace Domain.GalreTec
                 Value = taxItemModel.Type.ToString()
             });
 
-            return _requestManager.SaveObject(objInfo, fieldsToSave);
+            return _requestManager.SaveObject(objInfo, fieldsToSave, false);
         }
 
         #endregion

@@ -1,7 +1,5 @@
 using Mesa;
 using MesaUtilities;
-using MesaUtilities.AccountModels;
-using MesaUtilities.CaseModels;
 using MesaUtilities.InvoiceModels;
 using System;
 using System.Collections.Generic;
@@ -156,7 +154,7 @@ namespace Domain.GalreTec
 
             if (isNew)
             {
-                var data = _requestManager.SaveObject(objectInfo, fieldVals);
+                var data = _requestManager.SaveObject(objectInfo, fieldVals, false);
 
                 if (data != null)
                 {
@@ -194,7 +192,7 @@ namespace Domain.GalreTec
                         Value = item.Amount.ToString(CultureInfo.InvariantCulture)
                     });
 
-                    var data = _requestManager.SaveObject(distObjectInfo, distfieldVals);
+                    var data = _requestManager.SaveObject(distObjectInfo, distfieldVals, false);
                     item.Id = NorleNiaBase.ParseGuid(data.ID);
                 }
 
@@ -232,11 +230,11 @@ namespace Domain.GalreTec
 
                 if (!isNew)
                 {
-                    _requestManager.SaveObject(objectInfo, fieldVals);
+                    _requestManager.SaveObject(objectInfo, fieldVals, false);
                 }
                 else
                 {
-                    _requestManager.SaveObject(objectInfo, fieldVals);
+                    _requestManager.SaveObject(objectInfo, fieldVals, false);
                 }
             }
 
@@ -575,7 +573,7 @@ namespace Domain.GalreTec
             }
 
             // Get all of the bills on the matter in chronological order
-            var bills = _requestManager.GetInvoicesByMatter(matterId, statementType, startEntryDate: startEntryDate, endEntryDate: endEntryDate).ToArray();
+            var bills = _requestManager.GetInvoicesByMatter(matterId, statementType, minDate: startEntryDate, maxDate: endEntryDate).ToArray();
 
             // This only works for the prebill template
             // Incorporate the latest values from the invoice model since there may be some changes to the invoice that have not been posted yet such as a possible payoff
@@ -601,7 +599,7 @@ namespace Domain.GalreTec
             var invoices = new List<MesaUtilities.Invoice>();
 
             //This is based on whether use prebills is enabled so that the new prebills show up here
-            if (_requestManager.GetServerSettingBool(MesaSysSettingsKeys.UsePrebills))
+            if (_requestManager.GetServerSettingBool(MesaSysSettingsKeys.UsePrebills, false))
             {
                 // Include posted prebills aswell so that new prebills can be generated if new work is added a second time and so they do not get stuck at the bottom of the page
                 invoices.AddRange(bills.ToList<MesaUtilities.Invoice>().Where(x => x.IsPosted || (invoiceModel != null && x.InvoiceId == invoiceModel.InvoiceId)));
