@@ -201,6 +201,7 @@ namespace CBServer
                 var key = (string)kv["Key"];
                 var valueToken = kv["Value"];
                 var value = valueToken == null || valueToken.Type == JTokenType.Null ? null : valueToken.ToString();
+                if (!string.IsNullOrEmpty(key) && char.IsLetter(key[0])) continue; // a named flag (e.g. SkipAutoAllocation), not a field
                 if (!Wire.TryParseFieldId(key, objectType, out var fieldObjectType, out var itemType))
                 {
                     errors.Add($"Field id '{key}' is not of the form objectType:itemType.");

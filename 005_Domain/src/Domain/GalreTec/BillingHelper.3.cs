@@ -208,7 +208,7 @@ namespace Domain.GalreTec
             }
 
             //If not a credit because we always need this value when saving a credit
-            cbObjVals.Add(new CBKeyValuePair { Key = NorleNiaBase.GetFieldId((int)CBConvert.ObjectType.VendorBill, (int)VendorBillPayment.Variable.VendorId), Value = pcObject.VendorId.ToString() });
+            cbObjVals.Add(new CBKeyValuePair { Key = NorleNiaBase.GetFieldId(objInfo.ObjectType, (int)VendorBillPayment.Variable.VendorId), Value = pcObject.VendorId.ToString() });
 
             if (!pcObject.IsCredit || (pcObject.IsCredit && pcObject.IsCashBasis == false && pcObject.AccountId != -999))
             {

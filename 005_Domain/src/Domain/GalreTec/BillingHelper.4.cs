@@ -55,7 +55,7 @@ namespace Domain.GalreTec {
                     PageSize = pageSize,
                     ObjectType = 17,
                     Fields = new List<int> { 1408, 1410, 
-                        1414, 1235, 1417, 1111},
+                        1414, 1235, 1417, 1111, 1000242},
                     PropertyFields = new List<ObjectField> { ObjectField.ObjectID, ObjectField.Name, ObjectField.Description }
                 };
 

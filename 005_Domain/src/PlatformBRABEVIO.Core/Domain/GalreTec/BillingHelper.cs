@@ -223,7 +223,7 @@ namespace Domain.GalreTec
         {
             Dictionary<Guid, ARColumns> rows = new Dictionary<Guid, ARColumns>();
 
-            while (startIndex < viewByRowCount)
+            while (startIndex <= viewByRowCount)
             {
                 List<ARReportData> reportData = this.GetARReportData(invoicePaymentResultSetId, viewByResultSetId, viewByRowCount, startIndex, pageSize, paymentClientType, viewByObjectType, viewMode, endDate, gridSettings, showDetails);
                 rows = this.ProcessARReportRows(reportData, showDetails, listOfTags, viewMode, rows, gridSettings.IsClientGridMatterDetailMode);
