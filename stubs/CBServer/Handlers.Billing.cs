@@ -65,7 +65,7 @@ namespace CBServer
 
         private JObject Field(string fieldId, int itemType, string value)
         {
-            return new JObject { { "DataValue", value }, { "DisplayValue", _store.DisplayValue(value) }, { "FieldId", fieldId }, { "ItemType", itemType } };
+            return new JObject { { "DataValue", Text(value) }, { "DisplayValue", Text(_store.DisplayValue(value)) }, { "FieldId", fieldId }, { "ItemType", itemType } };
         }
 
         /// <summary>Set_UploadResultSet: [ids] -> [new resultsId], or [resultsId, ids] -> [row count] (ids appended).</summary>
@@ -141,7 +141,7 @@ namespace CBServer
                 { "ID", entry.Id.ToString() },
                 { "Class", int.TryParse(Value(entry, ClassItem), out var c) ? c : 0 },
                 { "Date", Wire.MsDateString(ParseDate(Value(entry, EntryDate)) ?? DateTime.MinValue) },
-                { "Description", Value(entry, Description) },
+                { "Description", Text(Value(entry, Description)) },
                 { "Quantity", _store.Amount(entry, EntryQuantity) },
                 { "Price", _store.Amount(entry, EntryPrice) },
                 { "Total", _store.Amount(entry, EntryTotal) },
@@ -332,8 +332,8 @@ namespace CBServer
             return Reply(payment.Id, "");
         }
 
-        /// <summary>Get_GetPaymentsUnallocated: [paymentId, clientId, matterId] -> [PaymentUnallocated[]] of the payment.</summary>
-        [WireMethod("Get_GetPaymentsUnallocated")]
+        /// <summary>Crm_GetPaymentsUnallocated: [paymentId, clientId, matterId] -> [PaymentUnallocated[]] of the payment.</summary>
+        [WireMethod("Crm_GetPaymentsUnallocated")]
         private JToken[] GetGetPaymentsUnallocated(RequestContext ctx)
         {
             var paymentId = ctx.Guid(0);
@@ -469,6 +469,8 @@ namespace CBServer
         #region Helpers
 
         private static string Value(StoredObject obj, int itemType) => obj.Values.TryGetValue(itemType, out var v) ? v : null;
+
+        private static JToken Text(string s) => s == null ? JValue.CreateNull() : new JValue(s);
 
         private static string Money(decimal d) => d.ToString(CultureInfo.InvariantCulture);
 

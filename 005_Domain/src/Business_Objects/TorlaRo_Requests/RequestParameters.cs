@@ -40,7 +40,7 @@ namespace Domain
 
         private static object ToWireValue( object value )
         {
-            if ( value is IEnumerable && !( value is string ) && !( value is object[] ) )
+            if ( value is IEnumerable && !( value is string ) && value.GetType() != typeof( object[] ) )
             {
                 return ( (IEnumerable)value ).Cast<object>().Select( ToWireValue ).ToArray();
             }
