@@ -119,14 +119,15 @@ namespace CBServer
 
         /// <summary>
         /// Get_GetInvoiceModelDetails: [invoiceId, additionalFields, moreFieldIds, groupPayments, invoiceMoreFieldIds, forPrint, getDocument]
-        /// -> [InvoiceModel] with the invoice's totals and its line items (billing entries whose invoice field names it).
+        /// -> [InvoiceModel] with the invoice's totals and its line items (billing entries whose invoice field names it) with the columns' values.
         /// </summary>
         [WireMethod("Get_GetInvoiceModelDetails")]
         private JToken[] GetGetInvoiceModelDetails(RequestContext ctx)
         {
             var invoiceId = ctx.Guid(0);
             var invoice = invoiceId.HasValue ? _store.GetObject(invoiceId.Value) : null;
-            var lines = invoiceId.HasValue ? _store.Find(32, EntryInvoice, invoiceId.Value.ToString()).Select(LineItem).ToList() : new List<JObject>();
+            var columns = Ints(new JArray((ctx.Arg(1) as JArray ?? new JArray()).Select(c => c["ItemType"])));
+            var lines = invoiceId.HasValue ? _store.Find(32, EntryInvoice, invoiceId.Value.ToString()).Select(e => LineItem(e, columns)).ToList() : new List<JObject>();
             return Reply(Wire.Dto("InvoiceModel", "MesaUtilities.InvoiceModels",
                 ("InvoiceId", invoiceId ?? Guid.Empty),
                 ("IsPosted", invoice != null && ParseBool(Value(invoice, InvoiceIsPosted), false)),
@@ -134,7 +135,8 @@ namespace CBServer
                 ("LineItems", new JArray(lines))));
         }
 
-        private JObject LineItem(StoredObject entry)
+        // a line item with the values of the grid's columns (item types) as its additional fields
+        private JObject LineItem(StoredObject entry, List<int> columns)
         {
             return new JObject
             {
@@ -147,7 +149,8 @@ namespace CBServer
                 { "Total", _store.Amount(entry, EntryTotal) },
                 { "InvoiceId", Value(entry, EntryInvoice) ?? Guid.Empty.ToString() },
                 { "ProductId", Value(entry, EntryProduct) ?? Guid.Empty.ToString() },
-                { "LinkedObjectId", (entry.ParentId ?? Guid.Empty).ToString() }
+                { "LinkedObjectId", (entry.ParentId ?? Guid.Empty).ToString() },
+                { "AdditionalFields", new JArray(columns.Select(c => Field("32:" + c, c, Value(entry, c)))) }
             };
         }
 

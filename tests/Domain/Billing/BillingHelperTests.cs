@@ -23,6 +23,7 @@ namespace Tests.Domain.Billing
             _fixture = fixture;
             _store = fixture.Server.Store;
             _store.SetServerSetting("InvoiceBillableLookup", "1000151");
+            _store.SetServerSetting("BillEntrySortFirst", "3252");
             lock (_store.SyncRoot)
             {
                 foreach (var type in new[] { 3, 32, 53, 56, 57, 59, 61 })
