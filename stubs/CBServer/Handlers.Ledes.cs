@@ -66,7 +66,7 @@ namespace CBServer
             if (invoice == null || invoice.ObjectType != 30)
                 throw new CBServerException(ErrorCodes.NotFound, $"Invoice {invoiceId} not found.");
 
-            var lineColumns = ColumnFieldIds(ctx.Arg(1));
+            var lineColumns = ColumnFieldIds(ctx.Arg(1), 32);
             var lines = _store.GetObjects(32).Where(o => _store.GetLinkedObject(o, 3230)?.Id == invoiceId)
                 .Select(o => LineItemDto(o, invoiceId, lineColumns)).ToList();
 
@@ -84,6 +84,8 @@ namespace CBServer
 
             return Reply(Wire.Dto("InvoiceModel", "MesaUtilities.InvoiceModels",
                 ("InvoiceId", invoiceId),
+                ("IsPosted", FieldFlag(invoice, 3009)),
+                ("InvoiceGridSettings", new JObject { { "Columns", new JArray() } }),
                 ("InvoiceName", invoice.Name),
                 ("InvoiceNumber", FieldText(invoice, 3001)),
                 ("IssueDate", FieldText(invoice, 3002)),
@@ -94,11 +96,12 @@ namespace CBServer
                 ("Interest", FieldNumber(invoice, 3080)),
                 ("IsFlatRateTaxable", FieldFlag(invoice, 3099)),
                 ("BillToInfo", billTo),
-                ("AdditionalFields", FieldDtos(invoice, ColumnFieldIds(ctx.Arg(4)))),
+                ("AdditionalFields", FieldDtos(invoice, ColumnFieldIds(ctx.Arg(4), 30))),
                 ("LineItems", lines)));
         }
 
-        // A billing entry as a LineItemModel; Class is field 3254 (1 time, 2 expense), the total quantity x price + adjustment
+        // A billing entry as a LineItemModel linked to its matter; Class is field 2 or 3254 (1 time, 2 expense), the total
+        // field 3251 or else quantity x price + adjustment
         private JObject LineItemDto(StoredObject line, Guid invoiceId, List<string> columns)
         {
             var quantity = FieldNumber(line, 3201);
@@ -109,16 +112,18 @@ namespace CBServer
             var activity = _store.GetLinkedObject(line, 3268);
             Guid.TryParse(FieldText(line, 3276) ?? "", out var vendorId);
             return Wire.Dto("LineItemModel", "MesaUtilities.InvoiceModels",
+                ("ID", line.Id.ToString()),
                 ("InvoiceId", invoiceId),
-                ("LinkedObjectId", line.Id),
-                ("Class", (int)FieldNumber(line, 3254, 1)),
+                ("LinkedObjectId", line.ParentId ?? Guid.Empty),
+                ("ProductId", product?.Id ?? Guid.Empty),
+                ("Class", (int)FieldNumber(line, 2, FieldNumber(line, 3254, 1))),
                 ("Date", DateTime.Parse(FieldText(line, 3252) ?? "0001-01-01", CultureInfo.InvariantCulture)),
                 ("Description", FieldText(line, 1211)),
                 ("Quantity", quantity),
                 ("Price", price),
                 ("FlatRateAdjustment", adjustment),
                 ("Adjustment", adjustment),
-                ("Total", Math.Round(quantity * price, 2, MidpointRounding.AwayFromZero) + adjustment),
+                ("Total", FieldNumber(line, 3251, Math.Round(quantity * price, 2, MidpointRounding.AwayFromZero) + adjustment)),
                 ("IsTaxable", FieldFlag(line, 3203)),
                 ("IsNonBillable", FieldFlag(line, 3255)),
                 ("HideFromInvoice", FieldFlag(line, 3256)),
@@ -138,26 +143,6 @@ namespace CBServer
                 ("AdditionalFields", FieldDtos(line, columns)));
         }
 
-        /// <summary>
-        /// Get_ObjectListRequest: [ObjectListRequest{ObjectIds, ObjectType, Fields, FieldIds}] -> [ObjectListResult{Objects}]:
-        /// the objects of that type among the ids, each with the values of the field ids (and item types) asked for.
-        /// </summary>
-        [WireMethod("Get_ObjectListRequest")]
-        private JToken[] GetObjectListRequest(RequestContext ctx)
-        {
-            if (!(ctx.Arg(0) is JObject request))
-                throw new CBServerException(ErrorCodes.BadParameter, "Get_ObjectListRequest: parameter 0 is not an ObjectListRequest.");
-            var objectType = (int?)request["ObjectType"] ?? 0;
-            var fieldIds = ((request["FieldIds"] as JArray) ?? new JArray()).Select(t => (string)t)
-                .Union(((request["Fields"] as JArray) ?? new JArray()).Select(t => ((int)t).ToString(CultureInfo.InvariantCulture))).ToList();
-            var objects = ((request["ObjectIds"] as JArray) ?? new JArray())
-                .Select(t => _store.GetObject(Guid.Parse((string)t)))
-                .Where(o => o != null && (objectType == 0 || o.ObjectType == objectType))
-                .Select(o => Wire.Dto("BasicObject", "MesaUtilities", ("ObjectId", o.Id), ("ObjectType", o.ObjectType), ("Fields", FieldDtos(o, fieldIds))))
-                .ToList();
-            return Reply(Wire.Dto("ObjectListResult", "MesaUtilities", ("Objects", objects)));
-        }
-
         private List<JObject> FieldDtos(StoredObject obj, IEnumerable<string> fieldIds)
         {
             return fieldIds.Select(id =>
@@ -167,9 +152,11 @@ namespace CBServer
             }).ToList();
         }
 
-        private static List<string> ColumnFieldIds(JToken columns)
+        // the columns' field ids; a column named only by its item type is a field of the given object type
+        private static List<string> ColumnFieldIds(JToken columns, int objectType)
         {
-            return ((columns as JArray) ?? new JArray()).OfType<JObject>().Select(c => (string)c["FieldId"]).Where(f => !string.IsNullOrEmpty(f)).ToList();
+            return ((columns as JArray) ?? new JArray()).OfType<JObject>().Select(c => (string)c["FieldId"] ?? ((int?)c["ItemType"] > 0 ? objectType + ":" + c["ItemType"] : null))
+                .Where(f => !string.IsNullOrEmpty(f)).ToList();
         }
 
         private string FieldText(StoredObject obj, int itemType) => obj == null ? null : _store.GetFieldValue(obj.Id, itemType);

@@ -11,24 +11,40 @@ namespace MesaUtilities
     {
         public Guid ObjectId { get; set; }
         public int ObjectType { get; set; }
-        public List<BasicField> Fields { get; set; }
+        public string Name { get; set; }
+        public List<BasicField> Fields { get; set; } = new List<BasicField>();
 
-        /// <summary>The stored value of a field asked for by its item type ("" when it was not returned)</summary>
+        /// <summary>
+        /// The field with the item type (or field id) asked for, or null
+        /// </summary>
+        public BasicField GetField(int itemType)
+        {
+            return Fields?.FirstOrDefault(f => f != null && f.ItemType == itemType);
+        }
+
+        public BasicField GetField(string fieldId)
+        {
+            return Fields?.FirstOrDefault(f => f != null && f.FieldId == fieldId);
+        }
+
         public string GetDataValue(int itemType)
         {
-            return Fields?.FirstOrDefault(f => f != null && f.ItemType == itemType)?.DataValue ?? string.Empty;
+            return GetField(itemType)?.DataValue;
         }
 
-        /// <summary>The stored value of a field asked for by its field id ("objectType:itemType" or a chain of them)</summary>
         public string GetDataValue(string fieldId)
         {
-            return Fields?.FirstOrDefault(f => f != null && f.FieldId == fieldId)?.DataValue ?? string.Empty;
+            return GetField(fieldId)?.DataValue;
         }
 
-        /// <summary>The displayed value of a field asked for by its field id (a linked object's name for a lookup)</summary>
+        public string GetDisplayValue(int itemType)
+        {
+            return GetField(itemType)?.DisplayValue;
+        }
+
         public string GetDisplayValue(string fieldId)
         {
-            return Fields?.FirstOrDefault(f => f != null && f.FieldId == fieldId)?.DisplayValue ?? string.Empty;
+            return GetField(fieldId)?.DisplayValue;
         }
 
         List<IExportDataCell> IExportDataRow.Fields => Fields?.Cast<IExportDataCell>().ToList();

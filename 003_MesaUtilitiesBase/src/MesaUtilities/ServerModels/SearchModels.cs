@@ -117,6 +117,11 @@ namespace MesaUtilities
         public int ObjectType { get; set; }
         public List<int> Fields { get; set; }
         public List<string> FieldIds { get; set; }
+        public List<ObjectField> PropertyFields { get; set; }
+        public Guid ResultsId { get; set; }
+        public int StartIndex { get; set; }
+        public int PageSize { get; set; }
+        public bool IncludeFieldInformation { get; set; }
     }
 
     public class ObjectListResult
