@@ -140,7 +140,7 @@ namespace CBServer
 
         /// <summary>
         /// Get_ObjectListRequest: [ObjectListRequest{ObjectIds, ObjectType, Fields, FieldIds}] -> [ObjectListResult{Objects}]:
-        /// the objects of that type among the ids, each with the values of the field ids (and item types) asked for.
+        /// the objects of that type among the ids (no ids: the page of the result set ResultsId, Handlers.Rest.cs), each with the values of the field ids (and item types) asked for.
         /// </summary>
         [WireMethod("Get_ObjectListRequest")]
         private JToken[] GetObjectListRequest(RequestContext ctx)
@@ -150,8 +150,8 @@ namespace CBServer
             var objectType = (int?)request["ObjectType"] ?? 0;
             var fieldIds = ((request["FieldIds"] as JArray) ?? new JArray()).Select(t => (string)t)
                 .Union(((request["Fields"] as JArray) ?? new JArray()).Select(t => ((int)t).ToString(CultureInfo.InvariantCulture))).ToList();
-            var objects = ((request["ObjectIds"] as JArray) ?? new JArray())
-                .Select(t => _store.GetObject(Guid.Parse((string)t)))
+            var objects = RequestedIds(request)
+                .Select(_store.GetObject)
                 .Where(o => o != null && (objectType == 0 || o.ObjectType == objectType))
                 .Select(o => Wire.Dto("BasicObject", "MesaUtilities", ("ObjectId", o.Id), ("ObjectType", o.ObjectType), ("Fields", FieldDtos(o, fieldIds))))
                 .ToList();

@@ -607,6 +607,8 @@ namespace MesaUtilities
         Minimum,
         Sum,
         None,
+        Distinct,
+        UniqueDistinct,
     }
     public enum CBChartRoles
     {
@@ -691,11 +693,11 @@ namespace MesaUtilities
     public enum ChartDateFrequency
     {
         None = -1,
-        Daily = 0,
-        Weekly,
-        Monthly,
-        Quarterly,
-        Yearly,
+        Day = 0,
+        Week,
+        Month,
+        Quarter,
+        Year,
     }
 
     /// <summary>The status of a document/paper with respect to whether it, or it's container, is Shared and/or has the Client Portal enabled.</summary>
@@ -893,31 +895,31 @@ namespace MesaUtilities
 
     public enum FusionChartsType
     {
-        InValid = 0,
+        Default = 0,
         [Description("area2d")]
-        Area,
+        Area2D,
         [Description("msarea")]
-        AreaMulti,
+        MSArea,
         [Description("bar2d")]
-        Bar,
+        Bar2D,
         [Description("msbar2d")]
-        BarMulti,
+        MSBar2D,
         [Description("boxandwhisker2d")]
         BoxAndWhisker,
         [Description("column2d")]
-        Column,
+        Column2D,
         [Description("mscolumn2d")]
-        ColumnMulti,
+        MSColumn2D,
         [Description("doughnut2d")]
-        Doughnut,
+        Doughnut2D,
         [Description("funnel")]
         Funnel,
         [Description("line")]
         Line,
         [Description("msline")]
-        LineMulti,
+        Msline,
         [Description("pie2d")]
-        Pie,
+        Pie2D,
         [Description("pyramid")]
         Pyramid,
         [Description("radar")]
@@ -925,39 +927,43 @@ namespace MesaUtilities
         [Description("scrollarea2d")]
         ScrollArea,
         [Description("scrollbar2d")]
-        ScrollBar,
+        ScrollBar2D,
         [Description("scrollcolumn2d")]
-        ScrollColumn,
+        ScrollColumn2D,
         [Description("scrollline2d")]
-        ScrollLine,
+        ScrollLine2D,
         [Description("scrollstackedbar2d")]
-        ScrollStackedBar,
+        ScrollStackedBar2D,
         [Description("scrollstackedcolumn2d")]
-        ScrollStackedColumn,
+        ScrollStackedColumn2D,
         [Description("scrollmsstackedcolumn2d")]
-        ScrollStackedColumnMulti,
+        ScrollMSStackedColumn2D,
         [Description("spline")]
         Spline,
         [Description("msspline")]
-        SplineMulti,
+        Msspline,
         [Description("splinearea")]
         SplineArea,
         [Description("mssplinearea")]
-        SplineAreaMulti,
+        MSSplineArea,
         [Description("stackedarea2d")]
-        StackedArea,
+        StackedArea2D,
         [Description("stackedbar2d")]
-        StackedBar,
+        StackedBar2D,
         [Description("stackedcolumn2d")]
-        StackedColumn,
+        StackedColumn2D,
         [Description("msstackedcolumn2d")]
-        StackedColumnMulti,
+        MSStackedColumn2D,
         [Description("table")]
         Table,
         [Description("basicreport")]
         BasicReport,
         [Description("msline")]
-        MultiSeriesLine
+        MultiSeriesLine,
+        [Description("pie3d")]
+        Pie3D,
+        [Description("scrollcombidy2d")]
+        ScrollCombiDY2D
     }
 
     public enum GLBudgetingSectionNames

@@ -159,7 +159,7 @@ namespace Domain.GalreTec
                 listResults = _requestManager.GetObjectsByFieldsAndValues(
                     objectTypeForSearch,
                     params1,
-                    SearchType.In,
+                    SearchType.OR,
                     objectType);
             }
 
@@ -265,7 +265,7 @@ namespace Domain.GalreTec
                 sq = new StoredQuery()
                 {
                     ObjectType = objectType,
-                    LogicalOperator = LogicalOperator.And,
+                    LogicalOperator = LogicalOperator.All,
                     ActiveStatusFilter = ActiveObjects.Active,
                     Conditions = new List<SearchCondition>()
                 };
@@ -311,7 +311,7 @@ namespace Domain.GalreTec
                 {
                     tempSC = new SearchCondition()
                     {
-                        LogicalOperator = LogicalOperator.And,
+                        LogicalOperator = LogicalOperator.All,
                         Operator = SearchOperatorType.Contains,
                         SearchValue = x.SearchValue,
                         Field = new SearchField()

@@ -1,3 +1,7 @@
+using System;
+using System.IO;
+using System.ServiceModel;
+
 namespace MesaUtilities
 {
     /// <summary>
@@ -17,8 +21,17 @@ namespace MesaUtilities
     /// <summary>
     /// A file, or a chunk of it, sent to the streaming service
     /// </summary>
+    [MessageContract]
     public class StreamingUpload
     {
+        [MessageHeader]
+        public Guid SessionId { get; set; }
+        [MessageHeader]
+        public string FilePath { get; set; }
+        [MessageHeader]
+        public long FileSize { get; set; }
+        [MessageBodyMember]
+        public Stream Data { get; set; }
     }
 
     /// <summary>

@@ -9,5 +9,7 @@ namespace MesaUtilities
         public int ItemType { get; set; }
         public string DataValue { get; set; }
         public string DisplayValue { get; set; }
+        public int LookupType { get; set; }
+        public bool IsUTC { get; set; }
     }
 }

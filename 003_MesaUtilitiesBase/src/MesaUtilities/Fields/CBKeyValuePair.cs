@@ -7,5 +7,15 @@ namespace MesaUtilities
     {
         public string Key { get; set; }
         public string Value { get; set; }
+
+        public CBKeyValuePair()
+        {
+        }
+
+        public CBKeyValuePair(string key, string value)
+        {
+            Key = key;
+            Value = value;
+        }
     }
 }

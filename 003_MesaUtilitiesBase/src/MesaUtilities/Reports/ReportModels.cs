@@ -1,3 +1,5 @@
+using System.Collections.Generic;
+
 namespace MesaUtilities
 {
     /// <summary>
@@ -12,6 +14,24 @@ namespace MesaUtilities
     /// </summary>
     public class CBChartModel
     {
+        public string ChartName { get; set; }
+        public int ObjectType { get; set; }
+        public FusionChartsType ChartTypeEnum { get; set; }
+        public CBChartCategoryRole Category { get; set; }
+        public CBChartCategoryRole SubCategory { get; set; }
+        public List<CBChartMeasureRole> MeasuredBy { get; set; }
+        public bool ShowLabels { get; set; }
+        public bool ShowLegend { get; set; }
+        public bool ShowAnchors { get; set; }
+        public bool ShowDataLabels { get; set; }
+        public bool ShowTotalsRow { get; set; }
+        /// <summary>The objects charted, with the values of the category, sub-category and measure fields</summary>
+        public List<BasicObject> Data { get; set; }
+
+        public bool HasSubCategory => SubCategory != null && !string.IsNullOrEmpty(SubCategory.FieldId);
+
+        /// <summary>One series per sub-category value, or per measure when there is more than one</summary>
+        public bool IsMultiSeries => HasSubCategory || (MeasuredBy != null && MeasuredBy.Count > 1);
     }
 
     /// <summary>
@@ -19,5 +39,11 @@ namespace MesaUtilities
     /// </summary>
     public class CBChartMeasureRole
     {
+        /// <summary>The field measured ("-1" counts the objects)</summary>
+        public string FieldId { get; set; }
+        public string FieldName { get; set; }
+        public CBChartMeasureAggregates MeasureAggregate { get; set; }
+
+        public string AggregateShortName => MeasureAggregate.ToString();
     }
 }

@@ -8,6 +8,7 @@ namespace MesaUtilities
         public SearchField Field { get; set; }
         public SearchOperatorType Operator { get; set; }
         public string SearchValue { get; set; }
+        public LogicalOperator LogicalOperator { get; set; }
     }
 
     public class SearchChainItem
@@ -109,6 +110,10 @@ namespace MesaUtilities
         public int ObjectType { get; set; }
         public List<int> Fields { get; set; }
         public List<string> FieldIds { get; set; }
+        public Guid ResultsId { get; set; }
+        public int StartIndex { get; set; }
+        public int PageSize { get; set; }
+        public bool IncludeFieldInformation { get; set; }
     }
 
     public class ObjectListResult
@@ -150,6 +155,8 @@ namespace MesaUtilities
     {
         public int ObjectType { get; set; }
         public List<SearchCondition> Conditions { get; set; }
+        public LogicalOperator LogicalOperator { get; set; }
+        public ActiveObjects ActiveStatusFilter { get; set; }
     }
 
     public class StoredQueryInfo

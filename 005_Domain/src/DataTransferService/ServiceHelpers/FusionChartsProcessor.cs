@@ -411,7 +411,7 @@ namespace Domain
                 result.dataSource.chart.drawAnchors = chartModel.ShowAnchors;
                 result.dataSource.chart.showValues = chartModel.ShowDataLabels;
                 result.type = fcChartType.GetEnumDescription();
-                bool showUniqueTotals = (result.type == FusionChartsType.StackedColumn.GetEnumDescription() && chartModel.ShowTotalsRow);
+                bool showUniqueTotals = (result.type == FusionChartsType.StackedColumn2D.GetEnumDescription() && chartModel.ShowTotalsRow);
                 DateTime earliestDate = DateTime.MinValue;
                 DateTime latestDate = DateTime.MinValue;
                 List<FusionChartsCategory> categories = new List<FusionChartsCategory>();
@@ -785,7 +785,7 @@ namespace Domain
                                         fusionDataset.rawSeriesName = rawSeriesName;
                                     }
                                 }
-                                else if (measureRole.MeasureAggregate == CBChartMeasureAggregates.Distinct || measureRole.MeasureAggregate == CBChartMeasureAggregates.UniqueDistinct || measureRole.MeasureAggregate == CBChartMeasureAggregates.Min)
+                                else if (measureRole.MeasureAggregate == CBChartMeasureAggregates.Distinct || measureRole.MeasureAggregate == CBChartMeasureAggregates.UniqueDistinct || measureRole.MeasureAggregate == CBChartMeasureAggregates.Minimum)
                                 {
                                     continue;
                                 }

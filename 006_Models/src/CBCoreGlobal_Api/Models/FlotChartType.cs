@@ -4,16 +4,16 @@ namespace Models
 {
     public enum FlotChartType
     {
-        InValid = -1,
-        BarFlotChart = 1,
-        BarsStackedFlotChart = 2,
-        BarsNotStackedFlotChart = 3,
-        LineFlotChart = 4,
-        LinesStackedFlotChart = 5,
-        LinesNotStackedFlotChart = 6,
-        PieFlotChart = 7,
-        DonutFlotChart = 8,
-        PyramidFlotChart = 9,
-        FunnelFlotChart = 10
+        UNKNOWN = -1,
+        BAR = 1,
+        MULTI_BAR = 2,
+        MULTI_BAR_H = 3,
+        STRIP = 4,
+        STACKED_LINE = 5,
+        LINE = 6,
+        PIE = 7,
+        DONUT = 8,
+        PYRAMID = 9,
+        FUNNEL = 10
     }
 }

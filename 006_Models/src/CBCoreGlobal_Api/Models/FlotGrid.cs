@@ -1,0 +1,9 @@
+namespace Models
+{
+    /// <summary>
+    /// The Flot grid options (the plot's defaults)
+    /// </summary>
+    public class FlotGrid
+    {
+    }
+}
