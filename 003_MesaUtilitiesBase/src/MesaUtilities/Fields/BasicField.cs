@@ -10,5 +10,6 @@ namespace MesaUtilities
         public string DataValue { get; set; }
         public string DisplayValue { get; set; }
         public int LookupType { get; set; }
+        public bool IsUTC { get; set; }
     }
 }

@@ -8,6 +8,7 @@ namespace MesaUtilities
         public SearchField Field { get; set; }
         public SearchOperatorType Operator { get; set; }
         public string SearchValue { get; set; }
+        public LogicalOperator LogicalOperator { get; set; }
     }
 
     public class SearchChainItem
@@ -163,6 +164,8 @@ namespace MesaUtilities
     {
         public int ObjectType { get; set; }
         public List<SearchCondition> Conditions { get; set; }
+        public LogicalOperator LogicalOperator { get; set; }
+        public ActiveObjects ActiveStatusFilter { get; set; }
     }
 
     public class StoredQueryInfo
