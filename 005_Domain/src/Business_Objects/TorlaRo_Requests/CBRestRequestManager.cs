@@ -21,11 +21,22 @@ namespace Domain
 
         public override CBAPIResponse Request( CBAPIRequest request )
         {
-            using ( CBRestClientProxy proxy = GetProxy() )
+            // Mono's WCF client posts completions to the caller's SynchronizationContext; on a WinForms UI thread,
+            // blocked in this call, they never run and the request hangs. Send without one.
+            System.Threading.SynchronizationContext callerContext = System.Threading.SynchronizationContext.Current;
+            System.Threading.SynchronizationContext.SetSynchronizationContext( null );
+            try
             {
-                proxy.Endpoint.Binding.SendTimeout = new TimeSpan( 0, 5, 0 );
-                CBAPIResponse response = proxy.Request( request );
-                return response;
+                using ( CBRestClientProxy proxy = GetProxy() )
+                {
+                    proxy.Endpoint.Binding.SendTimeout = new TimeSpan( 0, 5, 0 );
+                    CBAPIResponse response = proxy.Request( request );
+                    return response;
+                }
+            }
+            finally
+            {
+                System.Threading.SynchronizationContext.SetSynchronizationContext( callerContext );
             }
         }
     }
