@@ -21,7 +21,8 @@ namespace Domain
 
         public override CBAPIResponse Request( CBAPIRequest request )
         {
-            // Mono's HttpWebRequest resumes on the caller's SynchronizationContext: on a WinForms thread that waits for the reply it never comes
+            // Mono's WCF client posts completions to the caller's SynchronizationContext; on a WinForms UI thread,
+            // blocked in this call, they never run and the request hangs. Send without one.
             System.Threading.SynchronizationContext callerContext = System.Threading.SynchronizationContext.Current;
             System.Threading.SynchronizationContext.SetSynchronizationContext( null );
             try
