@@ -274,6 +274,7 @@ namespace CBServer
                 }
             }
             _store.Put(48, payment.Id, new Dictionary<int, string> { { PaymentUnappliedBalance, Money(unallocated.Sum(u => (decimal?)u["Amount"] ?? 0m)) } });
+            RecordPaymentOnBills(payment, pc);
             return Reply(payment.Id, "");
         }
 

@@ -12,6 +12,8 @@ namespace MesaUtilities.InvoiceModels
         public decimal TrustReplenishmentRequired { get; set; }
         public List<TrustTransactionLineItem> TransactionLineItems { get; set; }
         public bool UseDefault { get; set; }
+        public bool IsDefault { get; set; }
+        public int LiabilityAccountId { get; set; }
     }
 
     /// <summary>

@@ -329,6 +329,7 @@ namespace MesaUtilities
         DiscountAccountId = 21,
         CreditAccountId = 22,
         VendorCreditAccountId = 23,
+        CreditCardFeeRevenueAccountId = CreditCardConvFeeAccountId, CreditCardFeeLiabilityAccountId = CreditCardConvFeeTaxAccountId
     }
 
     public enum AgedReportSections
@@ -726,6 +727,7 @@ namespace MesaUtilities
         BillPayments = 1,
         TrustAndRetainerReplenishments = 2,
         Both = BillPayments | TrustAndRetainerReplenishments,
+        ApplyOnlyToOperatingAmount = BillPayments, ApplyToTrustOrRetainer = TrustAndRetainerReplenishments, ApplyToEntireCharge = Both
     }
 
     public enum CsvImportType : int

@@ -202,7 +202,7 @@ namespace Domain.GalreTec
                             ret.RequiredFields = await GetLawPayRequiredFields(settings.Keys.SecretKeyLive, ret.GeneralSettings.LawPaySettings.TrustAccountLive, ret.GeneralSettings.LawPaySettings.OperatingAccountLive);
                         }
 
-                        if (ret.RequiredFields.Contains("country"))
+                        if (ret.RequiredFields?.Contains("country") == true)
                         {
                             ret.AllowedCountries = await GetLawPayAllowedCountries(settings.Keys.SecretKeyLive, ret.GeneralSettings.LawPaySettings.TrustAccountLive, ret.GeneralSettings.LawPaySettings.OperatingAccountLive);
                         }
@@ -228,7 +228,7 @@ namespace Domain.GalreTec
                             ret.RequiredFields = await GetLawPayRequiredFields(settings.Keys.SecretKeyTest, ret.GeneralSettings.LawPaySettings.TrustAccountTest, ret.GeneralSettings.LawPaySettings.OperatingAccountTest);
                         }
 
-                        if (ret.RequiredFields.Contains("country"))
+                        if (ret.RequiredFields?.Contains("country") == true)
                         {
                             ret.AllowedCountries = await GetLawPayAllowedCountries(settings.Keys.SecretKeyTest, ret.GeneralSettings.LawPaySettings.TrustAccountTest, ret.GeneralSettings.LawPaySettings.OperatingAccountTest);
                         }
@@ -455,7 +455,7 @@ namespace Domain.GalreTec
                 flag = false;
             }
 
-            if((settings.IsLive && string.IsNullOrEmpty(settings.GeneralSettings.LawPaySettings.TrustAccountLive)) || (!settings.IsLive && string.IsNullOrEmpty(settings.GeneralSettings.LawPaySettings.TrustAccountTest)))
+            if(settings.ActiveProcessor == PaymentProcessor.Lawpay && ((settings.IsLive && string.IsNullOrEmpty(settings.GeneralSettings.LawPaySettings.TrustAccountLive)) || (!settings.IsLive && string.IsNullOrEmpty(settings.GeneralSettings.LawPaySettings.TrustAccountTest))))
             {
                 flag = false;
             }
@@ -2261,7 +2261,7 @@ namespace Domain.GalreTec
                 id = transactionObj.ID;
             }
 
-            ret.Append($"ID {id}, TransactionType {t.TransactionType}, MatterId {t.MatterId}, PostedDate {t.PostedDate.ToIsoString()}, CreditAmount {t.CreditAmount.ToString("C")}");
+            ret.Append($"ID {id}, TransactionType {t.TransactionType}, MatterId {t.MatterId}, PostedDate {t.PostedDate.ToIsoString()}, CreditAmount {t.CreditAmount?.ToString("C")}");
             ret.Append($", TrustAccountId {t.TrustAccountId}, BankAccountId {t.BankAccountId}, PayTo {t.PayTo}, IsRetainerTrustAccount? {(t.IsRetainerTrustAccount ? "YES" : "NO")}");
 
             return ret.ToString();
@@ -2340,7 +2340,7 @@ namespace Domain.GalreTec
                 if (objListResult != null && !objListResult.Objects.CollectionIsNullOrEmpty())
                 {
                     BasicObject bill = objListResult.Objects[0];
-                    details.CurrentBillBalance = bill.GetDataValue(6906).ParseDecimal(0.0m);
+                    details.CurrentBillBalance = bill.GetDataValue(6905).ParseDecimal(0.0m);
                     details.CurrentBillName = bill.Name;
                     details.ClientId = bill.GetDataValue(6908).ParseGuid();
                     details.CurrentBillIsPosted = bill.GetDataValue(6907).ParseBoolean(false);

@@ -26,6 +26,10 @@ namespace MesaUtilities
 
         public DateTime? OpeningDate { get; set; }
 
+        // Whether accounting is part of the product and turned on (trust deposits then post to the bank account the server picks)
+        public bool IncludeAccounting { get; set; }
+        public bool AccountingTurnedOn { get; set; }
+
         public AllBillingSettings()
         {
             InvoiceSettings = new InvoiceSettings();

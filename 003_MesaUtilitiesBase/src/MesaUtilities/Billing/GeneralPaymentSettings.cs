@@ -11,5 +11,8 @@ namespace MesaUtilities
         public bool CurrentCharges { get; set; }
         public bool OtherAmount { get; set; }
         public bool DoConsolidatedBillTypeFirstPayments { get; set; }
+        public bool AllowOverpaymentsToTrust { get; set; }
+        public LawPaySettings LawPaySettings { get; set; }
+        public PayrixSettings PayrixSettings { get; set; }
     }
 }

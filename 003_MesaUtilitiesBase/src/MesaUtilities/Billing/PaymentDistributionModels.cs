@@ -20,6 +20,7 @@ namespace MesaUtilities
         public bool SkipAutoAllocation { get; set; }
         public bool IsLocked { get; set; }
         public List<PaymentDistributionAllocation> Allocations { get; set; } = new List<PaymentDistributionAllocation>();
+        public Guid InvoiceId { get; set; }
     }
 
     /// <summary>

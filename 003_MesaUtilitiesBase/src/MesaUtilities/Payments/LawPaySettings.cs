@@ -14,5 +14,6 @@ namespace MesaUtilities
         public string CompanyName { get; set; }
         public string CompanyLogo { get; set; }
         public bool OnlyMakePaymentsFromTrust { get; set; }
+        public LawPayKeys Keys { get; set; }
     }
 }

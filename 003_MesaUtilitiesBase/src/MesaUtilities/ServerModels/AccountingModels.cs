@@ -54,6 +54,7 @@ namespace MesaUtilities
         public int? LiabilityAccountId { get; set; }
         public string LiabilityAccountName { get; set; }
         public string PlaidTransactionId { get; set; }
+        public DateTime? PayrixDateFunded { get; set; }
     }
 
     public class AccountTypeModel

@@ -133,6 +133,7 @@ namespace MesaUtilities
         public decimal PaymentsAmount { get; set; }
         public decimal Balance { get; set; }
         public bool IsPosted { get; set; }
+        public Guid? MatterId { get; set; }
 
         /// <summary>
         /// Item types of the invoice (object type 30) fields
@@ -187,6 +188,14 @@ namespace MesaUtilities
         public Guid ReversalOf { get; set; }
         public List<PaymentCreditDistribution> Distributions { get; set; } = new List<PaymentCreditDistribution>();
         public List<PaymentUnallocated> PaymentsUnallocated { get; set; } = new List<PaymentUnallocated>();
+        public DateTime DateReceived { get; set; }
+        public Guid BillableObjectId { get; set; }
+        public Guid ClientId { get; set; }
+        public string Notes { get; set; }
+        public string ReferenceNumber { get; set; }
+        public int? TrustAccountId { get; set; }
+        public DateTime? PayrixDateFunded { get; set; }
+        public List<PaymentInvoice> Invoices { get; set; }
     }
 
     public class PaymentDistributionAllocation
@@ -202,6 +211,10 @@ namespace MesaUtilities
 
     public class PaymentInvoice
     {
+        public Guid Id { get; set; }
+        public DateTime IssueDate { get; set; }
+        public decimal AmountBalance { get; set; }
+        public bool IsPosted { get; set; }
     }
 
     public class PaymentSettings
@@ -210,6 +223,16 @@ namespace MesaUtilities
 
     public class PaymentTransactionTrackingModel
     {
+        public string Processor { get; set; }
+        public string TransactionId { get; set; }
+        public string RelatedTransactionId { get; set; }
+        public DateTime DateFunded { get; set; }
+        public string ToAccountType { get; set; }
+        public string TransactionStatus { get; set; }
+        public string PaymentType { get; set; }
+        public Guid BillableId { get; set; }
+        public Guid InvoiceId { get; set; }
+        public decimal? TransactionAmount { get; set; }
     }
 
     public class PaymentTypes

@@ -106,5 +106,12 @@ namespace MesaUtilities
 
     public class StripeSettings
     {
+        public string UserId { get; set; }
+        public string UserPublicKey { get; set; }
+        public bool IsLive { get; set; }
+        public bool UseTrustAccount { get; set; }
+        public bool ValidateZipCode { get; set; }
+        public string CompanyName { get; set; }
+        public string CompanyLogo { get; set; }
     }
 }

@@ -13,6 +13,7 @@ namespace MesaUtilities
         Electronic = 5,
         TrustAccount = 6,
         Primary = Other,
-        TrustBankTransfer = TrustAccount
+        TrustBankTransfer = TrustAccount,
+        Retainer = TrustAccount
     }
 }

@@ -5,6 +5,7 @@ namespace MesaUtilities
         None = -1,
         Stripe = 0,
         LawPay = 1,
-        Payrix = 2
+        Payrix = 2,
+        Lawpay = LawPay
     }
 }

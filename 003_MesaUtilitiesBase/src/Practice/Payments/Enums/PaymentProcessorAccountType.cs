@@ -8,6 +8,7 @@ namespace MesaUtilities
         None = 0,
         Operating = 1,
         Trust = 2,
-        Both = Operating | Trust
+        Both = Operating | Trust,
+        OperatingAccount = Operating, TrustAccount = Trust
     }
 }

@@ -15,6 +15,7 @@ namespace MesaUtilities
         [Description("Settled")]
         Settled = 4,
         [Description("Returned")]
-        Returned = 5
+        Returned = 5,
+        tcCaptured = Captured
     }
 }

@@ -21,6 +21,7 @@ namespace MesaUtilities
         [Description("Echeck Redeposit")]
         EcheckRedeposit = 11,
         [Description("Echeck Account Verification")]
-        EcheckAccountVerification = 12
+        EcheckAccountVerification = 12,
+        txACH = EcheckSale
     }
 }
