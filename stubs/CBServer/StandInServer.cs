@@ -1,6 +1,7 @@
 // Stand-in for the product's CB server (the real server is not rebuilt).
 // An HttpListener on http://127.0.0.1:{port}/ that accepts POST <anything>/json/request with the JSON of CBAPIRequest
 // and answers CBAPIResponse JSON (HTTP 200, application/json), computed by the handlers over the in-memory store.
+// It also serves /auth0/... as the Auth0 tenant the Auth0 stand-in signs in against (Auth0Tenant.cs).
 
 using System;
 using System.Collections.Generic;
@@ -152,6 +153,12 @@ namespace CBServer
             {
                 var req = context.Request;
                 var path = req.Url.AbsolutePath.TrimEnd('/');
+                if (path.StartsWith("/auth0/", StringComparison.OrdinalIgnoreCase))
+                {
+                    var (status, reply) = new Auth0Tenant(Store).Answer(req, path);
+                    WriteHttp(context, status, "application/json; charset=utf-8", reply);
+                    return;
+                }
                 if (!string.Equals(req.HttpMethod, "POST", StringComparison.OrdinalIgnoreCase)
                     || !path.EndsWith("/json/request", StringComparison.OrdinalIgnoreCase))
                 {
@@ -250,6 +257,10 @@ namespace CBServer
             if (!ctx.IsLoginType && !handler.Attribute.NoSession && ctx.Session == null)
             {
                 throw new CBServerException(ErrorCodes.NotLoggedIn, ErrorCodes.NotLoggedInText);
+            }
+            if (ctx.Session != null && !string.IsNullOrEmpty(ctx.AuthToken) && ctx.AuthToken != ctx.Session.AccessToken)
+            {
+                throw new CBServerException(ErrorCodes.NotLoggedIn, "The request's AuthToken is not the one of its session.");
             }
 
             try

@@ -23,6 +23,9 @@ namespace CBServer
         public string PasswordHash { get; set; }
         public string DisplayName { get; set; }
         public string EmailAddress { get; set; }
+        /// <summary>The Auth0 organization the user signs in with through SSO (null: none).</summary>
+        public string SsoOrganization { get; set; }
+        public bool IsAdmin { get; set; }
     }
 
     /// <summary>A field (item type) of an object type.</summary>
@@ -63,6 +66,8 @@ namespace CBServer
         public Guid SessionId { get; set; }
         public Guid UserId { get; set; }
         public DateTime OpenedUtc { get; set; }
+        /// <summary>The access token of an SSO sign-in (null for a password login); requests must carry it as AuthToken.</summary>
+        public string AccessToken { get; set; }
     }
 
     /// <summary>
@@ -170,6 +175,7 @@ namespace CBServer
                 }
             }
 
+            store.LoadRegistry(root);
             return store;
         }
 

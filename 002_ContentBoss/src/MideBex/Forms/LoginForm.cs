@@ -1,7 +1,10 @@
 using System;
 using System.Drawing;
+using System.Threading.Tasks;
 using System.Windows.Forms;
+using Auth0API;
 using Domain;
+using MesaUtilities;
 
 namespace ZenreZo.Forms {
 	/// <summary>
@@ -11,6 +14,8 @@ namespace ZenreZo.Forms {
 		private TextBox txtServer;
 		private TextBox txtUserName;
 		private TextBox txtPassword;
+		private Label lblPassword;
+		private bool _sso;
 		private Label lblMessage;
 		private Button btnLogin;
 		private Button btnCancel;
@@ -39,7 +44,8 @@ namespace ZenreZo.Forms {
 			layout.Controls.Add(txtServer, 1, 0);
 			layout.Controls.Add(new Label { Text = "User name", AutoSize = true, Anchor = AnchorStyles.Left }, 0, 1);
 			layout.Controls.Add(txtUserName, 1, 1);
-			layout.Controls.Add(new Label { Text = "Password", AutoSize = true, Anchor = AnchorStyles.Left }, 0, 2);
+			lblPassword = new Label { Name = "lblPassword", Text = "Password", AutoSize = true, Anchor = AnchorStyles.Left };
+			layout.Controls.Add(lblPassword, 0, 2);
 			layout.Controls.Add(txtPassword, 1, 2);
 			layout.Controls.Add(lblMessage, 0, 3);
 			layout.SetColumnSpan(lblMessage, 2);
@@ -61,19 +67,47 @@ namespace ZenreZo.Forms {
 			Controls.Add(layout);
 		}
 
-		private void btnLogin_Click(object sender, EventArgs e) {
+		// a server that enables SSO signs in through Auth0 with the organization ID entered in place of the password
+		private void SetSSOMode(bool sso) {
+			_sso = sso;
+			lblPassword.Text = sso ? "Organization ID" : "Password";
+			txtPassword.PasswordChar = sso ? '\0' : '*';
+			txtPassword.Text = "";
+			txtUserName.Enabled = !sso;
+			lblMessage.Text = sso ? "This server signs in through SSO: enter your organization ID." : "This server signs in with a password.";
+		}
+
+		private async void btnLogin_Click(object sender, EventArgs e) {
 			lblMessage.Text = "";
-			if(string.IsNullOrEmpty(txtServer.Text.Trim()) || string.IsNullOrEmpty(txtUserName.Text.Trim())) {
-				lblMessage.Text = "Enter the server address and your user name.";
+			if(string.IsNullOrEmpty(txtServer.Text.Trim())) {
+				lblMessage.Text = "Enter the server address.";
 				return;
 			}
 
 			CBRestRequestManager client = WordRequestManager.Instance;
 			try {
 				Cursor.Current = Cursors.WaitCursor;
+				btnLogin.Enabled = false;
 				client.ServerAddress = txtServer.Text.Trim();
-				Guid userId;
-				client.Login(txtUserName.Text.Trim(), txtPassword.Text, "WordAddIn", "Torlaro Word Add-in", out userId);
+				// the server calls run off the UI thread: under Mono a blocking call there can wait on the UI thread itself
+				if(await Task.Run(() => client.GetIsSSOLoginEnabled()) != _sso) {
+					SetSSOMode(!_sso);
+					return;
+				}
+				if(_sso) {
+					SSOUserProfile profile = await new Auth0APIHelper().LoginAsync(txtPassword.Text.Trim());
+					if(!string.IsNullOrEmpty(profile.ErrorMessage)) {
+						lblMessage.Text = profile.ErrorMessage;
+						return;
+					}
+					await Task.Run(() => client.SetUserDataWithSSOUserProfile(profile));
+				} else if(string.IsNullOrEmpty(txtUserName.Text.Trim())) {
+					lblMessage.Text = "Enter your user name.";
+					return;
+				} else {
+					Guid userId;
+					client.Login(txtUserName.Text.Trim(), txtPassword.Text, "WordAddIn", "Torlaro Word Add-in", out userId);
+				}
 				DialogResult = DialogResult.OK;
 				Close();
 			} catch(CBException ex) {
@@ -82,6 +116,7 @@ namespace ZenreZo.Forms {
 				lblMessage.Text = "Could not reach the server: " + ex.Message;
 			} finally {
 				Cursor.Current = Cursors.Default;
+				btnLogin.Enabled = true;
 			}
 		}
 	}
