@@ -15,7 +15,7 @@ using Newtonsoft.Json.Linq;
 namespace CBServer
 {
     /// <summary>A user that can log in with Crm_Login.</summary>
-    public class StoredUser
+    public partial class StoredUser
     {
         public Guid Id { get; set; }
         public string UserName { get; set; }
@@ -26,7 +26,7 @@ namespace CBServer
     }
 
     /// <summary>A field (item type) of an object type.</summary>
-    public class FieldDefinition
+    public partial class FieldDefinition
     {
         public int ItemType { get; set; }
         public string Name { get; set; }
@@ -35,7 +35,7 @@ namespace CBServer
     }
 
     /// <summary>An object type (User=1, Contact=4, Attachment=17, Invoice=30, Matter=1001, ...) and its fields.</summary>
-    public class ObjectTypeDefinition
+    public partial class ObjectTypeDefinition
     {
         public int ObjectType { get; set; }
         public string Name { get; set; }

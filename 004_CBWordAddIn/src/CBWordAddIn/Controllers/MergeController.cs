@@ -197,6 +197,7 @@ namespace CBWordAddIn.Controllers
             ToggleItemTypeSelected(cbRibbon, false);
             ToggleOptions(cbRibbon, false);
             Globals.ThisAddIn.SetDocumentCbProperty("CBMergeItemType", "");
+            Globals.ThisAddIn.SetDocumentCbProperty("CBMergeItemTypeName", "");
         }
 
 
