@@ -79,24 +79,6 @@ namespace CBServer
             return Reply(int.TryParse(value, out var id) ? id : 0);
         }
 
-        /// <summary>
-        /// Get_GetObjectTypeList: [visibility, sortByPlural, specificTypes, getAddressType] -> [SchemaObject[]{Id, Name (plural), SingularName}]
-        /// of the types asked for (all when none or -1), by plural or singular name.
-        /// </summary>
-        [WireMethod("Get_GetObjectTypeList")]
-        private JToken[] GetGetObjectTypeList(RequestContext ctx)
-        {
-            var types = Ints(ctx.Arg(2));
-            var plural = ctx.Bool(1);
-            List<ObjectTypeDefinition> defs;
-            lock (_store.SyncRoot)
-                defs = _store.ObjectTypes.Values.Where(d => types.Count == 0 || types.Contains(-1) || types.Contains(d.ObjectType)).ToList();
-            return Reply(new JArray(defs
-                .Select(d => new { d, pluralName = string.IsNullOrEmpty(d.PluralName) ? d.Name + "s" : d.PluralName })
-                .OrderBy(x => plural ? x.pluralName : x.d.Name, StringComparer.OrdinalIgnoreCase)
-                .Select(x => (JToken)Wire.Dto("SchemaObject", "MesaUtilities", ("Id", x.d.ObjectType), ("Name", x.pluralName), ("SingularName", x.d.Name)))));
-        }
-
         #endregion
 
         #region Trust, balances and saved payments
