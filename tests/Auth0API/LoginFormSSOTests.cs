@@ -24,7 +24,7 @@ namespace Tests.Auth0API
         /// Resumes the form's awaits on the form's thread: Mono's WinForms context posts to the first thread that made a
         /// control, which under xunit may be another test's
         /// </summary>
-        private sealed class FormContext : SynchronizationContext
+        internal sealed class FormContext : SynchronizationContext
         {
             private readonly Control _form;
 
