@@ -55,8 +55,7 @@ namespace CBServer
                 }
                 foreach (var fieldId in fieldIds)
                 {
-                    var value = _store.ResolveFieldId(obj, fieldId, out var itemType);
-                    fields.Add(Field(fieldId, itemType, value));
+                    fields.Add(Field(fieldId, CBStore.ItemTypeOf(fieldId), _store.ResolveField(obj, fieldId).DataValue));
                 }
                 objects.Add(Wire.Dto("BasicObject", "MesaUtilities", ("ObjectId", obj.Id), ("ObjectType", obj.ObjectType), ("Name", obj.Name), ("Fields", fields)));
             }

@@ -98,26 +98,6 @@ namespace CBServer
             return obj != null && obj.Values.TryGetValue(itemType, out var v) && decimal.TryParse(v, NumberStyles.Any, CultureInfo.InvariantCulture, out var d) ? d : 0m;
         }
 
-        /// <summary>
-        /// The value of a field id: "type:item" on the object, or a chain "childType:childItem,...,type:item" followed through
-        /// the lookups from the last part (on the object) to the first.
-        /// </summary>
-        public string ResolveFieldId(StoredObject obj, string fieldId, out int itemType)
-        {
-            itemType = 0;
-            var parts = fieldId.Split(',');
-            var current = obj;
-            string value = null;
-            for (int i = parts.Length - 1; i >= 0 && current != null; i--)
-            {
-                if (!Wire.TryParseFieldId(parts[i], current.ObjectType, out _, out itemType)) return null;
-                value = itemType == 7 ? current.Id.ToString() : (current.Values.TryGetValue(itemType, out var v) ? v : null);
-                current = i > 0 && Guid.TryParse(value ?? "", out var next) ? GetObject(next) : null;
-                if (i > 0 && current == null) return null;
-            }
-            return value;
-        }
-
         /// <summary>What a field shows: the name of the object a lookup value names, else the value itself.</summary>
         public string DisplayValue(string value)
         {

@@ -37,18 +37,16 @@ namespace CBServer
             }
         }
 
-        /// <summary>Adds (or replaces) an object with its field values; returns its id.</summary>
+        /// <summary>Adds an object with its field values; returns its id.</summary>
         public Guid AddObject(int objectType, Guid? parentId, params (int ItemType, object Value)[] values)
         {
-            var obj = new StoredObject { Id = Guid.NewGuid(), ObjectType = objectType, ParentId = parentId };
+            var fields = new Dictionary<int, string>();
             foreach (var (itemType, value) in values)
             {
-                obj.Values[itemType] = value == null ? null : Convert.ToString(value, System.Globalization.CultureInfo.InvariantCulture);
+                fields[itemType] = value == null ? null : Convert.ToString(value, System.Globalization.CultureInfo.InvariantCulture);
             }
-            lock (SyncRoot)
-            {
-                Objects[obj.Id] = obj;
-            }
+            var obj = Put(objectType, null, fields);
+            obj.ParentId = parentId;
             return obj.Id;
         }
 
@@ -62,7 +60,8 @@ namespace CBServer
         /// <summary>
         /// The stored and displayed value of a field id on an object: "itemType", "objectType:itemType", or a chain
         /// "a:x,b:y" read right to left (field y of the object links to the object whose field x is wanted). The displayed
-        /// value of a lookup is the linked object's name. (null, null) when a link in the chain is empty.
+        /// value of a lookup is the linked object's name; item type 7 is the object's id. (null, null) when a link in the chain
+        /// is empty.
         /// </summary>
         public (string DataValue, string DisplayValue) ResolveField(StoredObject obj, string fieldId)
         {
@@ -76,9 +75,8 @@ namespace CBServer
             {
                 return (null, null);
             }
-            var data = GetFieldValue(current.Id, itemType);
-            var linked = Guid.TryParse(data ?? "", out var linkedId) ? GetObject(linkedId) : null;
-            return (data, linked != null ? linked.Name : data);
+            var data = itemType == 7 ? current.Id.ToString() : GetFieldValue(current.Id, itemType);
+            return (data, DisplayValue(data));
         }
 
         /// <summary>Item type of the field read by a field id (the first of a chain).</summary>
