@@ -1,6 +1,5 @@
 using System;
 using System.Drawing;
-using System.Threading.Tasks;
 using System.Windows.Forms;
 using Auth0API;
 using Domain;
@@ -89,8 +88,7 @@ namespace ZenreZo.Forms {
 				Cursor.Current = Cursors.WaitCursor;
 				btnLogin.Enabled = false;
 				client.ServerAddress = txtServer.Text.Trim();
-				// the server calls run off the UI thread: under Mono a blocking call there can wait on the UI thread itself
-				if(await Task.Run(() => client.GetIsSSOLoginEnabled()) != _sso) {
+				if(client.GetIsSSOLoginEnabled() != _sso) {
 					SetSSOMode(!_sso);
 					return;
 				}
@@ -100,7 +98,7 @@ namespace ZenreZo.Forms {
 						lblMessage.Text = profile.ErrorMessage;
 						return;
 					}
-					await Task.Run(() => client.SetUserDataWithSSOUserProfile(profile));
+					client.SetUserDataWithSSOUserProfile(profile);
 				} else if(string.IsNullOrEmpty(txtUserName.Text.Trim())) {
 					lblMessage.Text = "Enter your user name.";
 					return;
