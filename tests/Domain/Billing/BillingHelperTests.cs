@@ -13,7 +13,7 @@ using Xunit;
 
 namespace Tests.Domain.Billing
 {
-    public class BillingHelperTests : IClassFixture<ServerFixture>
+    public partial class BillingHelperTests : IClassFixture<ServerFixture>
     {
         private readonly ServerFixture _fixture;
         private readonly CBStore _store;
