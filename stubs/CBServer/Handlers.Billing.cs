@@ -258,7 +258,7 @@ namespace CBServer
             var pc = ctx.Arg(0) as JObject ?? throw new CBServerException(ErrorCodes.BadParameter, "Set_SavePaymentCredit: the payment is missing.");
             var amount = (decimal?)pc["Amount"] ?? 0m;
             var unallocated = (pc["PaymentsUnallocated"] as JArray ?? new JArray()).OfType<JObject>().ToList();
-            if (unallocated.Sum(u => (decimal?)u["Amount"] ?? 0m) > amount)
+            if (Math.Abs(unallocated.Sum(u => (decimal?)u["Amount"] ?? 0m)) > Math.Abs(amount))
                 return Reply(Guid.Empty, "The unallocated amount is more than the amount of the payment.");
 
             var values = new Dictionary<int, string> { { PaymentAmount, Money(amount) }, { 4803, (string)pc["PaymentCreditType"] }, { 4805, (string)pc["AccountId"] } };

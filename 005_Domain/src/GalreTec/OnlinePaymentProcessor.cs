@@ -2069,7 +2069,7 @@ namespace Domain.GalreTec
                 {
                     try
                     {
-                        _requestManager.QuickbooksAdd(48, payment.Id, "");
+                        _requestManager.QuickbooksAdd(48, createdPaymentId, "");
                     }
                     catch { }
                 }

@@ -233,6 +233,29 @@ namespace Tests.Domain.Payments
             Assert.Equal(30m, Balance(second));
         }
 
+        // The payment was sent to QuickBooks under an empty id, so it was never linked (slip mended).
+        [Fact]
+        public async Task ConsolidatedBill_PaidTypeFirst_PaysItsBillsTaxBeforeTheirFees_AndThePaymentGoesToQuickBooks()
+        {
+            UseStripe(trustAccount: false);
+            lock (_store.SyncRoot) _store.SettingsObjects["MesaUtilities.PaymentProcessorSettings"]["GeneralSettings"]["DoConsolidatedBillTypeFirstPayments"] = true;
+            StripeChargeService.ApprovedCard = new StripeCard { Brand = "Visa", Last4 = "4242" };
+            _store.SetServerSetting("QuickBooks_AutoPaymentToQuickBooks", "true");
+            _store.SetServerSetting("QuickBooks_RealmId", "4620816365");
+            var consolidated = _store.AddObject(69, null, (1026, "CB-2"), (6905, 180m), (6907, true), (6908, _store.AddObject(4, null, (1026, "Ann Smith"))));
+            var (_, first) = NewBill(100m, "2024-01-10");
+            var (_, second) = NewBill(80m, "2024-02-10");
+            _store.Put(30, second, new Dictionary<int, string> { { 3083, "8" } });
+            foreach (var bill in new[] { first, second }) _store.GetObject(bill).ParentId = consolidated;
+
+            await Charge(consolidated, 58m);
+
+            Assert.Equal(50m, Balance(first));
+            Assert.Equal(72m, Balance(second));
+            var payment = _store.GetObject(Guid.Parse(Assert.Single(_store.Find(33, 3330, second.ToString())).Values[3332]));
+            Assert.Equal("4620816365", payment.Values[3091]);
+        }
+
         // The LawPay trust accounts were checked whatever the processor (slip mended): a Stripe firm's trust account counts.
         [Fact]
         public async Task OverpaymentsToTrust_GoToTheDefaultTrustAccount_NotWhenTheBillReplenishesARetainer()
