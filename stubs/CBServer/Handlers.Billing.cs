@@ -223,11 +223,17 @@ namespace CBServer
         {
             foreach (var billId in (ctx.Arg(0) as JArray ?? new JArray()).OfType<JObject>().Select(d => (string)d["VendorBillId"]).Distinct())
             {
-                var paid = _store.Find(59, VendorDistBill, billId).Sum(o => _store.Amount(o, VendorDistAmount));
-                if (Guid.TryParse(billId, out var id) && _store.GetObject(id) != null)
-                    _store.Put(56, id, new Dictionary<int, string> { { VendorBillPayments, Money(paid) }, { VendorBillBalance, Money(VendorBillTotal(billId) - paid) } });
+                RefigureVendorBill(billId);
             }
             return Reply();
+        }
+
+        // a vendor bill's payments (what its distributions paid) and balance, figured anew
+        private void RefigureVendorBill(string billId)
+        {
+            var paid = _store.Find(59, VendorDistBill, billId).Sum(o => _store.Amount(o, VendorDistAmount));
+            if (Guid.TryParse(billId, out var id) && _store.GetObject(id) != null)
+                _store.Put(56, id, new Dictionary<int, string> { { VendorBillPayments, Money(paid) }, { VendorBillBalance, Money(VendorBillTotal(billId) - paid) } });
         }
 
         /// <summary>Set_EnsureVendorBillPaymentCreditsInBalance: ["id,id,..."(, billableFieldIds)] -> []; each payment's applied and unapplied amounts are figured anew.</summary>
@@ -290,7 +296,7 @@ namespace CBServer
 
         /// <summary>
         /// Set_SaveRefund: [Refund, onlyValidate, doNotSaveCheck] -> [Refund with RefundId, error text]: each distribution is drawn from its
-        /// unallocated payment; more than what is left of one is refused with a message. onlyValidate saves nothing.
+        /// unallocated payment (and kept, object type 52); more than what is left of one is refused with a message. onlyValidate saves nothing.
         /// </summary>
         [WireMethod("Set_SaveRefund")]
         private JToken[] SetSaveRefund(RequestContext ctx)
@@ -315,6 +321,7 @@ namespace CBServer
                 }
             }
             var saved = _store.Put(51, null, new Dictionary<int, string> { { 5101, Money((decimal?)refund["RefundAmount"] ?? 0m) }, { 5105, (string)refund["RefundType"] }, { Description, (string)refund["Notes"] } });
+            foreach (var d in dists) _store.Put(52, null, new Dictionary<int, string> { { 5204, Money((decimal)d["Amount"]) }, { 5251, saved.Id.ToString() }, { 5252, (string)d["UnallocatedId"] } });
             refund["RefundId"] = saved.Id.ToString();
             return Reply(refund, "");
         }

@@ -40,7 +40,7 @@ namespace Domain.GalreTec
                 if (AdditionalLineFields.Count > 0)
                     AdditionalFields.AddRange(AdditionalLineFields);
 
-                var fieldIds = new List<int> { 5601, 5602, 5695, 5697 };
+                var fieldIds = new List<int> { 5601, 5602, 5655, 5695, 5697 };
                 var billRequest = new ObjectListRequest
                 {
                     ObjectIds = new List<Guid>{ vendorBillViewModel.ParentId },
