@@ -128,9 +128,7 @@ namespace CBServer
             var id = ctx.Guid(0);
             var product = id.HasValue ? _store.GetObject(id.Value) : null;
             if (product == null || product.ObjectType != 31) return Reply((object)null);
-            return Reply(Wire.Dto("ProductModel", "MesaUtilities", ("ObjectId", product.Id), ("Name", product.Name), ("Description", Value(product, Description)),
-                ("Price", _store.Amount(product, ProductPrice)), ("IsTaxable", ParseBool(Value(product, ProductIsTaxable), false)),
-                ("ProductType", product.Values.TryGetValue(ProductType, out var pt) && pt == "Expense" ? 2 : 1)));
+            return Reply(ProductDto(product));
         }
 
         /// <summary>Crm_UpdateLinkedObject: [objectId, linkedObjectId, objectType] -> []; the entry is linked to (its parent is) that object.</summary>

@@ -24,6 +24,7 @@ namespace Tests.Domain.Rest
                 ObjectType = JobType,
                 SearchFields = new JobSearchFields { PublishedField = Published, LocationField = Location, KeywordsField = Description }
             });
+            if (s.GetObjects(JobType).Count > 0) return; // the fixture's store is shared by the tests of the class: the jobs once
             Job("Paralegal", "1", "Chicago", "litigation support");
             Job("Associate Attorney", "1", "Chicago", "litigation and appeals");
             Job("Legal Secretary", "1", "Springfield", "litigation");
@@ -68,6 +69,18 @@ namespace Tests.Domain.Rest
             var errMsg = "";
             Assert.False(helper.JobSubmissionValid(new JobParams { id = param.ResultsId, FullName = "Ann Applicant" }, ref errMsg));
             Assert.Equal("Submission failed due to the following reason(s):<br /> -- I'm not a robot, not checked.<br />", errMsg);
+        }
+
+        [Fact]
+        public void FindDuplicate_FindsTheContactByItsEmailAddress()
+        {
+            var store = _fixture.Server.Store;
+            var ann = store.AddObject(4, null, (1026, "Ann Applicant"));
+            store.AddObject(7, ann, (1259, "ann@example.com"));
+            store.AddObject(7, store.AddObject(4, null, (1026, "Bob Bidder")), (1259, "bob@example.com"));
+
+            Assert.Equal(new[] { ann }, Helper().FindDuplicate(4, "ANN@example.com"));
+            Assert.Empty(Helper().FindDuplicate(4, "nobody@example.com"));
         }
     }
 }
