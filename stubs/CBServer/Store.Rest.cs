@@ -3,18 +3,15 @@
 
 using System;
 using System.Collections.Generic;
-using Newtonsoft.Json;
 
 namespace CBServer
 {
     public partial class CBStore
     {
         /// <summary>Objects made inactive (all others are active), for the active status filter of stored queries.</summary>
-        [JsonIgnore]
         public HashSet<Guid> InactiveObjects { get; } = new HashSet<Guid>();
 
         /// <summary>The database partition of an object (an object not listed is in none).</summary>
-        [JsonIgnore]
         public Dictionary<Guid, int> Partitions { get; } = new Dictionary<Guid, int>();
     }
 }

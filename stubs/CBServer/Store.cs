@@ -115,6 +115,9 @@ namespace CBServer
             return FromJson(File.ReadAllText(path ?? DefaultDataFile, Encoding.UTF8));
         }
 
+        // the parts of the data file in a shape of their own (users and objects by hand, file contents as base64, ...)
+        private static readonly HashSet<string> ReadByHand = new HashSet<string> { "Users", "ServerSettings", "SettingsObjects", "ObjectTypes", "Objects", "Files", "Registry" };
+
         /// <summary>Builds a store from the data-file format (see data.json).</summary>
         public static CBStore FromJson(string json)
         {
@@ -176,6 +179,10 @@ namespace CBServer
             }
 
             store.LoadRegistry(root);
+
+            // every other collection the store keeps (Records, Accounts, TrustAccounts, ...), in the JSON shape of its class
+            var others = new JObject(root.Properties().Where(p => !ReadByHand.Contains(p.Name)));
+            JsonSerializer.CreateDefault().Populate(others.CreateReader(), store);
             return store;
         }
 

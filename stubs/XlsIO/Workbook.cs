@@ -60,7 +60,8 @@ namespace Syncfusion.XlsIO
             _sheet = sheet;
         }
 
-        public string Name { get => _sheet.Name; set => _sheet.Name = value; }
+        // an .xlsx sheet name holds at most 31 characters: the callers name sheets after their reports, so a longer name keeps its first 31
+        public string Name { get => _sheet.Name; set => _sheet.Name = value.Length > 31 ? value.Substring(0, 31) : value; }
 
         // cells are addressed through the indexers, from the sheet's first cell
         public IRange Range => new Range(_sheet.Range(1, 1, 1, 1));

@@ -186,6 +186,8 @@ namespace Tests.Domain.Billing
             Assert.Equal(matter, read.MatterId);
             Assert.Equal("Trust Bank", read.BankAccountName);
             Assert.Equal("IOLTA", read.TrustAccountName);
+            var reversal = helper.SaveTransaction(Guid.Empty, "Reversal", matter, null, new DateTime(2024, 6, 2), null, 1000m, "Check", null, "reversed", trustId: "7", reversalOfId: read.TransactionId);
+            Assert.Equal(read.TransactionId, helper.GetTrustTransaction(Guid.Parse(reversal.ID)).ReversalOf);
             Assert.Throws<ValidationException>(() => helper.SaveTransaction(new AccountTransaction { MatterId = matter, TrustAccountId = 7, DebitAmount = 1500m, PostedDate = DateTime.Today }, "too much"));
         }
 
