@@ -420,6 +420,9 @@ namespace CBServer
 
         private static string Value(StoredObject obj, int itemType) => obj.Values.TryGetValue(itemType, out var v) ? v : null;
 
+        // the id a lookup field of an object holds (Guid.Empty: none)
+        private static Guid GuidOfField(StoredObject obj, int itemType) => obj != null && Guid.TryParse(Value(obj, itemType) ?? "", out var g) ? g : Guid.Empty;
+
         private static JToken Text(string s) => s == null ? JValue.CreateNull() : new JValue(s);
 
         private static string Money(decimal d) => d.ToString(CultureInfo.InvariantCulture);

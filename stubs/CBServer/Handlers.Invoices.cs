@@ -22,7 +22,7 @@ namespace CBServer
         /// Run_GeneratePrebillPreview: [resultsId of billables, additionalFields (line item columns by item type), moreFieldIds (line item
         /// columns by field id), BillingSettings] -> [previewId]: one preview (an InvoiceModel kept in Store.PrebillPreviews) of the unbilled
         /// billing entries (type 32 with no invoice in field 3230) whose parent is one of the billables, for the first billable of the set:
-        /// not posted, issued today, its balance the total of the billable lines, its trust accounts asking for no replenishment, and
+        /// not posted, issued today, its balance the total of the billable lines, its trust accounts (a new bill asks for no replenishment), and
         /// AutoApplyPayments / AutoApplyCredits the billable's setting Invoice/AutoApplyPayments (.../AutoApplyCredits), else server
         /// setting Invoice_AutoApplyPayments (...). A result set with no known object -> ErrorCode 3.
         /// </summary>
@@ -39,12 +39,6 @@ namespace CBServer
 
             var billable = billables[0];
             var previewId = Guid.NewGuid();
-            List<JObject> trust;
-            lock (_store.SyncRoot)
-            {
-                trust = _store.TrustAccounts.Select(a => Wire.Dto("InvoiceTrustModel", "MesaUtilities.InvoiceModels",
-                    ("TrustAccountId", a.Id), ("IsRetainer", a.IsRetainer), ("IsDefault", a.IsDefault), ("TrustReplenishmentRequired", 0m))).ToList();
-            }
             var preview = Wire.Dto("InvoiceModel", "MesaUtilities.InvoiceModels",
                 ("InvoiceId", previewId),
                 ("Case", billable.Id),
@@ -54,7 +48,7 @@ namespace CBServer
                 ("Balance", lines.Where(l => !(bool)l["IsNonBillable"]).Sum(l => (decimal)l["Total"])),
                 ("AutoApplyPayments", PrebillAutoApply(billable, "AutoApplyPayments")),
                 ("AutoApplyCredits", PrebillAutoApply(billable, "AutoApplyCredits")),
-                ("TrustAccounts", trust),
+                ("TrustAccounts", InvoiceTrustRows(billable.Id, previewId, true, false)),
                 ("LineItems", lines));
             lock (_store.SyncRoot)
             {

@@ -54,7 +54,8 @@ namespace CBServer
         /// <summary>
         /// Get_GetInvoiceModelDetails: [invoiceId, additionalFields (line item columns), moreFieldIds, groupPayments,
         /// invoiceMoreFieldIds (invoice columns), forPrint, getDocument] -> [InvoiceModel]: number, date, tax rate, discount,
-        /// interest, the bill-to block of the invoice's company, the invoice columns asked for and the line items
+        /// interest, the bill-to block of the invoice's company, the invoice columns asked for, the trust accounts with the
+        /// replenishment the bill asks for (Get_GetTrustAccountsWithCalculatedBal) and the line items
         /// (with their product, activity and location codes, timekeeper and the line item columns asked for).
         /// An unknown invoice -> ErrorCode 3.
         /// </summary>
@@ -97,6 +98,7 @@ namespace CBServer
                 ("IsFlatRateTaxable", FieldFlag(invoice, 3099)),
                 ("BillToInfo", billTo),
                 ("AdditionalFields", FieldDtos(invoice, ColumnFieldIds(ctx.Arg(4), 30))),
+                ("TrustAccounts", InvoiceTrustRows(InvoiceBillableOf(invoiceId), invoiceId, true, false)),
                 ("LineItems", lines)));
         }
 

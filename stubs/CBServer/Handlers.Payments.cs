@@ -91,17 +91,20 @@ namespace CBServer
         [WireMethod("Get_GetTrustAccountsWithCalculatedBal")]
         private JToken[] GetGetTrustAccountsWithCalculatedBal(RequestContext ctx)
         {
-            var billable = ctx.Guid(0);
-            var invoiceId = ctx.Guid(1);
-            var all = ctx.Bool(2, true);
-            var onlyTrust = ctx.Bool(3);
+            return Reply(InvoiceTrustRows(ctx.Guid(0), ctx.Guid(1), ctx.Bool(2, true), ctx.Bool(3)));
+        }
+
+        // The trust accounts (all, or the trust ones (onlyTrust) or the retainer ones) as InvoiceTrustModel, each with the replenishment
+        // the bill asks for in it less what the billable deposited there since the bill's issue date
+        private List<JObject> InvoiceTrustRows(Guid? billable, Guid? invoiceId, bool all, bool onlyTrust)
+        {
             var invoice = invoiceId.HasValue ? _store.GetObject(invoiceId.Value) : null;
             var since = ParseDate(invoice == null ? null : Value(invoice, InvoiceIssueDate)) ?? DateTime.MinValue;
             var deposits = billable.HasValue
                 ? _store.Find(35, TransactionMatter, billable.Value.ToString()).Where(t => (ParseDate(Value(t, TransactionDate)) ?? DateTime.MinValue) >= since).ToList()
                 : new List<StoredObject>();
 
-            var rows = new JArray();
+            var rows = new List<JObject>();
             lock (_store.SyncRoot)
             {
                 foreach (var a in _store.TrustAccounts.Where(a => all || a.IsRetainer != onlyTrust))
@@ -112,7 +115,7 @@ namespace CBServer
                         ("IsDefault", a.IsDefault), ("TrustReplenishmentRequired", Math.Max(0m, asked - deposited))));
                 }
             }
-            return Reply(rows);
+            return rows;
         }
 
         /// <summary>Get_GetBillableArBalance: [billableId] -> [the balances of its bills (InvoiceBillableLookup, default 1000151) added up].</summary>

@@ -45,8 +45,8 @@ namespace CBServer
                 ("PaymentCreditType", Value(payment, 4803)), ("ConvenienceFee", _store.Amount(payment, 4810)), ("ConvenienceFeeAccountId", (int)FieldNumber(payment, 4809, -1)),
                 ("ConvenienceFeeTax", _store.Amount(payment, 4812)), ("ConvenienceFeeTaxAccountId", (int)FieldNumber(payment, 4811, -1)),
                 ("RefundedAmount", parts.Sum(u => u.Amount - u.Balance)),
-                ("ReversalId", Guid.TryParse(Value(payment, PaymentReversedBy) ?? "", out var by) ? by : Guid.Empty),
-                ("ReversalOf", Guid.TryParse(Value(payment, PaymentReversalOf) ?? "", out var of) ? of : Guid.Empty),
+                ("ReversalId", GuidOfField(payment, PaymentReversedBy)),
+                ("ReversalOf", GuidOfField(payment, PaymentReversalOf)),
                 ("Distributions", new JArray(distributions)),
                 ("PaymentsUnallocated", new JArray(parts.Select(u => (JToken)Wire.Dto("PaymentUnallocated", "MesaUtilities",
                     ("Id", u.Id), ("Amount", u.Amount), ("Balance", u.Balance), ("IsRefunded", u.IsRefunded), ("PaymentId", u.PaymentId), ("Distributions", new JArray()))))),
@@ -74,11 +74,11 @@ namespace CBServer
             if (kept.Count == 0 && withAutomaticAllocation) allocations.Add(ClientAllocationDto(Guid.Empty, distribution.Id, _store.Amount(distribution, ClientDistAmount)));
             return Wire.Dto("PaymentCreditDistribution", "MesaUtilities",
                 ("Amount", _store.Amount(distribution, ClientDistAmount)), ("Id", distribution.Id),
-                ("PaymentCreditId", Guid.TryParse(Value(distribution, ClientDistPayment) ?? "", out var p) ? p : Guid.Empty),
+                ("PaymentCreditId", GuidOfField(distribution, ClientDistPayment)),
                 ("DistributionDate", ParseDate(Value(distribution, ClientDistDate)) ?? DateTime.Today),
                 ("TaxAllocation", _store.Amount(distribution, ClientDistTax)), ("InterestAllocation", _store.Amount(distribution, ClientDistInterest)),
                 ("IsManuallyAllocated", kept.Count > 0), ("Allocations", new JArray(allocations)),
-                ("InvoiceId", Guid.TryParse(Value(distribution, ClientDistBill) ?? "", out var bill) ? bill : Guid.Empty));
+                ("InvoiceId", GuidOfField(distribution, ClientDistBill)));
         }
 
         private static JObject ClientAllocationDto(Guid id, Guid distributionId, decimal amount) =>

@@ -137,9 +137,9 @@ namespace CBServer
         #region Line items
 
         /// <summary>
-        /// Get_GetInvoiceLineItems: [invoiceId, startDate, endDate, userId, matterId, additionalFields, moreFieldIds (line item columns), start
-        /// (1-based), take (0: all)] -> [InvoiceModel{InvoiceId, TotalLineItemCount, LineItems}]: the billing entries on the invoice (field 3230)
-        /// that pass the filters (TimeEntryLineItems). An unknown invoice -> ErrorCode 3.
+        /// Get_GetInvoiceLineItems: [invoiceId, startDate, endDate, userId, matterId, additionalFields, moreFieldIds (line item columns), start,
+        /// take] -> [InvoiceModel{InvoiceId, TotalLineItemCount, LineItems}]: a page of the billing entries on the invoice (field 3230), filtered
+        /// as LineItemsPage says. An unknown invoice -> ErrorCode 3.
         /// </summary>
         [WireMethod("Get_GetInvoiceLineItems")]
         private JToken[] GetGetInvoiceLineItems(RequestContext ctx)
@@ -153,8 +153,8 @@ namespace CBServer
 
         /// <summary>
         /// Get_GetUnbilledLineItems: [invoiceId (null for a pre-bill), startDate, endDate, userId, matterId, additionalFields, moreFieldIds, start,
-        /// take] -> [InvoiceModel{InvoiceId, TotalLineItemCount, LineItems}]: the billing entries on no invoice (field 3230 empty) that pass the
-        /// filters (TimeEntryLineItems); with an invoice, only those of its matter (its InvoiceBillableLookup field, default 1000151). An unknown
+        /// take] -> [InvoiceModel{InvoiceId, TotalLineItemCount, LineItems}]: a page of the billing entries on no invoice (field 3230 empty),
+        /// filtered as LineItemsPage says; with an invoice, only those of its matter (its InvoiceBillableLookup field, default 1000151). An unknown
         /// invoice -> ErrorCode 3.
         /// </summary>
         [WireMethod("Get_GetUnbilledLineItems")]
@@ -168,7 +168,7 @@ namespace CBServer
                 if (invoice == null || invoice.ObjectType != 30)
                     throw new CBServerException(ErrorCodes.NotFound, $"Invoice {invoiceId} not found.");
                 var lookup = int.TryParse(_store.GetServerSetting("InvoiceBillableLookup"), out var l) ? l : InvoiceCase;
-                matter = TimeEntryGuid(Value(invoice, lookup)) ?? Guid.Empty;
+                matter = GuidOfField(invoice, lookup);
             }
             var unbilled = _store.GetObjects(32).Where(o => string.IsNullOrEmpty(Value(o, EntryInvoice)) && (!matter.HasValue || o.ParentId == matter));
             return Reply(TimeEntryLineItems(ctx, unbilled, invoiceId ?? Guid.Empty));
@@ -194,7 +194,8 @@ namespace CBServer
                             && (!from.HasValue || x.date >= from) && (!to.HasValue || x.date <= to))
                 .OrderBy(x => x.date ?? DateTime.MinValue).ToList();
             var start = Math.Max(1, ctx.Int(3) ?? 1);
-            var page = TimeEntryPage(billed, start, ctx.Int(4));
+            var size = ctx.Int(4) ?? 0;
+            var page = billed.Skip(start - 1).Take(size > 0 ? size : int.MaxValue).ToList();
             return Reply(page.Select(x => TimeEntryLineDto(x.o, x.bill.Id, columns)).ToList(), billed.Count, start + page.Count, billed.Count + 1);
         }
 
@@ -249,36 +250,45 @@ namespace CBServer
             return values;
         }
 
-        // The InvoiceModel of a page of line items: the entries dated from startDate to endDate (parameters 1, 2), of the timekeeper (3,
-        // field 3253) and of the matter (4, the entry's linked object) asked for, by date; start (7) is 1-based, take (8) 0 or less: all
+        // The InvoiceModel of a page of line items (LineItemsPage), the timekeeper (field 3253) asked for as the person
         private JObject TimeEntryLineItems(RequestContext ctx, IEnumerable<StoredObject> entries, Guid invoiceId)
+        {
+            var columns = LineItemColumns(ctx);
+            var (page, count) = LineItemsPage(ctx, entries, TimeEntryUser);
+            return Wire.Dto("InvoiceModel", "MesaUtilities.InvoiceModels", ("InvoiceId", invoiceId), ("TotalLineItemCount", count),
+                ("LineItems", page.Select(o => TimeEntryLineDto(o, invoiceId, columns)).ToList()));
+        }
+
+        // A page of line items asked for as [id, startDate, endDate, person, matter, additionalFields, moreFieldIds, start, take]: the entries
+        // dated from startDate to endDate, of the person (field personField names it) and of the matter (the entry's linked object) asked for,
+        // by date; start is the position in that list (0: the first), take 0 or less: all. Returns the page and how many passed.
+        private (List<StoredObject> Page, int Count) LineItemsPage(RequestContext ctx, IEnumerable<StoredObject> entries, int personField, Guid? person = null)
         {
             var from = ParseDate(ctx.String(1))?.Date;
             var to = ParseDate(ctx.String(2))?.Date;
-            var user = ctx.Guid(3)?.ToString();
+            person = person ?? ctx.Guid(3);
             var matter = ctx.Guid(4);
-            var columns = ColumnFieldIds(ctx.Arg(5), 32).Concat(ColumnFieldIds(ctx.Arg(6), 32)).Distinct().ToList();
+            var take = ctx.Int(8) ?? 0;
             var passing = entries.Select(o => new { o, date = ParseDate(Value(o, EntryDate))?.Date })
                 .Where(x => (!from.HasValue || x.date >= from) && (!to.HasValue || x.date <= to)
-                            && (user == null || string.Equals(Value(x.o, TimeEntryUser), user, StringComparison.OrdinalIgnoreCase))
-                            && (!matter.HasValue || x.o.ParentId == matter))
+                            && (!person.HasValue || GuidOfField(x.o, personField) == person) && (!matter.HasValue || x.o.ParentId == matter))
                 .OrderBy(x => x.date ?? DateTime.MinValue).Select(x => x.o).ToList();
-            return Wire.Dto("InvoiceModel", "MesaUtilities.InvoiceModels", ("InvoiceId", invoiceId), ("TotalLineItemCount", passing.Count),
-                ("LineItems", TimeEntryPage(passing, Math.Max(1, ctx.Int(7) ?? 1), ctx.Int(8)).Select(o => TimeEntryLineDto(o, invoiceId, columns)).ToList()));
+            return (passing.Skip(Math.Max(0, ctx.Int(7) ?? 0)).Take(take > 0 ? take : int.MaxValue).ToList(), passing.Count);
         }
+
+        // the line item columns asked for with a page of line items (parameters 5 and 6)
+        private static List<string> LineItemColumns(RequestContext ctx) => ColumnFieldIds(ctx.Arg(5), 32).Concat(ColumnFieldIds(ctx.Arg(6), 32)).Distinct().ToList();
 
         // A billing entry as LineItemDto gives it, with its timekeeper and the rate source recorded for it
         private JObject TimeEntryLineDto(StoredObject entry, Guid invoiceId, List<string> columns)
         {
             var dto = LineItemDto(entry, invoiceId, columns);
             var source = _store.GetTimeEntryRateSource(entry.Id);
-            dto.Add("User", Wire.ToToken(TimeEntryGuid(Value(entry, TimeEntryUser)) ?? Guid.Empty));
+            dto.Add("User", Wire.ToToken(GuidOfField(entry, TimeEntryUser)));
             dto.Add("RateType", source?.RateType ?? RateSourceNone);
             dto.Add("SourceRateTableId", Wire.ToToken(source?.SourceRateTableId ?? Guid.Empty));
             return dto;
         }
-
-        private static List<T> TimeEntryPage<T>(List<T> list, int start, int? take) => list.Skip(start - 1).Take(take > 0 ? take.Value : int.MaxValue).ToList();
 
         private static Guid? TimeEntryGuid(string text) => Guid.TryParse(text ?? "", out var g) && g != Guid.Empty ? g : (Guid?)null;
 

@@ -215,12 +215,7 @@ namespace CBServer
             var results = (objectType == searchedType ? found : found.Select(o => o.ParentId.HasValue ? _store.GetObject(o.ParentId.Value) : null))
                 .Where(o => o != null && o.ObjectType == objectType).GroupBy(o => o.Id).Select(g => g.First())
                 .OrderBy(o => o.Name ?? "", StringComparer.OrdinalIgnoreCase).ThenBy(o => o.Id).Select(o => o.Id).ToList();
-            lock (_store.SyncRoot)
-            {
-                var set = new StoredResultSet { Id = Guid.NewGuid(), ObjectType = objectType, ObjectIds = results };
-                _store.ResultSets[set.Id] = set;
-                return Reply(set.Id, set.ObjectIds.Count);
-            }
+            return Reply(_store.NewResultSet(results), results.Count);
         }
 
         #endregion

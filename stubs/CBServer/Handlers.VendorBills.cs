@@ -41,8 +41,8 @@ namespace CBServer
 
         /// <summary>
         /// Get_GetVendorBillLineItems: [billId, startDate, endDate, filterVendor, filterMatter, additionalFields, moreFieldIds, start, take]
-        /// -> [VendorBillModel{LineItems, TotalLineItemCount}]: the bill's line items dated between the dates, of the vendor (field 3276) and
-        /// matter (the entry's linked object) asked for, by date; `take` of them after skipping `start` (all when take is 0), and how many there are.
+        /// -> [VendorBillModel{LineItems, TotalLineItemCount}]: a page of the bill's line items, filtered as LineItemsPage says (the person is the
+        /// vendor, field 3276), and how many there are.
         /// </summary>
         [WireMethod("Get_GetVendorBillLineItems")]
         private JToken[] GetGetVendorBillLineItems(RequestContext ctx)
@@ -68,17 +68,9 @@ namespace CBServer
 
         private JObject VendorLinesPage(IEnumerable<StoredObject> entries, RequestContext ctx, Guid? vendor)
         {
-            var from = ParseDate(ctx.String(1));
-            var to = ParseDate(ctx.String(2));
-            var matter = ctx.Guid(4);
-            var columns = ColumnFieldIds(ctx.Arg(5), 32).Concat(ColumnFieldIds(ctx.Arg(6), 32)).ToList();
-            var take = ctx.Int(8) ?? 0;
-            var rows = entries.Select(e => new { e, date = ParseDate(Value(e, EntryDate)) ?? DateTime.MinValue })
-                .Where(x => (!from.HasValue || x.date.Date >= from.Value.Date) && (!to.HasValue || x.date.Date <= to.Value.Date)
-                            && (!vendor.HasValue || GuidOfField(x.e, VbEntryVendor) == vendor.Value) && (!matter.HasValue || x.e.ParentId == matter.Value))
-                .OrderBy(x => x.date).Select(x => x.e).ToList();
-            var page = rows.Skip(Math.Max(0, ctx.Int(7) ?? 0)).Take(take > 0 ? take : int.MaxValue);
-            return VendorBillModelDto(null, page.Select(e => VendorLineItemDto(e, columns)).ToList(), rows.Count);
+            var columns = LineItemColumns(ctx);
+            var (page, count) = LineItemsPage(ctx, entries, VbEntryVendor, vendor);
+            return VendorBillModelDto(null, page.Select(e => VendorLineItemDto(e, columns)).ToList(), count);
         }
 
         private JObject VendorLineItemDto(StoredObject entry, List<string> columns) => LineItemDto(entry, GuidOfField(entry, EntryInvoice), columns);
@@ -157,8 +149,6 @@ namespace CBServer
                 ("VendorBillPaymentUnallocatedId", unallocated == null ? null : (object)int.Parse(unallocated, CultureInfo.InvariantCulture)),
                 ("Allocations", allocations));
         }
-
-        private static Guid GuidOfField(StoredObject obj, int itemType) => obj != null && Guid.TryParse(Value(obj, itemType) ?? "", out var g) ? g : Guid.Empty;
 
         #endregion
 

@@ -55,7 +55,6 @@ namespace Tests.Domain.Billing
             var model = helper.GetInvoiceModel(new InvoiceViewModel { ParentId = paid, ParentType = 30 });
             helper.PrepareModelForViewing(ref model);
             model.PaymentProcessor = new PaymentProcessorSettings { Active = true, GeneralSettings = new GeneralPaymentSettings { PayButtonByDefault = true } };
-            model.TrustAccounts = new List<InvoiceTrustModel>();
             helper.PrepareModelBillPayOptions(model);
             helper.UpdateTaxGroupMembers(new TaxItemModel { TaxGroupMembers = new List<TaxItemModel> { new TaxItemModel { ObjectId = state } } },
                 new[] { new TaxItemModel { ObjectId = county } }, group);

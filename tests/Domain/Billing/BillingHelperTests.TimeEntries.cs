@@ -29,7 +29,7 @@ namespace Tests.Domain.Billing
                 SelectedProduct = new ProductModel { ObjectId = product }
             });
 
-            var unbilled = helper.GetUnbilledLineItems(null, null, null, timekeeper, matter, 1, 0, out var total);
+            var unbilled = helper.GetUnbilledLineItems(null, null, null, timekeeper, matter, 0, 0, out var total);
             Assert.Equal(2, total);
             Assert.Equal(new[] { saved.ID, entry.ID }, unbilled.Select(l => l.ID));
             Assert.Equal((BillingRateTypes.MatterTimekeeper, rateTable, 300m), (unbilled[0].RateType, unbilled[0].SourceRateTableId, unbilled[0].Total));
@@ -55,8 +55,8 @@ namespace Tests.Domain.Billing
             Entry("2024-01-15", ann, "", otherMatter);
             var helper = NewHelper();
 
-            var onInvoice = helper.GetInvoiceLineItems(invoice, new DateTime(2024, 1, 1), new DateTime(2024, 1, 31), ann, null, 2, 1, out var invoiceTotal);
-            var unbilled = helper.GetUnbilledLineItems(invoice, null, null, null, null, 1, 0, out var unbilledTotal);
+            var onInvoice = helper.GetInvoiceLineItems(invoice, new DateTime(2024, 1, 1), new DateTime(2024, 1, 31), ann, null, 1, 1, out var invoiceTotal);
+            var unbilled = helper.GetUnbilledLineItems(invoice, null, null, null, null, 0, 0, out var unbilledTotal);
 
             Assert.Equal(2, invoiceTotal);
             Assert.Equal(new[] { "2024-01-20" }, onInvoice.Select(l => _store.GetObject(Guid.Parse(l.ID)).Name));
