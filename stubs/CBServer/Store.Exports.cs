@@ -1,7 +1,6 @@
 // Stand-in for the product's CB server (the real server is not rebuilt).
 // What the export and report requests read: drop-down values of fields, billing groups, the payments allocated to
 // timekeepers (fee receipts) and the invoices with their timekeepers' shares and originator (revenue and commissions).
-// Tests fill these; data.json does not.
 
 using System;
 using System.Collections.Generic;

@@ -116,7 +116,7 @@ namespace Tests.Domain.Exports
         {
             _fixture.Server.Store.DropDownValues["1:1438"] = new List<string> { "TK01", "TK02" };
             _fixture.Server.Store.DropDownValues["1:1012"] = new List<string> { "Paralegal", "Partner" };
-            _fixture.Server.Store.BillingGroups.AddRange(new[] { "Associates", "Paralegals" });
+            _fixture.Server.Store.BillingGroups = new List<string> { "Associates", "Paralegals" };
             var stream = new MemoryStream();
 
             new ExportHelper(_client, true).CreateGeneratedUsersTemplateExport(ref stream, out string contentType, out string fileExt);

@@ -320,8 +320,13 @@ namespace Domain.GalreTec
                     lineItemToVoid.Price *= -1;
                     lineItemToVoid.ActualPrice *= -1;
                     // a line item is saved from its grid fields: the copy gets its own, with the negated prices
-                    lineItemToVoid.GridFields = originalLineItem.GridFields.Select(g => new LineItemGridField { ItemType = g.ItemType, ValueChanged = g.ValueChanged,
-                        Value = g.ItemType == (int)BillingEntry.Rate ? lineItemToVoid.Price.ToString(CultureInfo.InvariantCulture) : g.ItemType == (int)BillingEntry.ActualRate ? lineItemToVoid.ActualPrice.ToString(CultureInfo.InvariantCulture) : g.Value }).ToList();
+                    lineItemToVoid.GridFields = originalLineItem.GridFields.Select(g => new LineItemGridField
+                    {
+                        ItemType = g.ItemType,
+                        ValueChanged = g.ValueChanged,
+                        Value = g.ItemType == (int)BillingEntry.Rate ? lineItemToVoid.Price.ToString(CultureInfo.InvariantCulture)
+                            : g.ItemType == (int)BillingEntry.ActualRate ? lineItemToVoid.ActualPrice.ToString(CultureInfo.InvariantCulture) : g.Value
+                    }).ToList();
 
                     lineItemsToVoid.Add(lineItemToVoid);
                 }
