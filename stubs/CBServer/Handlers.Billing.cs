@@ -107,7 +107,7 @@ namespace CBServer
             var noPrebills = ctx.Bool(2);
             var minDate = ParseDate(ctx.String(3));
             var maxDate = ParseDate(ctx.String(4));
-            var lookup = int.TryParse(_store.GetServerSetting("InvoiceBillableLookup"), out var l) ? l : InvoiceCase;
+            var lookup = BillableLookup;
 
             var invoices = _store.Find(30, lookup, matterId.ToString())
                 .Select(o => new { o, date = ParseDate(Value(o, InvoiceIssueDate)) ?? DateTime.MinValue, balance = _store.Amount(o, InvoiceBalance), posted = ParseBool(Value(o, InvoiceIsPosted), false) })
@@ -344,7 +344,7 @@ namespace CBServer
                 .Sum(o => _store.Amount(o, TransactionCredit) - _store.Amount(o, TransactionDebit));
             if (debit > balance && !ctx.Bool(2))
                 throw CBServerException.Validation(new[] { $"The debit of {Money(debit)} is more than the trust balance of {Money(balance)}." });
-            if (ctx.Bool(3)) return Reply(Wire.Dto("CBObjectData", "MesaUtilities", ("ID", Guid.Empty.ToString()), ("Name", null), ("ObjectType", 35)));
+            if (ctx.Bool(3)) return Reply(ObjectData(Guid.Empty, null, 35));
 
             var values = new Dictionary<int, string>
             {
@@ -357,7 +357,7 @@ namespace CBServer
                 { CBStore.NameItemType, (string)t["TransactionType"] }
             };
             var saved = _store.Put(35, existing, values);
-            return Reply(Wire.Dto("CBObjectData", "MesaUtilities", ("ID", saved.Id.ToString()), ("Name", saved.Name), ("ObjectType", 35)));
+            return Reply(ObjectData(saved.Id, saved.Name, 35));
         }
 
         /// <summary>Get_GetAccountName: [accountId] -> [the account's name, or null].</summary>
@@ -365,7 +365,7 @@ namespace CBServer
         private JToken[] GetGetAccountName(RequestContext ctx)
         {
             var id = ctx.RequiredInt(0);
-            lock (_store.SyncRoot) return Reply(_store.Accounts.FirstOrDefault(a => a.Id == id)?.Name);
+            return Reply(_store.GetAccount(id)?.Name);
         }
 
         /// <summary>Get_GetTrustAccounts: [matterId, trustId, withBalance, trustIdList] -> [TrustAccount[]]: the one asked for (trustId), those listed, or all.</summary>
@@ -396,7 +396,7 @@ namespace CBServer
             var start = Math.Max(1, ctx.Int(1) ?? 1);
             var size = ctx.Int(2) ?? int.MaxValue;
             var endDate = ParseDate(ctx.String(5)) ?? DateTime.Today;
-            var lookup = int.TryParse(_store.GetServerSetting("InvoiceBillableLookup"), out var l) ? l : InvoiceCase;
+            var lookup = BillableLookup;
 
             var rows = new JArray();
             foreach (var obj in ids.Skip(start - 1).Take(size).Select(_store.GetObject).Where(o => o != null && (o.ObjectType == 30 || o.ObjectType == 48)))
@@ -419,6 +419,12 @@ namespace CBServer
         #region Helpers
 
         private static string Value(StoredObject obj, int itemType) => obj.Values.TryGetValue(itemType, out var v) ? v : null;
+
+        // the field of a bill that names its billable object (server setting InvoiceBillableLookup, default 1000151)
+        private int BillableLookup => int.TryParse(_store.GetServerSetting("InvoiceBillableLookup"), out var l) ? l : InvoiceCase;
+
+        private static JObject ObjectData(Guid id, string name, int objectType) =>
+            Wire.Dto("CBObjectData", "MesaUtilities", ("ID", id.ToString()), ("Name", name), ("ObjectType", objectType));
 
         // the id a lookup field of an object holds (Guid.Empty: none)
         private static Guid GuidOfField(StoredObject obj, int itemType) => obj != null && Guid.TryParse(Value(obj, itemType) ?? "", out var g) ? g : Guid.Empty;

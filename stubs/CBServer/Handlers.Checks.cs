@@ -17,8 +17,8 @@ namespace CBServer
         // checks (61)
         private const int ChkDate = 6101, ChkAmount = 6102, ChkNumber = 6103, ChkBankAccount = 6104, ChkAddress = 6105, ChkPayableTo = 6106, ChkVoided = 6108, ChkToBePrinted = 6112;
         private const int ChkClient = 6155, ChkVendor = 6156, ChkVendorPayment = 6157, ChkTrustTransfer = 6158, ChkTrustTransaction = 6159, ChkRefund = 6160, ChkVoidOf = 6161;
-        // billing entries: the check they were written on, actual price, account; the adjustment added to quantity x price
-        private const int ChkEntryCheck = 3261, ChkEntryActualPrice = 3270, ChkEntryAccount = 3280, ChkEntryAdjustment = 3277;
+        // billing entries: the check they were written on, actual price, account
+        private const int ChkEntryCheck = 3261, ChkEntryActualPrice = 3270, ChkEntryAccount = 3280;
         // refunds (51) and their distributions (52)
         private const int ChkRefundAmount = 5101, ChkRefundDate = 5102, ChkRefundCompany = 5103, ChkRefundType = 5105, ChkRefundReference = 5106, ChkRefundAccount = 5107, ChkRefundReversalOf = 5113;
         private const int ChkRefundDistAmount = 5204, ChkRefundDistRefund = 5251, ChkRefundDistUnallocated = 5252;
@@ -108,15 +108,14 @@ namespace CBServer
         private JToken[] GetGetAccountType(RequestContext ctx)
         {
             var id = ctx.RequiredInt(0);
-            StoredAccount account;
-            lock (_store.SyncRoot) account = _store.Accounts.FirstOrDefault(a => a.Id == id);
+            var account = _store.GetAccount(id);
             if (account == null) throw new CBServerException(ErrorCodes.NotFound, $"Account {id} not found.");
             return Reply(Wire.Dto("AccountTypeModel", "MesaUtilities", ("AccountTypeId", account.AccountTypeId)));
         }
 
         private bool IsOperatingAccount(int accountId)
         {
-            lock (_store.SyncRoot) return _store.Accounts.Any(a => a.Id == accountId && a.AccountTypeId == 1);
+            return _store.GetAccount(accountId)?.AccountTypeId == 1;
         }
 
         /// <summary>
@@ -247,8 +246,7 @@ namespace CBServer
             var entries = _store.GetResultSet(ctx.RequiredGuid(0)).Select(_store.GetObject).Where(o => o != null && o.ObjectType == 32).ToList();
             foreach (var e in entries)
             {
-                var total = Math.Round(_store.Amount(e, EntryQuantity) * _store.Amount(e, EntryPrice), 2, MidpointRounding.AwayFromZero) + _store.Amount(e, ChkEntryAdjustment);
-                _store.Put(32, e.Id, new Dictionary<int, string> { { EntryTotal, Money(total) } });
+                _store.Put(32, e.Id, new Dictionary<int, string> { { EntryTotal, Money(ComputedEntryTotal(e)) } });
             }
             foreach (var bill in entries.Select(e => Value(e, EntryVendorBill)).Where(b => !string.IsNullOrEmpty(b)).Distinct()) RefigureVendorBill(bill);
             return Reply();

@@ -115,7 +115,7 @@ namespace CBServer
             {
                 if (_store.PrebillPreviews.TryGetValue(invoiceId, out var preview)) return Guid.Parse((string)preview["Case"]);
             }
-            var lookup = int.TryParse(_store.GetServerSetting("InvoiceBillableLookup"), out var l) ? l : InvoiceCase;
+            var lookup = BillableLookup;
             return _store.GetLinkedObject(_store.GetObject(invoiceId), lookup)?.Id;
         }
 

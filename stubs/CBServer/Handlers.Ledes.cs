@@ -125,7 +125,7 @@ namespace CBServer
                 ("Price", price),
                 ("FlatRateAdjustment", adjustment),
                 ("Adjustment", adjustment),
-                ("Total", FieldNumber(line, 3251, Math.Round(quantity * price, 2, MidpointRounding.AwayFromZero) + adjustment)),
+                ("Total", FieldNumber(line, 3251, ComputedEntryTotal(line))),
                 ("IsTaxable", FieldFlag(line, 3203)),
                 ("IsNonBillable", FieldFlag(line, 3255)),
                 ("HideFromInvoice", FieldFlag(line, 3256)),
@@ -144,6 +144,10 @@ namespace CBServer
                 ("LocationName", _store.GetLinkedObject(line, 3298)?.Name),
                 ("AdditionalFields", FieldDtos(line, columns)));
         }
+
+        // a billing entry's total figured from its quantity and price, rounded to cents, plus its adjustment
+        private decimal ComputedEntryTotal(StoredObject line) =>
+            Math.Round(FieldNumber(line, 3201) * FieldNumber(line, 3202), 2, MidpointRounding.AwayFromZero) + FieldNumber(line, 3277);
 
         private List<JObject> FieldDtos(StoredObject obj, IEnumerable<string> fieldIds)
         {

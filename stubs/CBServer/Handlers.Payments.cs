@@ -159,7 +159,7 @@ namespace CBServer
 
         private List<StoredObject> BillsOf(Guid billable)
         {
-            var lookup = int.TryParse(_store.GetServerSetting("InvoiceBillableLookup"), out var l) ? l : InvoiceCase;
+            var lookup = BillableLookup;
             return _store.Find(30, lookup, billable.ToString());
         }
 

@@ -194,7 +194,7 @@ namespace CBServer
             var distributed = decimal.TryParse(ctx.String(1), NumberStyles.Number, CultureInfo.InvariantCulture, out var d) ? d : 0m;
             if (Math.Abs(distributed) > Math.Abs(part.Amount))
                 throw CBServerException.Validation(new[] { $"The distributed amount is more than the unallocated amount of {Money(part.Amount)}." });
-            return Reply(Wire.Dto("CBObjectData", "MesaUtilities", ("ID", payment.Id.ToString()), ("Name", payment.Name), ("ObjectType", 48)));
+            return Reply(ObjectData(payment.Id, payment.Name, 48));
         }
 
         #endregion

@@ -51,7 +51,10 @@ namespace CBServer
             if (linkedId.HasValue && linked == null)
                 throw new CBServerException(ErrorCodes.NotFound, $"Crm_SaveTimeExpense: billable object {linkedId} not found.");
 
-            var values = TimeEntryFieldChanges(ctx.Arg(1));
+            var errors = new List<string>();
+            var values = new Dictionary<int, string>();
+            foreach (var (itemType, value) in FieldChanges(ctx.Arg(1), 32, errors)) values[itemType] = value;
+            if (errors.Count > 0) throw CBServerException.Validation(errors);
             var isTime = ctx.Bool(7, true);
             var rateType = ctx.Int(4) ?? RateSourceNone;
             var source = ctx.Guid(5) ?? Guid.Empty;
@@ -78,7 +81,7 @@ namespace CBServer
                 }
             }
             if (isTime) _store.SetTimeEntryRateSource(entry.Id, rateType, source);
-            return Reply(Wire.Dto("CBObjectData", "MesaUtilities", ("ID", entry.Id.ToString()), ("Name", entry.Name), ("ObjectType", 32)));
+            return Reply(ObjectData(entry.Id, entry.Name, 32));
         }
 
         /// <summary>
@@ -167,7 +170,7 @@ namespace CBServer
                 var invoice = _store.GetObject(invoiceId.Value);
                 if (invoice == null || invoice.ObjectType != 30)
                     throw new CBServerException(ErrorCodes.NotFound, $"Invoice {invoiceId} not found.");
-                var lookup = int.TryParse(_store.GetServerSetting("InvoiceBillableLookup"), out var l) ? l : InvoiceCase;
+                var lookup = BillableLookup;
                 matter = GuidOfField(invoice, lookup);
             }
             var unbilled = _store.GetObjects(32).Where(o => string.IsNullOrEmpty(Value(o, EntryInvoice)) && (!matter.HasValue || o.ParentId == matter));
@@ -230,24 +233,6 @@ namespace CBServer
             if (userId.HasValue && TimeEntryDecimal(_store.GetObjectSetting(userId, "BillingRate", "Default")) is decimal defaultRate)
                 return (defaultRate, RateSourceTimekeeperDefault, userId.Value);
             return (0m, RateSourceNone, Guid.Empty);
-        }
-
-        // The field changes of a billing entry by item type (a save option is skipped); a field of another object type -> ErrorCode 1
-        private static Dictionary<int, string> TimeEntryFieldChanges(JToken changes)
-        {
-            var values = new Dictionary<int, string>();
-            var errors = new List<string>();
-            foreach (var pair in (changes as JArray ?? new JArray()).OfType<JObject>())
-            {
-                var key = (string)pair["Key"];
-                if (IsSaveOption(key)) continue;
-                if (!Wire.TryParseFieldId(key, 32, out var objectType, out var itemType) || objectType != 32)
-                    errors.Add($"Field '{key}' is no field of a billing entry.");
-                else
-                    values[itemType] = pair["Value"] == null || pair["Value"].Type == JTokenType.Null ? null : pair["Value"].ToString();
-            }
-            if (errors.Count > 0) throw CBServerException.Validation(errors);
-            return values;
         }
 
         // The InvoiceModel of a page of line items (LineItemsPage), the timekeeper (field 3253) asked for as the person

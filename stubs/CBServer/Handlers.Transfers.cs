@@ -58,7 +58,7 @@ namespace CBServer
             var balance = TransferAccountBalance(from);
             if (ctx.Bool(1) && amount > balance)
                 throw CBServerException.Validation(new[] { $"The transfer of {Money(amount)} is more than the balance of {Money(balance)} of the account." });
-            if (ctx.Bool(2)) return Reply(Wire.Dto("CBObjectData", "MesaUtilities", ("ID", Guid.Empty.ToString()), ("Name", null), ("ObjectType", 72)));
+            if (ctx.Bool(2)) return Reply(ObjectData(Guid.Empty, null, 72));
 
             var date = Wire.IsoDate(ParseDate((string)m["TransferDate"]) ?? DateTime.Today);
             var reference = (string)m["ReferenceNumber"];
@@ -86,7 +86,7 @@ namespace CBServer
             var plaidId = (string)m["PlaidTransactionId"];
             if (!string.IsNullOrEmpty(plaidId))
                 _store.SetPlaidMatch(new StoredPlaidMatch { PlaidTransactionId = plaidId, MatchedAccountId = trustBank, ObjectId = transfer.Id, ObjectType = 72, ObjectName = transfer.Name });
-            return Reply(Wire.Dto("CBObjectData", "MesaUtilities", ("ID", transfer.Id.ToString()), ("Name", transfer.Name), ("ObjectType", 72)));
+            return Reply(ObjectData(transfer.Id, transfer.Name, 72));
         }
 
         /// <summary>What an account holds: its trust transactions' credits less debits (35:3521), plus the transfers to it, less those from it.</summary>
@@ -172,7 +172,7 @@ namespace CBServer
         private JObject ProductAccountPair(StoredObject product, int itemType)
         {
             if (!int.TryParse(Value(product, itemType), out var id)) return null;
-            lock (_store.SyncRoot) return AccountPair(id, _store.Accounts.FirstOrDefault(a => a.Id == id)?.Name);
+            return AccountPair(id, _store.GetAccount(id)?.Name);
         }
 
         /// <summary>Get_GetAccountingEnabled: [] -> [bool] from server setting AccountingEnabled (default false).</summary>

@@ -187,39 +187,11 @@ namespace CBServer
             var checkRequiredFields = ctx.Bool(5);
             var onlyValidate = ctx.Bool(8);
 
-            var changes = new List<(int ItemType, string Value)>();
             var errors = new List<string>();
-
             var changesToken = ctx.Arg(4);
             if (changesToken != null && !(changesToken is JArray))
                 throw new CBServerException(ErrorCodes.BadParameter, "Crm_SaveObject: the field changes are not an array.");
-            foreach (var pair in (JArray)changesToken ?? new JArray())
-            {
-                if (!(pair is JObject kv))
-                {
-                    errors.Add("A field change is not a key/value pair.");
-                    continue;
-                }
-                var key = (string)kv["Key"];
-                var valueToken = kv["Value"];
-                var value = valueToken == null || valueToken.Type == JTokenType.Null ? null : valueToken.ToString();
-                if (IsSaveOption(key))
-                {
-                    continue;
-                }
-                if (!Wire.TryParseFieldId(key, objectType, out var fieldObjectType, out var itemType))
-                {
-                    errors.Add($"Field id '{key}' is not of the form objectType:itemType.");
-                }
-                else if (fieldObjectType != objectType)
-                {
-                    errors.Add($"Field '{key}' does not belong to object type {objectType}.");
-                }
-                else
-                {
-                    changes.Add((itemType, value));
-                }
-            }
+            var changes = FieldChanges(changesToken, objectType, errors);
 
             lock (_store.SyncRoot)
             {
@@ -274,11 +246,45 @@ namespace CBServer
                     if (IsNewRevision(objectId, objectType, parentId)) _store.AddRevision(id);
                 }
 
-                return Reply(Wire.Dto("CBObjectData", "MesaUtilities",
-                    ("ID", id.ToString()),
-                    ("Name", name),
-                    ("ObjectType", objectType)));
+                return Reply(ObjectData(id, name, objectType));
             }
+        }
+
+        /// <summary>
+        /// The field changes [{Key:"objectType:itemType", Value}] of an object of the given type, in order (a key that is no field id is a
+        /// save option and is skipped); a malformed one, or a field of another object type, is added to errors.
+        /// </summary>
+        private static List<(int ItemType, string Value)> FieldChanges(JToken changesToken, int objectType, List<string> errors)
+        {
+            var changes = new List<(int ItemType, string Value)>();
+            foreach (var pair in changesToken as JArray ?? new JArray())
+            {
+                if (!(pair is JObject kv))
+                {
+                    errors.Add("A field change is not a key/value pair.");
+                    continue;
+                }
+                var key = (string)kv["Key"];
+                var valueToken = kv["Value"];
+                var value = valueToken == null || valueToken.Type == JTokenType.Null ? null : valueToken.ToString();
+                if (IsSaveOption(key))
+                {
+                    continue;
+                }
+                if (!Wire.TryParseFieldId(key, objectType, out var fieldObjectType, out var itemType))
+                {
+                    errors.Add($"Field id '{key}' is not of the form objectType:itemType.");
+                }
+                else if (fieldObjectType != objectType)
+                {
+                    errors.Add($"Field '{key}' does not belong to object type {objectType}.");
+                }
+                else
+                {
+                    changes.Add((itemType, value));
+                }
+            }
+            return changes;
         }
 
         /// <summary>

@@ -50,6 +50,15 @@ namespace CBServer
         [JsonIgnore]
         public Dictionary<Guid, Guid> ResourceLocks { get; } = new Dictionary<Guid, Guid>();
 
+        /// <summary>The account of the chart of accounts with that id, or null.</summary>
+        public StoredAccount GetAccount(int id)
+        {
+            lock (SyncRoot)
+            {
+                return Accounts.FirstOrDefault(a => a.Id == id);
+            }
+        }
+
         public Guid NewResultSet(IEnumerable<Guid> ids)
         {
             lock (SyncRoot)
