@@ -281,20 +281,51 @@ namespace CBServer
             return Reply(payment.Id, "");
         }
 
-        /// <summary>Crm_GetPaymentsUnallocated: [paymentId, clientId, matterId] -> [PaymentUnallocated[]] of the payment.</summary>
+        /// <summary>
+        /// Crm_GetPaymentsUnallocated: [paymentId, clientId, matterId] -> [PaymentUnallocated[]]: the unallocated parts of the payment, else
+        /// of the payments of the matter (their billable, the payment's parent), else of the client's (the billable or the billable's parent).
+        /// Given a bill's id instead of a payment's: a row for each payment distributed to the bill, its amount less what it paid on the bill
+        /// left as balance, refunded when a refund drew on one of its parts.
+        /// </summary>
         [WireMethod("Crm_GetPaymentsUnallocated")]
         private JToken[] GetGetPaymentsUnallocated(RequestContext ctx)
         {
             var paymentId = ctx.Guid(0);
+            var clientId = ctx.Guid(1);
+            var matterId = ctx.Guid(2);
+            var bill = paymentId.HasValue ? _store.GetObject(paymentId.Value) : null;
             List<StoredUnallocated> rows;
-            lock (_store.SyncRoot) rows = _store.Unallocated.Where(u => u.PaymentId == paymentId).ToList();
-            return Reply(new JArray(rows.Select(u => (JToken)Wire.Dto("PaymentUnallocated", "MesaUtilities",
-                ("Id", u.Id), ("Amount", u.Amount), ("Balance", u.Balance), ("IsRefunded", u.IsRefunded), ("PaymentId", u.PaymentId)))));
+            lock (_store.SyncRoot)
+            {
+                if (bill != null && bill.ObjectType == 30)
+                {
+                    rows = _store.Find(33, ClientDistBill, bill.Id.ToString()).GroupBy(d => GuidOfField(d, ClientDistPayment)).Select(g =>
+                    {
+                        var amount = _store.Amount(_store.GetObject(g.Key), PaymentAmount);
+                        return new StoredUnallocated { PaymentId = g.Key, Amount = amount, Balance = amount - g.Sum(d => _store.Amount(d, ClientDistAmount)), IsRefunded = _store.Unallocated.Any(u => u.PaymentId == g.Key && u.IsRefunded) };
+                    }).ToList();
+                }
+                else
+                {
+                    Func<Guid, bool> ofClientOrMatter = p =>
+                    {
+                        var billable = _store.GetObject(p)?.ParentId;
+                        return paymentId.HasValue ? p == paymentId : matterId.HasValue ? billable == matterId
+                            : clientId.HasValue && billable.HasValue && (billable == clientId || _store.GetObject(billable.Value)?.ParentId == clientId);
+                    };
+                    rows = _store.Unallocated.Where(u => ofClientOrMatter(u.PaymentId)).ToList();
+                }
+            }
+            return Reply(new JArray(rows.Select(u => (JToken)PaymentUnallocatedDto(u))));
         }
 
+        private static JObject PaymentUnallocatedDto(StoredUnallocated u) => Wire.Dto("PaymentUnallocated", "MesaUtilities",
+            ("Id", u.Id), ("Amount", u.Amount), ("Balance", u.Balance), ("IsRefunded", u.IsRefunded), ("PaymentId", u.PaymentId), ("Distributions", new JArray()));
+
         /// <summary>
-        /// Set_SaveRefund: [Refund, onlyValidate, doNotSaveCheck] -> [Refund with RefundId, error text]: each distribution is drawn from its
-        /// unallocated payment (and kept, object type 52); more than what is left of one is refused with a message. onlyValidate saves nothing.
+        /// Set_SaveRefund: [Refund, onlyValidate, doNotSaveCheck] -> [Refund with RefundId, error text]: the refund (object type 51, named by
+        /// its reference unless it has a name) with what Get_GetRefund reads back; each distribution is drawn from its unallocated payment (and
+        /// kept, object type 52); more than what is left of one is refused with a message. onlyValidate saves nothing.
         /// </summary>
         [WireMethod("Set_SaveRefund")]
         private JToken[] SetSaveRefund(RequestContext ctx)
@@ -318,7 +349,13 @@ namespace CBServer
                     u.IsRefunded = true;
                 }
             }
-            var saved = _store.Put(51, null, new Dictionary<int, string> { { 5101, Money((decimal?)refund["RefundAmount"] ?? 0m) }, { 5105, (string)refund["RefundType"] }, { Description, (string)refund["Notes"] } });
+            var saved = _store.Put(51, null, new Dictionary<int, string>
+            {
+                { ChkRefundAmount, Money((decimal?)refund["RefundAmount"] ?? 0m) }, { ChkRefundDate, Wire.IsoDate(ParseDate((string)refund["RefundDate"]) ?? DateTime.Today) },
+                { ChkRefundCompany, (string)refund["ClientId"] }, { ChkRefundType, (string)refund["RefundType"] }, { ChkRefundReference, (string)refund["ReferenceNumber"] },
+                { ChkRefundAccount, (string)refund["AccountId"] }, { ChkRefundReversalOf, (string)refund["ReversalOf"] }, { Description, (string)refund["Notes"] },
+                { CBStore.NameItemType, (string)refund["RefundName"] ?? (string)refund["ReferenceNumber"] }
+            });
             foreach (var d in dists) _store.Put(52, null, new Dictionary<int, string> { { 5204, Money((decimal)d["Amount"]) }, { 5251, saved.Id.ToString() }, { 5252, (string)d["UnallocatedId"] } });
             refund["RefundId"] = saved.Id.ToString();
             return Reply(refund, "");

@@ -54,14 +54,17 @@ namespace CBServer
         /// <summary>
         /// Get_GetInvoiceModelDetails: [invoiceId, additionalFields (line item columns), moreFieldIds, groupPayments,
         /// invoiceMoreFieldIds (invoice columns), forPrint, getDocument] -> [InvoiceModel]: number, date, tax rate, discount,
-        /// interest, the bill-to block of the invoice's company, the invoice columns asked for, the trust accounts with the
+        /// interest, balance, the bill-to block of the invoice's company, the invoice columns asked for, the trust accounts with the
         /// replenishment the bill asks for (Get_GetTrustAccountsWithCalculatedBal) and the line items
         /// (with their product, activity and location codes, timekeeper and the line item columns asked for).
-        /// An unknown invoice -> ErrorCode 3.
+        /// No invoice (a new bill) -> the empty model; an unknown invoice -> ErrorCode 3.
         /// </summary>
         [WireMethod("Get_GetInvoiceModelDetails")]
         private JToken[] GetGetInvoiceModelDetails(RequestContext ctx)
         {
+            var gridSettings = new JObject { { "Columns", new JArray() } };
+            // a new bill (no id yet): the empty model
+            if (!ctx.Guid(0).HasValue) return Reply(Wire.Dto("InvoiceModel", "MesaUtilities.InvoiceModels", ("InvoiceGridSettings", gridSettings), ("LineItems", new JArray())));
             var invoiceId = ctx.RequiredGuid(0);
             var invoice = _store.GetObject(invoiceId);
             if (invoice == null || invoice.ObjectType != 30)
@@ -86,7 +89,7 @@ namespace CBServer
             return Reply(Wire.Dto("InvoiceModel", "MesaUtilities.InvoiceModels",
                 ("InvoiceId", invoiceId),
                 ("IsPosted", FieldFlag(invoice, 3009)),
-                ("InvoiceGridSettings", new JObject { { "Columns", new JArray() } }),
+                ("InvoiceGridSettings", gridSettings),
                 ("InvoiceName", invoice.Name),
                 ("InvoiceNumber", FieldText(invoice, 3001)),
                 ("IssueDate", FieldText(invoice, 3002)),
@@ -96,6 +99,7 @@ namespace CBServer
                 ("DiscountableTotal", FieldNumber(invoice, 3066)),
                 ("Interest", FieldNumber(invoice, 3080)),
                 ("IsFlatRateTaxable", FieldFlag(invoice, 3099)),
+                ("Balance", _store.Amount(invoice, InvoiceBalance)),
                 ("BillToInfo", billTo),
                 ("AdditionalFields", FieldDtos(invoice, ColumnFieldIds(ctx.Arg(4), 30))),
                 ("TrustAccounts", InvoiceTrustRows(InvoiceBillableOf(invoiceId), invoiceId, true, false)),

@@ -86,7 +86,7 @@ namespace CBServer
         /// <summary>
         /// Get_GetTrustAccountsWithCalculatedBal: [billableId, invoiceId, allAccounts, onlyTrust] -> [InvoiceTrustModel[]]: all trust
         /// accounts, or (allAccounts false) the trust ones (onlyTrust) or the retainer ones, each with the replenishment the bill asks
-        /// for in it less what the billable deposited there since the bill's issue date.
+        /// for in it less what the billable put there since the bill's issue date (deposits less what was drawn).
         /// </summary>
         [WireMethod("Get_GetTrustAccountsWithCalculatedBal")]
         private JToken[] GetGetTrustAccountsWithCalculatedBal(RequestContext ctx)
@@ -95,7 +95,7 @@ namespace CBServer
         }
 
         // The trust accounts (all, or the trust ones (onlyTrust) or the retainer ones) as InvoiceTrustModel, each with the replenishment
-        // the bill asks for in it less what the billable deposited there since the bill's issue date
+        // the bill asks for in it less what the billable put there since the bill's issue date (deposits less what was drawn)
         private List<JObject> InvoiceTrustRows(Guid? billable, Guid? invoiceId, bool all, bool onlyTrust)
         {
             var invoice = invoiceId.HasValue ? _store.GetObject(invoiceId.Value) : null;
@@ -110,7 +110,7 @@ namespace CBServer
                 foreach (var a in _store.TrustAccounts.Where(a => all || a.IsRetainer != onlyTrust))
                 {
                     var asked = _store.TrustReplenishments.Where(r => r.InvoiceId == invoiceId && r.TrustAccountId == a.Id).Sum(r => r.Amount);
-                    var deposited = deposits.Where(t => Value(t, TransactionTrustAccount) == a.Id.ToString(CultureInfo.InvariantCulture)).Sum(t => _store.Amount(t, TransactionCredit));
+                    var deposited = deposits.Where(t => Value(t, TransactionTrustAccount) == a.Id.ToString(CultureInfo.InvariantCulture)).Sum(t => _store.Amount(t, TransactionCredit) - _store.Amount(t, TransactionDebit));
                     rows.Add(Wire.Dto("InvoiceTrustModel", "MesaUtilities.InvoiceModels", ("TrustAccountId", a.Id), ("IsRetainer", a.IsRetainer),
                         ("IsDefault", a.IsDefault), ("TrustReplenishmentRequired", Math.Max(0m, asked - deposited))));
                 }

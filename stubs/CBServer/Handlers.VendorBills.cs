@@ -19,6 +19,8 @@ namespace CBServer
         // vendor bill payments (57) and their distributions (59); 5952 names the unallocated part a distribution is drawn from (as 5252 does a refund's)
         private const int VbpDate = 5702, VbpType = 5703, VbpReference = 5704, VbpAccount = 5705, VbpReversal = 5706, VbpReversalOf = 5707, VbpVendor = 5708, VbpCheck = 5761, VbpToBePrinted = 6112;
         private const int VbpDistDate = 5902, VbpDistUnallocated = 5952;
+        // vendor bill refund distributions (77): the amount a refund drew from an unallocated part
+        private const int VbRefundDistAmount = 7704, VbRefundDistUnallocated = 7752;
 
         #region Vendor bills and their line items
 
@@ -156,7 +158,8 @@ namespace CBServer
 
         /// <summary>
         /// Crm_SaveVendorbillPaymentsUnallocated: [VendorBillPaymentUnallocated[], recalcPayments] -> []: each part saved (a new one, Id null,
-        /// gets the next id); with recalcPayments its balance is its amount less what the distributions drawn from it took.
+        /// gets the next id; a known one sent with UpdatePrepaidAccountId gets only its account); with recalcPayments its balance is its
+        /// amount less what the distributions and refund distributions drawn from it took.
         /// </summary>
         [WireMethod("Crm_SaveVendorbillPaymentsUnallocated")]
         private JToken[] CrmSaveVendorbillPaymentsUnallocated(RequestContext ctx)
@@ -168,6 +171,12 @@ namespace CBServer
                 {
                     var id = (int?)row["Id"];
                     var u = id.HasValue ? _store.VendorBillUnallocated.FirstOrDefault(x => x.Id == id.Value) : null;
+                    if (u != null && (bool?)row["UpdatePrepaidAccountId"] == true)
+                    {
+                        u.AccountId = (int?)row["AccountId"];
+                        if (recalc) RefigureVendorUnallocated(u);
+                        continue;
+                    }
                     if (u == null)
                     {
                         u = new StoredVendorBillUnallocated { Id = _store.VendorBillUnallocated.Select(x => x.Id).DefaultIfEmpty(0).Max() + 1 };
@@ -188,13 +197,25 @@ namespace CBServer
 
         /// <summary>
         /// Crm_GetVendorBillPaymentsUnallocated: [paymentId, vendorId] -> [VendorBillPaymentUnallocated[]] of the payment, or (no payment
-        /// given) of all the vendor's payments (field 5708).
+        /// given) of all the vendor's payments (field 5708). Given a vendor bill's id instead of a payment's: a row for each payment
+        /// distributed to the bill, its amount less what it paid on the bill left as balance, refunded when one of its parts is.
         /// </summary>
         [WireMethod("Crm_GetVendorBillPaymentsUnallocated")]
         private JToken[] CrmGetVendorBillPaymentsUnallocated(RequestContext ctx)
         {
             var paymentId = ctx.Guid(0);
             var vendor = ctx.Guid(1);
+            var bill = paymentId.HasValue ? _store.GetObject(paymentId.Value) : null;
+            if (bill != null && bill.ObjectType == 56)
+            {
+                lock (_store.SyncRoot)
+                    return Reply(new JArray(_store.Find(59, VendorDistBill, bill.Id.ToString()).GroupBy(d => GuidOfField(d, VendorDistPayment)).Select(g =>
+                    {
+                        var amount = _store.Amount(_store.GetObject(g.Key), VendorPaymentAmount);
+                        return (JToken)VendorUnallocatedDto(new StoredVendorBillUnallocated { PaymentId = g.Key, Amount = amount, Balance = amount - g.Sum(d => _store.Amount(d, VendorDistAmount)),
+                            IsRefunded = _store.VendorBillUnallocated.Any(u => u.PaymentId == g.Key && u.IsRefunded) });
+                    })));
+            }
             var payments = paymentId.HasValue ? new List<Guid> { paymentId.Value }
                 : vendor.HasValue ? _store.Find(57, VbpVendor, vendor.Value.ToString()).Select(p => p.Id).ToList() : new List<Guid>();
             List<StoredVendorBillUnallocated> rows;
@@ -246,9 +267,13 @@ namespace CBServer
             return Reply(int.TryParse(value, out var id) ? id : 0);
         }
 
+        // a part's balance: its amount less what distributions and refund distributions drew from it; refunded once a refund drew on it
         private void RefigureVendorUnallocated(StoredVendorBillUnallocated u)
         {
-            u.Balance = u.Amount - _store.Find(59, VbpDistUnallocated, u.Id.ToString(CultureInfo.InvariantCulture)).Sum(d => _store.Amount(d, VendorDistAmount));
+            var id = u.Id.ToString(CultureInfo.InvariantCulture);
+            var refunds = _store.Find(77, VbRefundDistUnallocated, id);
+            u.Balance = u.Amount - _store.Find(59, VbpDistUnallocated, id).Sum(d => _store.Amount(d, VendorDistAmount)) - refunds.Sum(d => _store.Amount(d, VbRefundDistAmount));
+            u.IsRefunded |= refunds.Count > 0;
         }
 
         private JObject VendorUnallocatedDto(StoredVendorBillUnallocated u)

@@ -2152,7 +2152,7 @@ namespace Domain.GalreTec
                     {
                         try
                         {
-                            _requestManager.QuickbooksAdd(48, payment.Id, "");
+                            _requestManager.QuickbooksAdd(48, createdPaymentId, "");
                         }
                         catch { }
                     }

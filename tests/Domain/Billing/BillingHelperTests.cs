@@ -62,6 +62,7 @@ namespace Tests.Domain.Billing
 
             InvoiceModel model = helper.GetInvoiceModel(new InvoiceViewModel { ParentId = invoice, ParentType = 30 });
             StatementOfAccount statement = helper.GetMatterStatementOfAccount(matter, "Smith v. Jones");
+            StatementOfAccount noBills = helper.GetMatterStatementOfAccount(Put(1001, "No bills yet", new Dictionary<int, string>()), "No bills yet");
 
             Assert.Equal("7", model.InvoiceNumber);
             Assert.Equal(new DateTime(2024, 3, 1).ToString("d"), model.IssueDate);
@@ -71,6 +72,7 @@ namespace Tests.Domain.Billing
             Assert.Equal(new[] { "early", "late" }, model.LineItems.Select(l => _store.GetObject(Guid.Parse(l.ID)).Name));
             Assert.Equal(new[] { "7", "8" }, statement.invoices.Select(i => i.InvoiceNumber));
             Assert.Equal(350m, statement.balanceTotal);
+            Assert.Empty(noBills.invoices);
         }
 
         [Fact]

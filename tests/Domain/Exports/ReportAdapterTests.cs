@@ -93,6 +93,8 @@ namespace Tests.Domain.Exports
                 var line = rows[0].DataRows[0].DataRows[0];
                 Assert.Equal(new object[] { 101, 600m, 480m, 0.5m, 240m }, new[] { 0, 8, 9, 10, 11 }.Select(c => line.DataCells.Single(d => d.ColumnId == c).DataValue));
                 Assert.Equal(80m, rows[2].DataRows[0].DataRows[0].DataCells.Single(d => d.ColumnId == 13).DataValue);
+                // the payout of 0.5 shows as 50% in the sheet (was 0.50%)
+                Assert.Contains("50.00%", ExportReading.Sheet(stream).CellsUsed().Select(c => c.GetFormattedString()));
             }
         }
     }

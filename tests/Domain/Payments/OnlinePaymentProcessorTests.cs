@@ -256,6 +256,26 @@ namespace Tests.Domain.Payments
             Assert.Equal("4620816365", payment.Values[3091]);
         }
 
+        // The convenience fee's own payment was sent to QuickBooks under an empty id too (slip mended).
+        [Fact]
+        public async Task ConvenienceFee_OfATrustCharge_IsAPaymentOfItsOwn_ThatGoesToQuickBooks()
+        {
+            UseStripe(trustAccount: true);
+            StripeChargeService.ApprovedCard = new StripeCard { Brand = "Visa", Last4 = "4242" };
+            _store.SetServerSetting("QuickBooks_AutoPaymentToQuickBooks", "true");
+            _store.SetServerSetting("QuickBooks_RealmId", "4620816365");
+            _store.SetServerSetting("PaymentProcessor_MinAmountToHaveConvFeeApplied", "0");
+            var (matter, bill) = NewBill(100m);
+            _store.SetObjectSetting(matter, "PaymentProcessor", "ApplyConvenienceFee", "true");
+            _store.SetObjectSetting(matter, "PaymentProcessor", "ConvenienceFeeRate", "0.03");
+
+            await Charge(bill, 100m);
+
+            var fee = Assert.Single(Payments(matter), p => p.Values[4803] == "Credit Card");
+            Assert.Equal(3m, _store.Amount(fee, 4801));
+            Assert.Equal("4620816365", fee.Values[3091]);
+        }
+
         // The LawPay trust accounts were checked whatever the processor (slip mended): a Stripe firm's trust account counts.
         [Fact]
         public async Task OverpaymentsToTrust_GoToTheDefaultTrustAccount_NotWhenTheBillReplenishesARetainer()

@@ -222,6 +222,8 @@ namespace Domain.GalreTec
                     {
                         bool parseSuccess = false;
                         var colValue = cell.DataValue is decimal ? (double)(decimal)cell.DataValue : cell.DisplayValue.ParseDouble(out parseSuccess, false);
+                        // a decimal percent is a fraction; the percent format takes the number as shown (50 for 50%)
+                        if (cell.DataValue is decimal && column.CellsFormat?.StartsWith("P") == true) colValue *= 100;
                         if ((parseSuccess || cell.DataValue is decimal) && showCurrencySymbol)
                         {
                             foundData = SetupNumberCell(ref range, column.CellsFormat, colValue, column.CellsFormatDecimals);

@@ -18,7 +18,7 @@ namespace Domain
             var response = Request(request);
             HandleResponse(response);
 
-            return response.GetArray<Invoice>(0);
+            return response.GetArray<Invoice>(0) ?? new Invoice[0];
         }
 
         public Matter[] Get_Matters(Guid matterId, bool? isBillable)

@@ -243,7 +243,7 @@ namespace Domain.GalreTec
                 List<CBKeyValuePair> altFields = new List<CBKeyValuePair>();
                 altFields.Add(new CBKeyValuePair(NorleNiaBase.GetFieldId(ObjectTypes.TrustCheck, TrustCheckFields.Voided), "true"));
                 altFields.Add(new CBKeyValuePair(NorleNiaBase.GetFieldId(ObjectTypes.TrustCheck, TrustCheckFields.TrustTransaction), newTransID.ToString()));
-                _requestManager.SaveObject((Guid)voidOf, ObjectTypes.TrustCheck, altFields.ToArray(), onlyValidate);
+                _requestManager.SaveObject(checkModel.VoidOf, ObjectTypes.TrustCheck, altFields.ToArray(), onlyValidate);
             }
         }
         #endregion
