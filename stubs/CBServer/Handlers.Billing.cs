@@ -16,10 +16,10 @@ namespace CBServer
         // item types read by the billing handlers
         private const int ClassItem = 2, Description = 1211;
         private const int InvoiceNumber = 3001, InvoiceIssueDate = 3002, InvoiceIsPosted = 3009, InvoicePayments = 3052, InvoiceBalance = 3053, InvoiceTotal = 3054, InvoiceCase = 1000151;
-        private const int EntryQuantity = 3201, EntryPrice = 3202, EntryInvoice = 3230, EntryProduct = 3231, EntryTotal = 3251, EntryDate = 3252, EntryVendorBill = 3275;
+        private const int EntryQuantity = 3201, EntryPrice = 3202, EntryActualPrice = 3270, EntryInvoice = 3230, EntryProduct = 3231, EntryTotal = 3251, EntryDate = 3252, EntryVendorBill = 3275;
         private const int ProductPrice = 3102, ProductIsTaxable = 3103, ProductType = 3106;
         private const int TransactionDate = 3501, TransactionCredit = 3502, TransactionDebit = 3503, TransactionMatter = 3520, TransactionTrustAccount = 3549;
-        private const int PaymentAmount = 4801, PaymentUnappliedBalance = 4853;
+        private const int PaymentAmount = 4801, PaymentType = 4803, PaymentAccount = 4805, PaymentUnappliedBalance = 4853;
         // vendor bills (56) keep what was paid on them like invoices do; vendor bill payments (57) what they applied
         private const int VendorBillPayments = 5652, VendorBillBalance = 5653, VendorPaymentAmount = 5701, VendorPaymentApplied = 5751, VendorPaymentUnapplied = 5752;
         private const int VendorDistAmount = 5901, VendorDistBill = 5903, VendorDistPayment = 5904;
@@ -107,9 +107,7 @@ namespace CBServer
             var noPrebills = ctx.Bool(2);
             var minDate = ParseDate(ctx.String(3));
             var maxDate = ParseDate(ctx.String(4));
-            var lookup = BillableLookup;
-
-            var invoices = _store.Find(30, lookup, matterId.ToString())
+            var invoices = _store.Find(30, BillableLookup, matterId.ToString())
                 .Select(o => new { o, date = ParseDate(Value(o, InvoiceIssueDate)) ?? DateTime.MinValue, balance = _store.Amount(o, InvoiceBalance), posted = ParseBool(Value(o, InvoiceIsPosted), false) })
                 .Where(x => (hasBalance != true || x.balance != 0) && (!noPrebills || x.posted)
                             && (!minDate.HasValue || x.date >= minDate.Value) && (!maxDate.HasValue || x.date <= maxDate.Value))
@@ -174,17 +172,11 @@ namespace CBServer
             return Reply();
         }
 
-        /// <summary>Get_GetPaymentSettings: [billableId] -> [PaymentSettings] (the members held in Store.SettingsObjects["MesaUtilities.PaymentSettings"]).</summary>
+        /// <summary>Get_GetPaymentSettings: [billableId] -> [PaymentSettings]: the client's class has no members, so the answer is an empty one.</summary>
         [WireMethod("Get_GetPaymentSettings")]
         private JToken[] GetGetPaymentSettings(RequestContext ctx)
         {
-            var dto = Wire.Dto("PaymentSettings", "MesaUtilities");
-            lock (_store.SyncRoot)
-            {
-                if (_store.SettingsObjects.TryGetValue("MesaUtilities.PaymentSettings", out var members))
-                    foreach (var p in members.Properties()) dto.Add(p.Name, p.Value.DeepClone());
-            }
-            return Reply(dto);
+            return Reply(Wire.Dto("PaymentSettings", "MesaUtilities"));
         }
 
         /// <summary>Get_GetPaymentVendorBills: [vendorId, paymentId] -> [PaymentVendorBill[]]: the distributions (object type 59) of the payment.</summary>
@@ -265,15 +257,15 @@ namespace CBServer
             if (Math.Abs(unallocated.Sum(u => (decimal?)u["Amount"] ?? 0m)) > Math.Abs(amount))
                 return Reply(Guid.Empty, "The unallocated amount is more than the amount of the payment.");
 
-            var values = new Dictionary<int, string> { { PaymentAmount, Money(amount) }, { 4803, (string)pc["PaymentCreditType"] }, { 4805, (string)pc["AccountId"] } };
-            if (Guid.TryParse((string)pc["ReversalOf"] ?? "", out var reversalOf) && reversalOf != Guid.Empty) values[4903] = reversalOf.ToString();
+            var values = new Dictionary<int, string> { { PaymentAmount, Money(amount) }, { PaymentType, (string)pc["PaymentCreditType"] }, { PaymentAccount, (string)pc["AccountId"] } };
+            if (Guid.TryParse((string)pc["ReversalOf"] ?? "", out var reversalOf) && reversalOf != Guid.Empty) values[PaymentReversalOf] = reversalOf.ToString();
             var payment = _store.Put(48, Guid.TryParse((string)pc["Id"] ?? "", out var id) ? id : (Guid?)null, values);
             lock (_store.SyncRoot)
             {
                 foreach (var u in unallocated)
                 {
                     var a = (decimal?)u["Amount"] ?? 0m;
-                    _store.Unallocated.Add(new StoredUnallocated { Id = _store.Unallocated.Count + 1, PaymentId = payment.Id, Amount = a, Balance = a });
+                    _store.Unallocated.Add(new StoredUnallocated { Id = _store.NewUnallocatedId(), PaymentId = payment.Id, Amount = a, Balance = a });
                 }
             }
             _store.Put(48, payment.Id, new Dictionary<int, string> { { PaymentUnappliedBalance, Money(unallocated.Sum(u => (decimal?)u["Amount"] ?? 0m)) } });
@@ -356,7 +348,7 @@ namespace CBServer
                 { ChkRefundAccount, (string)refund["AccountId"] }, { ChkRefundReversalOf, (string)refund["ReversalOf"] }, { Description, (string)refund["Notes"] },
                 { CBStore.NameItemType, (string)refund["RefundName"] ?? (string)refund["ReferenceNumber"] }
             });
-            foreach (var d in dists) _store.Put(52, null, new Dictionary<int, string> { { 5204, Money((decimal)d["Amount"]) }, { 5251, saved.Id.ToString() }, { 5252, (string)d["UnallocatedId"] } });
+            foreach (var d in dists) _store.Put(52, null, new Dictionary<int, string> { { ChkRefundDistAmount, Money((decimal)d["Amount"]) }, { ChkRefundDistRefund, saved.Id.ToString() }, { ChkRefundDistUnallocated, (string)d["UnallocatedId"] } });
             refund["RefundId"] = saved.Id.ToString();
             return Reply(refund, "");
         }
@@ -433,14 +425,12 @@ namespace CBServer
             var start = Math.Max(1, ctx.Int(1) ?? 1);
             var size = ctx.Int(2) ?? int.MaxValue;
             var endDate = ParseDate(ctx.String(5)) ?? DateTime.Today;
-            var lookup = BillableLookup;
-
             var rows = new JArray();
             foreach (var obj in ids.Skip(start - 1).Take(size).Select(_store.GetObject).Where(o => o != null && (o.ObjectType == 30 || o.ObjectType == 48)))
             {
                 var isPayment = obj.ObjectType == 48;
-                var matterId = isPayment ? obj.ParentId ?? Guid.Empty : (Guid.TryParse(Value(obj, lookup) ?? "", out var m) ? m : Guid.Empty);
-                var date = ParseDate(Value(obj, isPayment ? 4802 : InvoiceIssueDate)) ?? endDate;
+                var matterId = isPayment ? obj.ParentId ?? Guid.Empty : GuidOfField(obj, BillableLookup);
+                var date = ParseDate(Value(obj, isPayment ? PaymentDate : InvoiceIssueDate)) ?? endDate;
                 rows.Add(Wire.Dto("ARReportPartialRow", "MesaUtilities",
                     ("UniqueId", matterId), ("MatterId", matterId), ("Matter", _store.GetObject(matterId)?.Name),
                     ("InvoicePaymentId", obj.Id), ("InvoicePaymentType", obj.ObjectType), ("Name", obj.Name), ("IsPayment", isPayment),

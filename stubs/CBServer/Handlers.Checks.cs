@@ -17,8 +17,8 @@ namespace CBServer
         // checks (61)
         private const int ChkDate = 6101, ChkAmount = 6102, ChkNumber = 6103, ChkBankAccount = 6104, ChkAddress = 6105, ChkPayableTo = 6106, ChkVoided = 6108, ChkToBePrinted = 6112;
         private const int ChkClient = 6155, ChkVendor = 6156, ChkVendorPayment = 6157, ChkTrustTransfer = 6158, ChkTrustTransaction = 6159, ChkRefund = 6160, ChkVoidOf = 6161;
-        // billing entries: the check they were written on, actual price, account
-        private const int ChkEntryCheck = 3261, ChkEntryActualPrice = 3270, ChkEntryAccount = 3280;
+        // billing entries: the check they were written on, account
+        private const int ChkEntryCheck = 3261, ChkEntryAccount = 3280;
         // refunds (51) and their distributions (52)
         private const int ChkRefundAmount = 5101, ChkRefundDate = 5102, ChkRefundCompany = 5103, ChkRefundType = 5105, ChkRefundReference = 5106, ChkRefundAccount = 5107, ChkRefundReversalOf = 5113;
         private const int ChkRefundDistAmount = 5204, ChkRefundDistRefund = 5251, ChkRefundDistUnallocated = 5252;
@@ -93,7 +93,7 @@ namespace CBServer
             {
                 var dto = LineItemDto(entry, GuidOfField(entry, EntryInvoice), new List<string>());
                 dto["CheckId"] = checkId.ToString();
-                dto["ActualPrice"] = FieldNumber(entry, ChkEntryActualPrice);
+                dto["ActualPrice"] = FieldNumber(entry, EntryActualPrice);
                 dto["AccountId"] = string.IsNullOrEmpty(Value(entry, ChkEntryAccount)) ? JValue.CreateNull() : new JValue((int)FieldNumber(entry, ChkEntryAccount));
                 List<KeyValuePair<int, string>> values;
                 lock (_store.SyncRoot) values = entry.Values.Where(v => !new[] { EntryInvoice, EntryVendorBill, ChkEntryCheck, EntryTotal }.Contains(v.Key)).ToList();
@@ -204,9 +204,9 @@ namespace CBServer
         }
 
         /// <summary>
-        /// Set_MesaObjectRelateResultToMany: [resultsId, objectsToLink, link, isDuplicateCheck] -> []: each object of the result set is linked
-        /// to each object named (Store.ObjectRelations), or unlinked: the relation and any lookup field of the object naming it are cleared
-        /// (a line item unlinked from its check). No object named -> ErrorCode 1002.
+        /// Set_MesaObjectRelateResultToMany: [resultsId, objectsToLink, link, isDuplicateCheck] -> []: each object of the result set is
+        /// unlinked from each object named (its only caller unlinks): any lookup field of the object naming it is cleared (a line item
+        /// unlinked from its check). No object named -> ErrorCode 1002.
         /// </summary>
         [WireMethod("Set_MesaObjectRelateResultToMany")]
         private JToken[] SetMesaObjectRelateResultToMany(RequestContext ctx)
@@ -214,19 +214,12 @@ namespace CBServer
             var objects = _store.GetResultSet(ctx.RequiredGuid(0));
             var targets = Guids(ctx.Arg(1));
             if (targets.Count == 0) throw new CBServerException(ErrorCodes.BadParameter, "Set_MesaObjectRelateResultToMany: no object to link.");
-            var link = ctx.Bool(2);
             lock (_store.SyncRoot)
             {
                 foreach (var id in objects.Where(_store.Objects.ContainsKey))
                 {
                     foreach (var target in targets)
                     {
-                        _store.ObjectRelations.Remove((id, target));
-                        if (link)
-                        {
-                            _store.ObjectRelations.Add((id, target));
-                            continue;
-                        }
                         var values = _store.Objects[id].Values;
                         foreach (var key in values.Where(v => string.Equals(v.Value, target.ToString(), StringComparison.OrdinalIgnoreCase)).Select(v => v.Key).ToList()) values.Remove(key);
                     }

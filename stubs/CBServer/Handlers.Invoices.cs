@@ -13,9 +13,6 @@ namespace CBServer
 {
     public partial class Handlers
     {
-        // payment (48) fields read by the payoff: its type ("Credit" for a credit) and its account
-        private const int InvoicePayoffPaymentType = 4803, InvoicePayoffPaymentAccount = 4805;
-
         #region Prebill previews
 
         /// <summary>
@@ -33,7 +30,7 @@ namespace CBServer
             if (billables.Count == 0)
                 throw new CBServerException(ErrorCodes.NotFound, "Run_GeneratePrebillPreview: the result set holds no known object.");
             var ids = new HashSet<Guid>(billables.Select(b => b.Id));
-            var columns = ColumnFieldIds(ctx.Arg(1), 32).Concat(ColumnFieldIds(ctx.Arg(2), 32)).Distinct().ToList();
+            var columns = LineItemColumns(ctx, 1);
             var lines = _store.GetObjects(32).Where(e => e.ParentId.HasValue && ids.Contains(e.ParentId.Value) && string.IsNullOrEmpty(Value(e, EntryInvoice)))
                 .Select(e => LineItemDto(e, Guid.Empty, columns)).ToList();
 
@@ -91,7 +88,7 @@ namespace CBServer
             var credits = new JArray();
             var open = _store.GetObjects(48)
                 .Where(p => p.ParentId == billable && _store.Amount(p, PaymentUnappliedBalance) > 0
-                            && (accounts.Count == 0 || accounts.Contains(int.TryParse(Value(p, InvoicePayoffPaymentAccount), out var a) ? a : -1)))
+                            && (accounts.Count == 0 || accounts.Contains(int.TryParse(Value(p, PaymentAccount), out var a) ? a : -1)))
                 .Select(p => new { p, date = ParseDate(Value(p, PaymentDate)) ?? DateTime.MinValue })
                 .Where(x => x.date.Date <= issued.Date)
                 .OrderBy(x => x.date);
@@ -99,7 +96,7 @@ namespace CBServer
             {
                 if (left <= 0) break;
                 var amount = Math.Min(left, _store.Amount(x.p, PaymentUnappliedBalance));
-                var isCredit = string.Equals(Value(x.p, InvoicePayoffPaymentType), "Credit", StringComparison.OrdinalIgnoreCase);
+                var isCredit = string.Equals(Value(x.p, PaymentType), "Credit", StringComparison.OrdinalIgnoreCase);
                 left -= amount;
                 (isCredit ? credits : payments).Add(Wire.Dto("PaymentCreditModel", "MesaUtilities.InvoiceModels",
                     ("PaymentId", x.p.Id), ("InvoiceId", invoiceId), ("Amount", amount), ("IsCredit", isCredit), ("ShouldPrint", true)));
@@ -115,8 +112,7 @@ namespace CBServer
             {
                 if (_store.PrebillPreviews.TryGetValue(invoiceId, out var preview)) return Guid.Parse((string)preview["Case"]);
             }
-            var lookup = BillableLookup;
-            return _store.GetLinkedObject(_store.GetObject(invoiceId), lookup)?.Id;
+            return _store.GetLinkedObject(_store.GetObject(invoiceId), BillableLookup)?.Id;
         }
 
         #endregion

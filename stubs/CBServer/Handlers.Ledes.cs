@@ -71,7 +71,7 @@ namespace CBServer
                 throw new CBServerException(ErrorCodes.NotFound, $"Invoice {invoiceId} not found.");
 
             var lineColumns = ColumnFieldIds(ctx.Arg(1), 32);
-            var lines = _store.GetObjects(32).Where(o => _store.GetLinkedObject(o, 3230)?.Id == invoiceId)
+            var lines = _store.GetObjects(32).Where(o => _store.GetLinkedObject(o, EntryInvoice)?.Id == invoiceId)
                 .Select(o => LineItemDto(o, invoiceId, lineColumns)).ToList();
 
             var company = _store.GetLinkedObject(invoice, 3004);
@@ -88,11 +88,11 @@ namespace CBServer
 
             return Reply(Wire.Dto("InvoiceModel", "MesaUtilities.InvoiceModels",
                 ("InvoiceId", invoiceId),
-                ("IsPosted", FieldFlag(invoice, 3009)),
+                ("IsPosted", FieldFlag(invoice, InvoiceIsPosted)),
                 ("InvoiceGridSettings", gridSettings),
                 ("InvoiceName", invoice.Name),
-                ("InvoiceNumber", FieldText(invoice, 3001)),
-                ("IssueDate", FieldText(invoice, 3002)),
+                ("InvoiceNumber", FieldText(invoice, InvoiceNumber)),
+                ("IssueDate", FieldText(invoice, InvoiceIssueDate)),
                 ("TaxRate", FieldNumber(invoice, 3003)),
                 ("DiscountRate", FieldNumber(invoice, 3062)),
                 ("DiscountAmount", FieldNumber(invoice, 3065)),
@@ -110,26 +110,26 @@ namespace CBServer
         // field 3251 or else quantity x price + adjustment
         private JObject LineItemDto(StoredObject line, Guid invoiceId, List<string> columns)
         {
-            var quantity = FieldNumber(line, 3201);
-            var price = FieldNumber(line, 3202);
+            var quantity = FieldNumber(line, EntryQuantity);
+            var price = FieldNumber(line, EntryPrice);
             var adjustment = FieldNumber(line, 3277);
-            var user = _store.GetLinkedObject(line, 3253);
-            var product = _store.GetLinkedObject(line, 3231);
+            var user = _store.GetLinkedObject(line, TimeEntryUser);
+            var product = _store.GetLinkedObject(line, EntryProduct);
             var activity = _store.GetLinkedObject(line, 3268);
-            Guid.TryParse(FieldText(line, 3276) ?? "", out var vendorId);
+            Guid.TryParse(FieldText(line, VbEntryVendor) ?? "", out var vendorId);
             return Wire.Dto("LineItemModel", "MesaUtilities.InvoiceModels",
                 ("ID", line.Id.ToString()),
                 ("InvoiceId", invoiceId),
                 ("LinkedObjectId", line.ParentId ?? Guid.Empty),
                 ("ProductId", product?.Id ?? Guid.Empty),
                 ("Class", (int)FieldNumber(line, 2, FieldNumber(line, 3254, 1))),
-                ("Date", DateTime.Parse(FieldText(line, 3252) ?? "0001-01-01", CultureInfo.InvariantCulture)),
-                ("Description", FieldText(line, 1211)),
+                ("Date", DateTime.Parse(FieldText(line, EntryDate) ?? "0001-01-01", CultureInfo.InvariantCulture)),
+                ("Description", FieldText(line, Description)),
                 ("Quantity", quantity),
                 ("Price", price),
                 ("FlatRateAdjustment", adjustment),
                 ("Adjustment", adjustment),
-                ("Total", FieldNumber(line, 3251, ComputedEntryTotal(line))),
+                ("Total", FieldNumber(line, EntryTotal, ComputedEntryTotal(line))),
                 ("IsTaxable", FieldFlag(line, 3203)),
                 ("IsNonBillable", FieldFlag(line, 3255)),
                 ("HideFromInvoice", FieldFlag(line, 3256)),
@@ -142,16 +142,16 @@ namespace CBServer
                 ("TimekeeperLevel", FieldText(user, 1438)),
                 ("XmlTimekeeperLevel", FieldText(user, 1439)),
                 ("ProductName", product?.Name),
-                ("LedesTaskCode", FieldText(product, 3108)),
+                ("LedesTaskCode", FieldText(product, ProductLedesCode)),
                 ("SecondaryCodeName", activity?.Name),
-                ("LedesActivityCode", FieldText(activity, 3108)),
+                ("LedesActivityCode", FieldText(activity, ProductLedesCode)),
                 ("LocationName", _store.GetLinkedObject(line, 3298)?.Name),
                 ("AdditionalFields", FieldDtos(line, columns)));
         }
 
         // a billing entry's total figured from its quantity and price, rounded to cents, plus its adjustment
         private decimal ComputedEntryTotal(StoredObject line) =>
-            Math.Round(FieldNumber(line, 3201) * FieldNumber(line, 3202), 2, MidpointRounding.AwayFromZero) + FieldNumber(line, 3277);
+            Math.Round(FieldNumber(line, EntryQuantity) * FieldNumber(line, EntryPrice), 2, MidpointRounding.AwayFromZero) + FieldNumber(line, 3277);
 
         private List<JObject> FieldDtos(StoredObject obj, IEnumerable<string> fieldIds)
         {
@@ -171,8 +171,10 @@ namespace CBServer
 
         private string FieldText(StoredObject obj, int itemType) => obj == null ? null : _store.GetFieldValue(obj.Id, itemType);
 
-        private decimal FieldNumber(StoredObject obj, int itemType, decimal defaultValue = 0) =>
-            decimal.TryParse(FieldText(obj, itemType), NumberStyles.Number, CultureInfo.InvariantCulture, out var d) ? d : defaultValue;
+        private decimal FieldNumber(StoredObject obj, int itemType, decimal defaultValue = 0) => Number(FieldText(obj, itemType)) ?? defaultValue;
+
+        // a number written in the invariant culture; null when there is none
+        private static decimal? Number(string text) => decimal.TryParse(text, NumberStyles.Number, CultureInfo.InvariantCulture, out var d) ? d : (decimal?)null;
 
         private bool FieldFlag(StoredObject obj, int itemType) => ParseBool(FieldText(obj, itemType), false);
 

@@ -159,8 +159,7 @@ namespace CBServer
 
         private List<StoredObject> BillsOf(Guid billable)
         {
-            var lookup = BillableLookup;
-            return _store.Find(30, lookup, billable.ToString());
+            return _store.Find(30, BillableLookup, billable.ToString());
         }
 
         /// <summary>
@@ -216,7 +215,7 @@ namespace CBServer
                 var bill = Guid.TryParse((string)d["InvoiceId"] ?? "", out var billId) ? _store.GetObject(billId) : null;
                 if (bill == null || bill.ObjectType != 30) continue;
                 var amount = (decimal?)d["Amount"] ?? 0m;
-                _store.Put(33, null, new Dictionary<int, string> { { 3301, Money(amount) }, { 3302, date }, { 3330, bill.Id.ToString() }, { 3332, payment.Id.ToString() } });
+                _store.Put(33, null, new Dictionary<int, string> { { ClientDistAmount, Money(amount) }, { ClientDistDate, date }, { ClientDistBill, bill.Id.ToString() }, { ClientDistPayment, payment.Id.ToString() } });
                 _store.Put(30, bill.Id, new Dictionary<int, string> { { InvoicePayments, Money(_store.Amount(bill, InvoicePayments) + amount) }, { InvoiceBalance, Money(_store.Amount(bill, InvoiceBalance) - amount) } });
                 applied += amount;
             }

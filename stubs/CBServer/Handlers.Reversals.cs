@@ -41,15 +41,14 @@ namespace CBServer
             lock (_store.SyncRoot) parts = _store.Unallocated.Where(u => u.PaymentId == payment.Id).ToList();
             var distributions = _store.Find(33, ClientDistPayment, payment.Id.ToString()).Select(d => (JToken)ClientDistributionDto(d, false));
             return Reply(Wire.Dto("PaymentCredit", "MesaUtilities",
-                ("Id", payment.Id), ("Amount", _store.Amount(payment, PaymentAmount)), ("AccountId", (int)FieldNumber(payment, 4805, -1)),
-                ("PaymentCreditType", Value(payment, 4803)), ("ConvenienceFee", _store.Amount(payment, 4810)), ("ConvenienceFeeAccountId", (int)FieldNumber(payment, 4809, -1)),
+                ("Id", payment.Id), ("Amount", _store.Amount(payment, PaymentAmount)), ("AccountId", (int)FieldNumber(payment, PaymentAccount, -1)),
+                ("PaymentCreditType", Value(payment, PaymentType)), ("ConvenienceFee", _store.Amount(payment, 4810)), ("ConvenienceFeeAccountId", (int)FieldNumber(payment, 4809, -1)),
                 ("ConvenienceFeeTax", _store.Amount(payment, 4812)), ("ConvenienceFeeTaxAccountId", (int)FieldNumber(payment, 4811, -1)),
                 ("RefundedAmount", parts.Sum(u => u.Amount - u.Balance)),
                 ("ReversalId", GuidOfField(payment, PaymentReversedBy)),
                 ("ReversalOf", GuidOfField(payment, PaymentReversalOf)),
                 ("Distributions", new JArray(distributions)),
-                ("PaymentsUnallocated", new JArray(parts.Select(u => (JToken)Wire.Dto("PaymentUnallocated", "MesaUtilities",
-                    ("Id", u.Id), ("Amount", u.Amount), ("Balance", u.Balance), ("IsRefunded", u.IsRefunded), ("PaymentId", u.PaymentId), ("Distributions", new JArray()))))),
+                ("PaymentsUnallocated", new JArray(parts.Select(u => (JToken)PaymentUnallocatedDto(u)))),
                 ("DateReceived", ParseDate(Value(payment, PaymentDate)) ?? DateTime.Today), ("BillableObjectId", billable),
                 ("Notes", Value(payment, Description)), ("ReferenceNumber", Value(payment, 4804))));
         }
@@ -149,7 +148,7 @@ namespace CBServer
                     var part = _store.Unallocated.FirstOrDefault(x => x.Id == (int?)u["Id"] && x.PaymentId == payment.Id);
                     if (part == null)
                     {
-                        _store.Unallocated.Add(new StoredUnallocated { Id = _store.Unallocated.Count + 1, PaymentId = payment.Id, Amount = amount, Balance = amount });
+                        _store.Unallocated.Add(new StoredUnallocated { Id = _store.NewUnallocatedId(), PaymentId = payment.Id, Amount = amount, Balance = amount });
                         continue;
                     }
                     part.Balance += amount - part.Amount;

@@ -14,22 +14,20 @@ namespace CBServer
     public partial class Handlers
     {
         // billing entry fields read by the time entry handlers (beside those in Handlers.Billing.cs)
-        private const int TimeEntryUser = 3253, TimeEntryStartTime = 3265, TimeEntryEndTime = 3266, TimeEntryActualRate = 3270;
+        private const int TimeEntryUser = 3253, TimeEntryStartTime = 3265, TimeEntryEndTime = 3266;
         // BillingRateTypes values: those the rate rule gives, and the last one
         private const int RateSourceNone = 0, RateSourceTimekeeperDefault = 2, RateSourceMatterTimekeeper = 7, RateSourceBillingCode = 14;
 
         #region Rates and saving
 
         /// <summary>
-        /// Crm_GetTimeExpenseAddlInfo: [userId, objectId, productId, entryDate] -> [TimeExpenseAdditionalInfo{Rate, RateType, SourceRateTableId}]: the rate
-        /// of the timekeeper's time on that billable object with that product (TimeEntryRateFor). The client's class has no members yet, so it
-        /// reads an empty object.
+        /// Crm_GetTimeExpenseAddlInfo: [userId, objectId, productId, entryDate] -> [TimeExpenseAdditionalInfo]: the client's class has no members,
+        /// so the answer is an empty one.
         /// </summary>
         [WireMethod("Crm_GetTimeExpenseAddlInfo")]
         private JToken[] CrmGetTimeExpenseAddlInfo(RequestContext ctx)
         {
-            var (rate, rateType, source) = TimeEntryRateFor(ctx.Guid(0), ctx.Guid(2), ctx.Guid(1));
-            return Reply(Wire.Dto("TimeExpenseAdditionalInfo", "MesaUtilities.InvoiceModels", ("Rate", rate), ("RateType", rateType), ("SourceRateTableId", source)));
+            return Reply(Wire.Dto("TimeExpenseAdditionalInfo", "MesaUtilities.InvoiceModels"));
         }
 
         /// <summary>
@@ -60,9 +58,10 @@ namespace CBServer
             var source = ctx.Guid(5) ?? Guid.Empty;
             if (isTime && !values.ContainsKey(EntryPrice) && (existing == null || ctx.Bool(8, true)))
             {
-                string Current(int itemType) => values.TryGetValue(itemType, out var v) ? v : existing == null ? null : Value(existing, itemType);
-                var (rate, computedType, computedSource) = TimeEntryRateFor(TimeEntryGuid(Current(TimeEntryUser)), TimeEntryGuid(Current(EntryProduct)), linkedId ?? existing?.ParentId);
-                values[EntryPrice] = values[TimeEntryActualRate] = Money(rate);
+                var current = new StoredObject { Values = new Dictionary<int, string>(existing?.Values ?? new Dictionary<int, string>()) };
+                foreach (var change in values) current.Values[change.Key] = change.Value;
+                var (rate, computedType, computedSource) = TimeEntryRateFor(GuidOfField(current, TimeEntryUser), GuidOfField(current, EntryProduct), linkedId ?? existing?.ParentId);
+                values[EntryPrice] = values[EntryActualPrice] = Money(rate);
                 (rateType, source) = (computedType, computedSource);
             }
             if (ctx.Bool(3))
@@ -109,12 +108,7 @@ namespace CBServer
         [WireMethod("Get_GetPerUserPermission")]
         private JToken[] GetGetPerUserPermission(RequestContext ctx)
         {
-            var name = ctx.String(0) + "." + ctx.String(1);
-            var user = _store.FindUser(ctx.Session.UserId);
-            lock (_store.SyncRoot)
-            {
-                return Reply(user != null && user.Permissions.Any(p => string.Equals(p, name, StringComparison.OrdinalIgnoreCase)));
-            }
+            return Reply(_store.HasPermission(ctx.Session.UserId, ctx.String(0) + "." + ctx.String(1)));
         }
 
         /// <summary>
@@ -170,8 +164,7 @@ namespace CBServer
                 var invoice = _store.GetObject(invoiceId.Value);
                 if (invoice == null || invoice.ObjectType != 30)
                     throw new CBServerException(ErrorCodes.NotFound, $"Invoice {invoiceId} not found.");
-                var lookup = BillableLookup;
-                matter = GuidOfField(invoice, lookup);
+                matter = GuidOfField(invoice, BillableLookup);
             }
             var unbilled = _store.GetObjects(32).Where(o => string.IsNullOrEmpty(Value(o, EntryInvoice)) && (!matter.HasValue || o.ParentId == matter));
             return Reply(TimeEntryLineItems(ctx, unbilled, invoiceId ?? Guid.Empty));
@@ -190,7 +183,7 @@ namespace CBServer
             var from = ParseDate((string)filter["StartEntryDate"])?.Date;
             var to = ParseDate((string)filter["EndEntryDate"])?.Date;
             var openOnly = (int?)filter["HistoryBillStatementOfAccountSetting"] == 1;
-            var columns = ColumnFieldIds(ctx.Arg(1), 32).Concat(ColumnFieldIds(ctx.Arg(2), 32)).Distinct().ToList();
+            var columns = LineItemColumns(ctx, 1);
             var billed = _store.GetObjects(32)
                 .Select(o => new { o, bill = _store.GetLinkedObject(o, EntryInvoice), date = ParseDate(Value(o, EntryDate))?.Date })
                 .Where(x => x.bill != null && x.bill.ObjectType == 30 && (!openOnly || _store.Amount(x.bill, InvoiceBalance) != 0)
@@ -223,15 +216,15 @@ namespace CBServer
         // The rate of a timekeeper's time on a billable object with a product: the object's rate for the timekeeper (its object setting
         // "BillingRate"/userId), else the product's price (field 3102, a billing code rate), else the timekeeper's default rate (the user's
         // object setting "BillingRate"/"Default"), else none
-        private (decimal Rate, int RateType, Guid Source) TimeEntryRateFor(Guid? userId, Guid? productId, Guid? objectId)
+        private (decimal Rate, int RateType, Guid Source) TimeEntryRateFor(Guid userId, Guid productId, Guid? objectId)
         {
-            if (userId.HasValue && objectId.HasValue && TimeEntryDecimal(_store.GetObjectSetting(objectId, "BillingRate", userId.ToString())) is decimal objectRate)
+            if (userId != Guid.Empty && objectId.HasValue && Number(_store.GetObjectSetting(objectId, "BillingRate", userId.ToString())) is decimal objectRate)
                 return (objectRate, RateSourceMatterTimekeeper, objectId.Value);
-            var product = productId.HasValue ? _store.GetObject(productId.Value) : null;
+            var product = _store.GetObject(productId);
             if (product != null && Value(product, ProductPrice) != null)
                 return (_store.Amount(product, ProductPrice), RateSourceBillingCode, product.Id);
-            if (userId.HasValue && TimeEntryDecimal(_store.GetObjectSetting(userId, "BillingRate", "Default")) is decimal defaultRate)
-                return (defaultRate, RateSourceTimekeeperDefault, userId.Value);
+            if (userId != Guid.Empty && Number(_store.GetObjectSetting(userId, "BillingRate", "Default")) is decimal defaultRate)
+                return (defaultRate, RateSourceTimekeeperDefault, userId);
             return (0m, RateSourceNone, Guid.Empty);
         }
 
@@ -261,8 +254,8 @@ namespace CBServer
             return (passing.Skip(Math.Max(0, ctx.Int(7) ?? 0)).Take(take > 0 ? take : int.MaxValue).ToList(), passing.Count);
         }
 
-        // the line item columns asked for with a page of line items (parameters 5 and 6)
-        private static List<string> LineItemColumns(RequestContext ctx) => ColumnFieldIds(ctx.Arg(5), 32).Concat(ColumnFieldIds(ctx.Arg(6), 32)).Distinct().ToList();
+        // the line item columns asked for in two parameters (5 and 6 with a page of line items)
+        private static List<string> LineItemColumns(RequestContext ctx, int first = 5) => ColumnFieldIds(ctx.Arg(first), 32).Concat(ColumnFieldIds(ctx.Arg(first + 1), 32)).Distinct().ToList();
 
         // A billing entry as LineItemDto gives it, with its timekeeper and the rate source recorded for it
         private JObject TimeEntryLineDto(StoredObject entry, Guid invoiceId, List<string> columns)
@@ -274,11 +267,6 @@ namespace CBServer
             dto.Add("SourceRateTableId", Wire.ToToken(source?.SourceRateTableId ?? Guid.Empty));
             return dto;
         }
-
-        private static Guid? TimeEntryGuid(string text) => Guid.TryParse(text ?? "", out var g) && g != Guid.Empty ? g : (Guid?)null;
-
-        private static decimal? TimeEntryDecimal(string text) =>
-            decimal.TryParse(text, NumberStyles.Number, CultureInfo.InvariantCulture, out var d) ? d : (decimal?)null;
 
         #endregion
     }

@@ -15,7 +15,7 @@ namespace CBServer
     {
         // trust bank transfers (72), as BillingHelper.GetTrustBankTransfer reads them; a trust transaction's transfer (35:3572)
         private const int TransferAmount = 7201, TransferFromAccount = 7202, TransferToAccount = 7203, TransferDate = 7204, TransferTrustBank = 7205,
-            TransferCheck = 7261, TransferToBePrinted = 6112, TransactionTransfer = 3572;
+            TransferCheck = 7261, TransactionTransfer = 3572;
         // products (31): income and expense accounts, expense type (ProductExpenseTypes' descriptions) and LEDES code
         private const int ProductIncomeAccount = 3104, ProductExpenseAccount = 3105, ProductExpenseType = 3107, ProductLedesCode = 3108;
 
@@ -69,7 +69,7 @@ namespace CBServer
                 { TransferAmount, Money(amount) }, { TransferFromAccount, TransferAccountText(from) }, { TransferToAccount, TransferAccountText(to) },
                 { TransferDate, date }, { TransferTrustBank, TransferAccountText(trustBank) }, { 7206, (string)m["Operation"] },
                 { 7207, TransferAccountText((int?)m["LiabilityAccountId"] ?? 0) }, { 7208, TransferAccountText((int?)m["OperatingAccountId"] ?? 0) },
-                { 7209, reference }, { 7210, (string)m["PaymentType"] }, { TransferToBePrinted, toBePrinted }, { Description, (string)m["CheckMemo"] },
+                { 7209, reference }, { 7210, (string)m["PaymentType"] }, { ChkToBePrinted, toBePrinted }, { Description, (string)m["CheckMemo"] },
                 { 7212, reversalOf }, { CBStore.NameItemType, string.IsNullOrEmpty(reference) ? (string)m["Operation"] : reference }
             });
             foreach (var transaction in Guids(m["TransactionIds"]).Select(_store.GetObject).Where(o => o != null && o.ObjectType == 35))
@@ -78,8 +78,8 @@ namespace CBServer
             {
                 var check = _store.Put(61, null, new Dictionary<int, string>
                 {
-                    { 6101, date }, { 6102, Money(amount) }, { 6103, reference }, { 6104, TransferAccountText(from) }, { TransferToBePrinted, toBePrinted },
-                    { Description, (string)m["CheckMemo"] }, { 6158, transfer.Id.ToString() }, { CBStore.NameItemType, reference }
+                    { ChkDate, date }, { ChkAmount, Money(amount) }, { ChkNumber, reference }, { ChkBankAccount, TransferAccountText(from) }, { ChkToBePrinted, toBePrinted },
+                    { Description, (string)m["CheckMemo"] }, { ChkTrustTransfer, transfer.Id.ToString() }, { CBStore.NameItemType, reference }
                 });
                 _store.Put(72, transfer.Id, new Dictionary<int, string> { { TransferCheck, check.Id.ToString() } });
             }

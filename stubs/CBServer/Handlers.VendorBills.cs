@@ -17,7 +17,7 @@ namespace CBServer
         // vendor bills (56): number, issue date, vendor, tax item; billing entries: their vendor (a company)
         private const int VbNumber = 5601, VbIssueDate = 5602, VbVendor = 5655, VbTaxItem = 5697, VbEntryVendor = 3276;
         // vendor bill payments (57) and their distributions (59); 5952 names the unallocated part a distribution is drawn from (as 5252 does a refund's)
-        private const int VbpDate = 5702, VbpType = 5703, VbpReference = 5704, VbpAccount = 5705, VbpReversal = 5706, VbpReversalOf = 5707, VbpVendor = 5708, VbpCheck = 5761, VbpToBePrinted = 6112;
+        private const int VbpDate = 5702, VbpType = 5703, VbpReference = 5704, VbpAccount = 5705, VbpReversal = 5706, VbpReversalOf = 5707, VbpVendor = 5708, VbpCheck = 5761;
         private const int VbpDistDate = 5902, VbpDistUnallocated = 5952;
         // vendor bill refund distributions (77): the amount a refund drew from an unallocated part
         private const int VbRefundDistAmount = 7704, VbRefundDistUnallocated = 7752;
@@ -36,7 +36,7 @@ namespace CBServer
             if (!billId.HasValue) return Reply(VendorBillModelDto(null, new List<JObject>(), 0));
             var bill = _store.GetObject(billId.Value);
             if (bill == null || bill.ObjectType != 56) throw new CBServerException(ErrorCodes.NotFound, $"Vendor bill {billId} not found.");
-            var columns = ColumnFieldIds(ctx.Arg(1), 32).Concat(ColumnFieldIds(ctx.Arg(2), 32)).ToList();
+            var columns = LineItemColumns(ctx, 1);
             var lines = VendorBillEntries(billId.Value).Select(e => VendorLineItemDto(e, columns)).ToList();
             return Reply(VendorBillModelDto(bill, lines, lines.Count));
         }
@@ -114,7 +114,7 @@ namespace CBServer
                 ("DateReceived", ParseDate(Value(payment, VbpDate)) ?? DateTime.MinValue), ("Amount", _store.Amount(payment, VendorPaymentAmount)),
                 ("TotalPrepaidAmount", rows.Sum(u => u.Amount)), ("VendorBillPaymentType", Value(payment, VbpType)),
                 ("ReferenceNumber", Value(payment, VbpReference)), ("Notes", Value(payment, Description)), ("CheckId", GuidOfField(payment, VbpCheck)),
-                ("HasBankAccount", IsOperatingAccount(account)), ("ToBePrinted", FieldFlag(payment, VbpToBePrinted)),
+                ("HasBankAccount", IsOperatingAccount(account)), ("ToBePrinted", FieldFlag(payment, ChkToBePrinted)),
                 ("ReversalId", GuidOfField(payment, VbpReversal)), ("ReversalOf", GuidOfField(payment, VbpReversalOf)),
                 ("Distributions", _store.Find(59, VendorDistPayment, payment.Id.ToString()).Where(d => Value(d, VbpDistUnallocated) == null).Select(VendorDistributionDto).ToList()),
                 ("VendorBillPaymentsUnallocated", rows.Select(VendorUnallocatedDto).ToList())));
@@ -179,7 +179,7 @@ namespace CBServer
                     }
                     if (u == null)
                     {
-                        u = new StoredVendorBillUnallocated { Id = _store.VendorBillUnallocated.Select(x => x.Id).DefaultIfEmpty(0).Max() + 1 };
+                        u = new StoredVendorBillUnallocated { Id = _store.NewUnallocatedId() };
                         _store.VendorBillUnallocated.Add(u);
                     }
                     u.PaymentId = Guid.TryParse((string)row["PaymentId"] ?? "", out var p) ? p : Guid.Empty;

@@ -46,6 +46,20 @@ namespace CBServer
 
         public List<StoredUnallocated> Unallocated { get; set; } = new List<StoredUnallocated>();
 
+        private int _lastUnallocatedId;
+
+        /// <summary>
+        /// A new id for an unallocated part of a payment or of a vendor bill payment: above every id held or given out before, so that
+        /// none repeats (not even that of a part removed since).
+        /// </summary>
+        public int NewUnallocatedId()
+        {
+            lock (SyncRoot)
+            {
+                return _lastUnallocatedId = Math.Max(_lastUnallocatedId, Unallocated.Concat(VendorBillUnallocated).Select(u => u.Id).DefaultIfEmpty(0).Max()) + 1;
+            }
+        }
+
         /// <summary>Locked resource -> the process holding the lock.</summary>
         [JsonIgnore]
         public Dictionary<Guid, Guid> ResourceLocks { get; } = new Dictionary<Guid, Guid>();

@@ -1,6 +1,6 @@
 // Stand-in for the product's CB server (the real server is not rebuilt).
 // The store's state for checks and vendor bill payments besides the objects: the unallocated (prepaid) parts of vendor bill
-// payments, the rights a user is given on a bank account, and the relations between objects that no lookup field holds.
+// payments and the rights a user is given on a bank account.
 
 using System;
 using System.Collections.Generic;
@@ -29,8 +29,5 @@ namespace CBServer
 
         /// <summary>Bank account rights by user; a user with none recorded for an account is not restricted there.</summary>
         public List<StoredBankAccountRights> BankAccountRights { get; set; } = new List<StoredBankAccountRights>();
-
-        /// <summary>Relations made by Set_MesaObjectRelateResultToMany: (object, the object it is linked to).</summary>
-        public List<(Guid ObjectId, Guid LinkedId)> ObjectRelations { get; set; } = new List<(Guid ObjectId, Guid LinkedId)>();
     }
 }

@@ -58,13 +58,17 @@ namespace CBServer
         public Dictionary<int, StoredTemplate> Templates { get; set; } = new Dictionary<int, StoredTemplate>();
 
         /// <summary>Whether the user has the permission of that UserPermissions value.</summary>
-        public bool HasPermission(Guid userId, int permission)
+        public bool HasPermission(Guid userId, int permission) =>
+            permission >= 0 && permission < PermissionNames.Length && HasPermission(userId, PermissionNames[permission]);
+
+        /// <summary>Whether the user's permissions hold that name.</summary>
+        public bool HasPermission(Guid userId, string name)
         {
             var user = FindUser(userId);
-            if (user == null || permission < 0 || permission >= PermissionNames.Length) return false;
+            if (user == null) return false;
             lock (SyncRoot)
             {
-                return user.Permissions.Any(p => string.Equals(p, PermissionNames[permission], StringComparison.OrdinalIgnoreCase));
+                return user.Permissions.Any(p => string.Equals(p, name, StringComparison.OrdinalIgnoreCase));
             }
         }
 

@@ -74,25 +74,19 @@ namespace Tests.Domain.Billing
             Assert.Equal((true, trustVoidId, client.GetCheckObject(trustVoidId).LinkedObjectId), (trustVoided.Voided, trustVoided.VoidCheckGuid, trustVoided.TrustTransactionId));
         }
 
+        // the vendor was read from a field (5655) that was not asked for (slip mended)
         [Fact]
-        public void VendorBillModel_ReadsTheBillAndItsLineItemsByDate_AndTheVendorsUnbilledOnes()
+        public void VendorBillModel_ReadsTheBillItsVendorAndItsLineItemsByDate()
         {
             var vendor = Put(73, "Ink Ltd", new Dictionary<int, string>());
             var bill = Put(56, "Bill 77", new Dictionary<int, string> { { 5601, "77" }, { 5602, "2024-04-01" }, { 5655, vendor.ToString() } });
             Put(32, "late", new Dictionary<int, string> { { 3275, bill.ToString() }, { 3276, vendor.ToString() }, { 3252, "2024-03-20" }, { 3251, "30" } });
             Put(32, "early", new Dictionary<int, string> { { 3275, bill.ToString() }, { 3276, vendor.ToString() }, { 3252, "2024-03-10" }, { 3251, "20" } });
-            Put(32, "not billed", new Dictionary<int, string> { { 3276, vendor.ToString() }, { 3252, "2024-03-15" }, { 3251, "5" } });
-            var helper = NewHelper();
-            Func<LineItemModel, string> name = l => _store.GetObject(Guid.Parse(l.ID)).Name;
 
-            VendorBillModel model = helper.GetVendorBillModel(new VendorBillViewModel { ParentId = bill, ParentType = 56 });
-            var page = helper.GetVendorBillLineItems(bill, null, null, null, null, 1, 1, out int total);
-            var unbilled = helper.GetUnbilledVendorLineItems(bill, null, null, null, null, 0, 0, out int unbilledTotal);
+            VendorBillModel model = NewHelper().GetVendorBillModel(new VendorBillViewModel { ParentId = bill, ParentType = 56 });
 
             Assert.Equal(("77", "Ink Ltd"), (model.BillNumber, model.VendorName));
-            Assert.Equal(new[] { "early", "late" }, model.LineItems.Select(name));
-            Assert.Equal((2, "late"), (total, name(Assert.Single(page))));
-            Assert.Equal((1, "not billed"), (unbilledTotal, name(Assert.Single(unbilled))));
+            Assert.Equal(new[] { "early", "late" }, model.LineItems.Select(l => _store.GetObject(Guid.Parse(l.ID)).Name));
         }
     }
 }

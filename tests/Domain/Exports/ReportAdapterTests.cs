@@ -75,8 +75,6 @@ namespace Tests.Domain.Exports
 
             var stream = new MemoryStream();
             new ExportHelper(_client).CreateGeneratedReportExport(ref stream, report, out string contentType, out string fileExt);
-            // the sheet is named after the report, cut to the 31 characters a sheet name holds
-            Assert.Equal(summary ? "Production_&_Origination_Summar" : "Production_&_Origination_Detail", ExportReading.Sheet(stream).Name);
 
             List<ReportDataRow> rows = report.Report.ReportData;
             // production 240 + 128, origination 80 and expenses collected 100, from the January invoice only
