@@ -18,7 +18,7 @@ namespace CBServer
         private const int InvoiceNumber = 3001, InvoiceIssueDate = 3002, InvoiceIsPosted = 3009, InvoicePayments = 3052, InvoiceBalance = 3053, InvoiceTotal = 3054, InvoiceCase = 1000151;
         private const int EntryQuantity = 3201, EntryPrice = 3202, EntryActualPrice = 3270, EntryInvoice = 3230, EntryProduct = 3231, EntryTotal = 3251, EntryDate = 3252, EntryVendorBill = 3275;
         private const int ProductPrice = 3102, ProductIsTaxable = 3103, ProductType = 3106;
-        private const int TransactionDate = 3501, TransactionCredit = 3502, TransactionDebit = 3503, TransactionMatter = 3520, TransactionTrustAccount = 3549;
+        private const int TransactionDate = 3501, TransactionCredit = 3502, TransactionDebit = 3503, TransactionMatter = 3520, TransactionContact = 3534, TransactionTrustAccount = 3549;
         private const int PaymentAmount = 4801, PaymentType = 4803, PaymentAccount = 4805, PaymentUnappliedBalance = 4853;
         // vendor bills (56) keep what was paid on them like invoices do; vendor bill payments (57) what they applied
         private const int VendorBillPayments = 5652, VendorBillBalance = 5653, VendorPaymentAmount = 5701, VendorPaymentApplied = 5751, VendorPaymentUnapplied = 5752;
@@ -380,7 +380,7 @@ namespace CBServer
                 { TransactionDate, Wire.IsoDate(ParseDate((string)t["PostedDate"]) ?? DateTime.Today) },
                 { TransactionCredit, Money((decimal?)t["CreditAmount"] ?? 0m) }, { TransactionDebit, Money(debit) },
                 { 3504, (string)t["MethodType"] }, { 3506, (string)t["TransactionType"] }, { 3507, ctx.String(1) }, { 3508, (string)t["PayTo"] },
-                { TransactionMatter, matter }, { 3530, (string)t["InvoiceId"] }, { 3534, (string)t["ContactId"] }, { 3509, (string)t["TrustCheckGuid"] },
+                { TransactionMatter, matter }, { 3530, (string)t["InvoiceId"] }, { TransactionContact, (string)t["ContactId"] }, { 3509, (string)t["TrustCheckGuid"] },
                 { 3548, (string)t["PaymentId"] }, { 3540, (string)t["RelatedTransactionId"] }, { TransactionTrustAccount, trustAccount },
                 { 3521, (string)t["BankAccountId"] }, { 3522, (string)t["LiabilityAccountId"] }, { 4903, (string)t["ReversalOf"] },
                 { CBStore.NameItemType, (string)t["TransactionType"] }

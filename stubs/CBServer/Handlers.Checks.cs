@@ -34,9 +34,10 @@ namespace CBServer
 
         /// <summary>
         /// Get_GetCheckObject: [checkId, includeVoided] -> [CheckObjectModel]: date, number, amount, bank account, memo, payee (vendor or client,
-        /// shown as the payable-to name), the object it pays (linked: vendor bill payment 57, refund 51, trust bank transfer 72 or trust
-        /// transaction 35, whose trust account makes it a trust or retainer check; else an operating one), whether it has line items, the
-        /// distributions of its vendor bill payment, and its void state (a voided check names its void check, a void check the one it voids).
+        /// else its trust transaction's contact; shown as the payable-to name), the object it pays (linked: vendor bill payment 57, refund 51,
+        /// trust bank transfer 72 or trust transaction 35, whose trust account makes it a trust or retainer check; else an operating one), whether
+        /// it has line items, the distributions of its vendor bill payment, and its void state (a voided check names its void check, a void check
+        /// the one it voids).
         /// Null when there is no such check, or when it is voided and includeVoided is false.
         /// </summary>
         [WireMethod("Get_GetCheckObject")]
@@ -51,7 +52,7 @@ namespace CBServer
             var transaction = _store.GetLinkedObject(check, ChkTrustTransaction);
             StoredTrustAccount trust;
             lock (_store.SyncRoot) trust = transaction == null ? null : _store.TrustAccounts.FirstOrDefault(a => a.Id.ToString(CultureInfo.InvariantCulture) == Value(transaction, TransactionTrustAccount));
-            var payee = _store.GetLinkedObject(check, ChkVendor) ?? _store.GetLinkedObject(check, ChkClient);
+            var payee = _store.GetLinkedObject(check, ChkVendor) ?? _store.GetLinkedObject(check, ChkClient) ?? _store.GetLinkedObject(transaction, TransactionContact);
             var voidLink = GuidOfField(check, ChkVoidOf);
 
             return Reply(Wire.Dto("CheckObjectModel", "MesaUtilities",

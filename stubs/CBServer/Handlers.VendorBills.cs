@@ -197,8 +197,9 @@ namespace CBServer
 
         /// <summary>
         /// Crm_GetVendorBillPaymentsUnallocated: [paymentId, vendorId] -> [VendorBillPaymentUnallocated[]] of the payment, or (no payment
-        /// given) of all the vendor's payments (field 5708). Given a vendor bill's id instead of a payment's: a row for each payment
-        /// distributed to the bill, its amount less what it paid on the bill left as balance, refunded when one of its parts is.
+        /// given) of all the vendor's payments (field 5708), each with its balance figured anew (a refund distribution is saved as a plain
+        /// object). Given a vendor bill's id instead of a payment's: a row for each payment distributed to the bill, its amount less what it
+        /// paid on the bill left as balance, refunded when one of its parts is.
         /// </summary>
         [WireMethod("Crm_GetVendorBillPaymentsUnallocated")]
         private JToken[] CrmGetVendorBillPaymentsUnallocated(RequestContext ctx)
@@ -219,7 +220,11 @@ namespace CBServer
             var payments = paymentId.HasValue ? new List<Guid> { paymentId.Value }
                 : vendor.HasValue ? _store.Find(57, VbpVendor, vendor.Value.ToString()).Select(p => p.Id).ToList() : new List<Guid>();
             List<StoredVendorBillUnallocated> rows;
-            lock (_store.SyncRoot) rows = _store.VendorBillUnallocated.Where(u => payments.Contains(u.PaymentId)).ToList();
+            lock (_store.SyncRoot)
+            {
+                rows = _store.VendorBillUnallocated.Where(u => payments.Contains(u.PaymentId)).ToList();
+                rows.ForEach(RefigureVendorUnallocated);
+            }
             return Reply(new JArray(rows.Select(u => (JToken)VendorUnallocatedDto(u))));
         }
 

@@ -60,11 +60,17 @@ namespace Tests.Domain.Billing
             var reversed = Assert.Single(_store.Find(32, 3261, voidLines.ToString()));
             Assert.Equal(("-50.00000000", matter), (reversed.Values[3202], reversed.ParentId));
 
-            // a trust check: its void deposits it back, and the voided check is linked to that reversal (was saved on its transaction)
+            // a trust check to a contact: its void deposits it back as a reversal of its disbursement (its payee was not read back), and the
+            // voided check is linked to that reversal (was saved on its transaction)
             var trustMatter = Put(1001, "Trust check matter", new Dictionary<int, string>());
+            var contact = Put(4, "Acme Corporation", new Dictionary<int, string>());
             Func<decimal> trustBalance = () => _store.Find(35, 3520, trustMatter.ToString()).Sum(t => _store.Amount(t, 3502) - _store.Amount(t, 3503));
             helper.SaveTransaction(Guid.Empty, "Deposit", trustMatter, null, new DateTime(2024, 5, 1), 500m, null, "Check", null, "retainer", trustId: "1", bankAccountId: 20);
-            var trustCheck = new CheckObjectModel { CheckType = "trustAccount", MatterId = trustMatter, TrustId = "1", AccountId = 20, Amount = 100m, CheckDate = "2024-05-04" };
+            var trustCheck = new CheckObjectModel
+            {
+                CheckType = "trustAccount", MatterId = trustMatter, TrustId = "1", AccountId = 20, Amount = 100m, CheckDate = "2024-05-04",
+                Payee = new CBKeyValuePair(contact.ToString(), "Acme Corporation")
+            };
             helper.WriteCheck(trustCheck, out _, out Guid trustCheckId, out _, out _);
             Assert.Equal(400m, trustBalance());
             Guid trustVoidId = helper.VoidCheckRecord(trustCheckId, "2024-06-01");
@@ -72,6 +78,7 @@ namespace Tests.Domain.Billing
             Assert.Equal(500m, trustBalance());
             var trustVoided = client.GetCheckObject(trustCheckId, true);
             Assert.Equal((true, trustVoidId, client.GetCheckObject(trustVoidId).LinkedObjectId), (trustVoided.Voided, trustVoided.VoidCheckGuid, trustVoided.TrustTransactionId));
+            Assert.Equal((contact.ToString(), "Reversal of Disburse Funds"), (trustVoided.Payee.Key, _store.GetObject(trustVoided.TrustTransactionId.Value).Values[3506]));
         }
 
         // the vendor was read from a field (5655) that was not asked for (slip mended)

@@ -126,6 +126,26 @@ namespace Tests.Domain.Billing
             Assert.Throws<Exception>(() => NewHelper().SaveVendorBillPaymentWithLocks(tooMuch, ref error));
         }
 
+        // a refund from a part whose prepaid account is set is saved with no unallocated save: the part's balance is figured where it is read
+        [Fact]
+        public void VendorBillRefund_DrawsOnAPrepaidPartWhoseAccountIsSet()
+        {
+            var vendor = Put(73, "Refund Supply", new Dictionary<int, string>());
+            var helper = NewHelper();
+            var payment = new VendorBillPayment { VendorId = vendor, Amount = 15m, DateReceived = new DateTime(2024, 5, 2), VendorBillPaymentType = "EFT" };
+            payment.VendorBillPaymentsUnallocated.Add(new VendorBillPaymentUnallocated { ObjectId = vendor, AccountId = 12, Amount = 15m, Balance = 15m });
+            string error = "";
+            var paymentId = helper.SaveVendorBillPaymentWithLocks(payment, ref error).Id;
+            var part = helper.GetVendorbillPaymentsUnallocated(paymentId).Single();
+
+            var refund = new VendorBillRefund { VendorId = vendor, RefundAmount = 6m, RefundDate = new DateTime(2024, 5, 9), AccountId = 10, RefundType = "EFT" };
+            refund.Distributions.Add(new RefundDistribution { UnallocatedId = part.Id.Value, Amount = 6m });
+            helper.SaveVendorBillRefund(refund);
+
+            var after = helper.GetVendorbillPaymentsUnallocated(paymentId).Single();
+            Assert.Equal((9m, true), (after.Balance, after.IsRefunded));
+        }
+
         [Fact]
         public void Refund_DrawsOnThePaymentsUnallocatedAmount_AndMoreThanIsLeftIsRefused()
         {
