@@ -240,6 +240,7 @@ namespace ZenreZo.Forms {
 				return;
 			}
 			try {
+				tvFolders.SelectedNode.Expand();
 				FileSystemNodeCollection folder = WordRequestManager.Instance.AddNewFolder(parent.Path, txtNewFolder.Text.Trim());
 				TreeNode node = NewFolderNode(folder);
 				tvFolders.SelectedNode.Nodes.Add(node);
