@@ -95,6 +95,7 @@ namespace MesaUtilities
             settingsModel.ClosingDate = this.ClosingDate;
             settingsModel.OpeningDate = this.OpeningDate;
             settingsModel.JournalEntriesIgnoreCommencementDate = this.JournalEntriesIgnoreCommencementDate;
+            settingsModel.ShowCurrencySymbolOnAccountingReports = this.ShowCurrencySymbolOnAccountingReports;
             settingsModel.JournalEntryAutoNumber = this.JournalEntryAutoNumber;
             settingsModel.TorlaroAccountNumberMinDigits = this.TorlaroAccountNumberMinDigits;
             settingsModel.Is1099Vendor = this.Is1099Vendor;
