@@ -1267,7 +1267,7 @@ namespace MesaUtilities.InvoiceModels
             {
                 int defaultTrustAcctIdForAutoPaymnt = payoff.PossibleTrustTransactionLineItems.ElementAt(0).TrustAccountId;
 
-                if (TrustAccounts.Where(x => x.TrustAccountId == defaultTrustAcctIdForAutoPaymnt).FirstOrDefault().TransactionLineItems != null)
+                if (TrustAccounts.Where(x => x.TrustAccountId == defaultTrustAcctIdForAutoPaymnt).FirstOrDefault()?.TransactionLineItems != null)
                 {
                     TrustAccounts.Where(x => x.TrustAccountId == defaultTrustAcctIdForAutoPaymnt).FirstOrDefault().TransactionLineItems.AddRange(payoff.PossibleTrustTransactionLineItems);
                 }
@@ -1276,7 +1276,7 @@ namespace MesaUtilities.InvoiceModels
             {
                 int defaultRetainerAcctIdForAutoPaymnt = payoff.PossibleRetainerTransactionLineItems.ElementAt(0).TrustAccountId;
 
-                if (TrustAccounts.Where(x => x.TrustAccountId == defaultRetainerAcctIdForAutoPaymnt).FirstOrDefault().TransactionLineItems != null)
+                if (TrustAccounts.Where(x => x.TrustAccountId == defaultRetainerAcctIdForAutoPaymnt).FirstOrDefault()?.TransactionLineItems != null)
                 {
                     TrustAccounts.Where(x => x.TrustAccountId == defaultRetainerAcctIdForAutoPaymnt).FirstOrDefault().TransactionLineItems.AddRange(payoff.PossibleRetainerTransactionLineItems);
 
