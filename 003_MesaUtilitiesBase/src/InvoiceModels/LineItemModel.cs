@@ -91,11 +91,11 @@ namespace MesaUtilities.InvoiceModels
 
             if (column.ItemType > 0)
             {
-                return GetFieldValue(GetAdditionalField(column.ItemType), column.DataType, column.Format);
+                return GetFieldValue((object)GetAdditionalField(column.ItemType), column.DataType, column.Format);
             }
             else if (!string.IsNullOrEmpty(column.FieldId))
             {
-                return GetFieldValue(GetAdditionalField(column.FieldId), column.DataType, column.Format);
+                return GetFieldValue((object)GetAdditionalField(column.FieldId), column.DataType, column.Format);
             }
             return GetFieldValue(column.DataField, column.DataType, column.Format);
         }
