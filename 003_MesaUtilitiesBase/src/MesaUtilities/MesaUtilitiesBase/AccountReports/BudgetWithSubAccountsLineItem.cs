@@ -123,7 +123,7 @@ namespace MesaUtilities
                         else
                         {
                             total = totals[i];
-                            grandTotal = totals.Last();
+                            if (totals.Count() > GLActualVsBudgetValues.Count()) grandTotal = totals.Last();
                         }
                         intvl = av.BudgetInterval;
                         accountId = av.AccountId;
@@ -262,6 +262,7 @@ namespace MesaUtilities
             this.GLBudgetDetails = new List<GLBudgetDetails>();
             this.GLActualVsBudgetValues = new List<GLActualVsBudgetValues>();
             this.GLBudgetParentChildTotals = new List<GLBudgetParentChildTotals>();
+            this.GLActualVsBudgetAccountTotals = new List<GLActualVsBudgetTotals>();
             this.IsIncome = false;
             this.IsRowEmpty = false;
             this.IsRowBudgetEmpty = false;
