@@ -75,7 +75,7 @@ namespace MesaUtilities
             }
             else
             {
-                return ((Math.Truncate(value * multiplier) + 1) / multiplier);
+                return (Math.Ceiling(value * multiplier) / multiplier);
             }
         }
 
@@ -560,6 +560,10 @@ namespace MesaUtilities
                 if (charsetPos >= 0)
                 {
                     charsetPos += charset.Length;
+                    if (charsetPos < html.Length && html[charsetPos] == '"')
+                    {
+                        charsetPos++;
+                    }
                     endQuotePos = html.IndexOf("\"", charsetPos);
                     if (endQuotePos >= 0 && endQuotePos > charsetPos)
                     {
@@ -678,7 +682,7 @@ namespace MesaUtilities
 
             if (bufferSize > 0)
             {
-                using (FileStream fsOut = new FileStream(filePath, FileMode.Create))
+                using (FileStream fsOut = new FileStream(filePath, overWrite ? FileMode.Create : FileMode.Append))
                 {
                     while (bufferSize > 0)
                     {
