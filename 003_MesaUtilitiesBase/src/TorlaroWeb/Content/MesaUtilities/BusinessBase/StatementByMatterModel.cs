@@ -33,12 +33,12 @@ namespace MesaUtilities
         {
             if (itemType < 100)
             {
-                if (!NorleNiaBase.CollectionIsNullOrEmpty(AdditionalFields))
+                if (!NorleNiaBase.CollectionIsNullOrEmpty(Fields))
                 {
                     BasicField field;
-                    for (int i = 0; i < AdditionalFields.Count; i++)
+                    for (int i = 0; i < Fields.Count; i++)
                     {
-                        field = AdditionalFields[i];
+                        field = Fields[i];
                         if (field.ItemType == itemType)
                         {
                             return field;
