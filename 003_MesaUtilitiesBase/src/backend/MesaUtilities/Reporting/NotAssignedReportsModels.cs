@@ -444,7 +444,7 @@ namespace MesaUtilities
             }
             else
             {
-                var obj = typeof(MesaUtilities.InvoiceModels.LineItemModel).GetProperty(fieldName);
+                var obj = this.GetType().GetProperty(fieldName);
                 if (obj != null)
                 {
                     value = obj.GetValue(this, null);
