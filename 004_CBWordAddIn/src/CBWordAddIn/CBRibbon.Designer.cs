@@ -53,7 +53,8 @@ namespace CBWordAddIn {
             // 
             // tabHome
             // 
-            this.tabHome.ControlId = "TabHome";
+            this.tabHome.ControlId.ControlIdType = Microsoft.Office.Tools.Ribbon.RibbonControlIdType.Office;
+            this.tabHome.ControlId.OfficeId = "TabHome";
             this.tabHome.Groups.Add(this.grpHome);
             this.tabHome.Label = "Home";
             this.tabHome.Name = "tabHome";
@@ -93,7 +94,8 @@ namespace CBWordAddIn {
             // 
             // tabTorlaro
             // 
-            this.tabTorlaro.ControlId = "TabTorlaro";
+            this.tabTorlaro.ControlId.ControlIdType = Microsoft.Office.Tools.Ribbon.RibbonControlIdType.Office;
+            this.tabTorlaro.ControlId.OfficeId = "TabTorlaro";
             this.tabTorlaro.Groups.Add(this.grpDocuments);
             this.tabTorlaro.Groups.Add(this.grpTime);
             this.tabTorlaro.Groups.Add(this.grpGeneral);
@@ -172,7 +174,8 @@ namespace CBWordAddIn {
             // 
             // tabMailMerge
             // 
-            this.tabMailMerge.ControlId = "TabMailMerge";
+            this.tabMailMerge.ControlId.ControlIdType = Microsoft.Office.Tools.Ribbon.RibbonControlIdType.Office;
+            this.tabMailMerge.ControlId.OfficeId = "TabMailMerge";
             this.tabMailMerge.Groups.Add(this.grpTemplates);
             this.tabMailMerge.Groups.Add(this.grpFields);
             this.tabMailMerge.Groups.Add(this.grpMergeSettings);

@@ -1,6 +1,6 @@
 // Stand-in for the VSTO runtime (not rebuilt): the ribbon components of Microsoft.Office.Tools.Ribbon (in VSTO
 // interfaces; here plain classes): RibbonComponent, RibbonControl, RibbonButton, RibbonLabel, RibbonGallery,
-// RibbonDropDownItem, RibbonGroup, RibbonTab. Changed tells the host that something it shows has changed.
+// RibbonDropDownItem, RibbonGroup, RibbonTab with its RibbonControlId. Changed tells the host that something it shows has changed.
 using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
@@ -125,10 +125,23 @@ namespace Microsoft.Office.Tools.Ribbon
 
         public string Label { get => _label; set => Set(ref _label, value); }
 
-        /// <summary>"TabAddIns" (Word's Add-ins tab) or a custom id.</summary>
-        public string ControlId { get; set; }
+        public RibbonControlId ControlId { get; } = new RibbonControlId();
 
         public IList<RibbonGroup> Groups { get; }
+    }
+
+    public enum RibbonControlIdType
+    {
+        Custom,
+        Office
+    }
+
+    /// <summary>A tab's id: an Office tab's id ("TabAddIns", Word's Add-ins tab) or a custom one.</summary>
+    public class RibbonControlId
+    {
+        public RibbonControlIdType ControlIdType { get; set; }
+
+        public string OfficeId { get; set; }
     }
 
     /// <summary>A list that reports every change of its contents.</summary>
