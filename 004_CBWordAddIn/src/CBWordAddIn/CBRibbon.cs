@@ -285,7 +285,7 @@ namespace CBWordAddIn {
       }
       timerStart = DateTime.Parse(scbStartTime);
 
-      int minutes = (timerNow - timerStart).Minutes;
+      int minutes = (int)(timerNow - timerStart).TotalMinutes;
       int seconds = (timerNow - timerStart).Seconds;
       string strMinutes = (minutes < 10) ? "0" + minutes.ToString() : minutes.ToString();
       string strSeconds = (seconds < 10) ? "0" + seconds.ToString() : seconds.ToString();
