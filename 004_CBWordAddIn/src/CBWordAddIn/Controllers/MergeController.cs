@@ -175,8 +175,9 @@ namespace CBWordAddIn.Controllers
                 }
                 if (result == DialogResult.Yes)
                 {
-                    foreach (Microsoft.Office.Interop.Word.Field fld in currentDoc.Fields)
+                    for (int i = currentDoc.Fields.Count; i >= 1; i--)
                     {
+                        Microsoft.Office.Interop.Word.Field fld = currentDoc.Fields[i];
                         if (fld.Type == Microsoft.Office.Interop.Word.WdFieldType.wdFieldMergeField)
                         {
                             fld.Delete();
