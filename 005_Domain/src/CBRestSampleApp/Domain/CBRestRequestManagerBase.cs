@@ -435,6 +435,7 @@ namespace Domain
         {
             CBAPIRequest request = GetRequest(new RequestMethod { MethodName = "Set_CopyReport", RequestType = RequestType.Set });
             request.Add(reportId);
+            request.Add(reportname);
 
             CBAPIResponse response = Request(request);
             HandleResponse(response);
