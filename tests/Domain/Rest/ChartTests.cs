@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Data;
 using System.Linq;
+using System.Threading.Tasks;
 using Domain;
 using Mesa;
 using MesaUtilities;
@@ -69,6 +70,10 @@ namespace Tests.Domain.Rest
             var months = new[] { 1, 2, 3 }.Select(m => new DateTime(2024, m, 1).ToString("MMM yyyy"));
             Assert.Equal(months, fusion.dataSource.data.Select(d => d.label));
             Assert.Equal(new object[] { "150", "0", "75.50" }, fusion.dataSource.data.Select(d => d.value));
+
+            // with no date to group by there is no month to step through: the chart is made, it does not loop for ever
+            chart.Data = new List<BasicObject> { Matter(date, amount, "", "100") };
+            Assert.True(Task.Run(() => new FusionChartsProcessor().PrepareChartModel(chart, "Matters")).Wait(TimeSpan.FromSeconds(30)));
         }
 
         private static BasicObject Matter(string dateField, string amountField, string date, string amount)

@@ -185,6 +185,10 @@ namespace Domain
                                     fcDataset = datasets[rowCount];
 
                                     categoryData.Clear();
+                                    if (fcDataset.data != null)
+                                    {
+                                        categoryData.AddRange(fcDataset.data);
+                                    }
                                     categoryData.Add(ParseDatumValue(row, colNum));
 
                                     fcDataset.data = categoryData.ToArray();
@@ -526,6 +530,11 @@ namespace Domain
                         {
                             DateTime nextStartDate = AddToDate(earliestDateStartDate, dateIntervalFrequency, dateInterval);
 
+                            if (DateTime.Compare(nextStartDate, earliestDateStartDate) <= 0)
+                            {
+                                break;
+                            }
+
                             string label = GetLabelForDateInterval(dateInterval, earliestDateStartDate);
 
                             categories.Add(new FusionChartsCategory(label, true, earliestDateStartDate, nextStartDate));
@@ -629,6 +638,11 @@ namespace Domain
                                 while (DateTime.Compare(earliestDateStartDate, latestDate) <= 0)
                                 {
                                     DateTime nextStartDate = AddToDate(earliestDateStartDate, dateIntervalFrequency, dateInterval);
+
+                                    if (DateTime.Compare(nextStartDate, earliestDateStartDate) <= 0)
+                                    {
+                                        break;
+                                    }
 
                                     fcDataset = new FusionChartsDataset(GetLabelForDateInterval(dateInterval, earliestDateStartDate), datasetIndex, chartModel.MeasuredBy[0], earliestDateStartDate, nextStartDate);
 
@@ -785,7 +799,7 @@ namespace Domain
                                         fusionDataset.rawSeriesName = rawSeriesName;
                                     }
                                 }
-                                else if (measureRole.MeasureAggregate == CBChartMeasureAggregates.Distinct || measureRole.MeasureAggregate == CBChartMeasureAggregates.UniqueDistinct || measureRole.MeasureAggregate == CBChartMeasureAggregates.Minimum)
+                                else
                                 {
                                     continue;
                                 }
