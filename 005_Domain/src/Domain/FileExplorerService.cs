@@ -209,6 +209,11 @@ namespace Domain
          {
             var collectionItem = this._dataService.GetItem(collectionItemId);
 
+            if (collectionItem == null)
+            {
+               return FileExplorerErrorResponse();
+            }
+
             fullPath = CombineUniqueVirtualPath(collectionItem.VirtualPath, fullPath);
          }
 
@@ -313,6 +318,11 @@ namespace Domain
       public FileExplorerResponse RenameItem(string itemPath, string newName)
       {
          var renamedItem = this._dataService.GetItem(itemPath);
+
+         if (renamedItem == null)
+         {
+            return FileExplorerErrorResponse();
+         }
 
          return RenameItem(renamedItem.ItemId, newName);
       }
@@ -661,14 +671,14 @@ namespace Domain
          {
             DiskPath = diskPath,
             FriendlyFileName = friendlyFileName,
-            OutputStream = new FileStream(diskPath, FileMode.Open, FileAccess.Read, FileShare.None)
+            OutputStream = new FileStream(diskPath, FileMode.Open, FileAccess.Read, FileShare.Read)
          };
       }
 
       public FileExplorerDownload DownloadArchive(List<string> filePathList)
       {
          var files = filePathList.Select(targetItemPath => this._dataService.GetItem(targetItemPath))
-            .Where(targetItem => !targetItem.IsCollection())
+            .Where(targetItem => targetItem != null && !targetItem.IsCollection())
             .ToList();
 
          var parentCollectionPath = FileSystemUtilities.GetParentCollectionPath(filePathList[0]);
