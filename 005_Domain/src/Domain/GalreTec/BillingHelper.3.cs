@@ -344,7 +344,8 @@ namespace Domain.GalreTec
                             vendorBillPaymentId: billPayment.Id,
                             notes: billPayment.Notes,
                             checknumber: billPayment.ReferenceNumber,
-                            toBePrinted: billPayment.ToBePrinted);
+                            toBePrinted: billPayment.ToBePrinted,
+                            onlyValidate: onlyValidate);
         }
 
         private void SaveVendorBillPaymentDistributions(ref VendorBillPayment pcObject, string paymentDateToSave, bool isNew, bool onlyValidate = false)
