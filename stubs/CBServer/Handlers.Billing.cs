@@ -64,7 +64,7 @@ namespace CBServer
 
         private JObject Field(string fieldId, int itemType, string value)
         {
-            return new JObject { { "DataValue", Text(value) }, { "DisplayValue", Text(_store.DisplayValue(value, fieldId)) }, { "FieldId", fieldId }, { "ItemType", itemType } };
+            return new JObject { { "DataValue", Text(value) }, { "DisplayValue", Text(_store.DisplayValue(value)) }, { "FieldId", fieldId }, { "ItemType", itemType } };
         }
 
         /// <summary>Set_UploadResultSet: [ids] -> [new resultsId], or [resultsId, ids] -> [row count] (ids appended).</summary>

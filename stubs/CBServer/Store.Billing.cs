@@ -121,15 +121,10 @@ namespace CBServer
             return obj != null && obj.Values.TryGetValue(itemType, out var v) && decimal.TryParse(v, NumberStyles.Any, CultureInfo.InvariantCulture, out var d) ? d : 0m;
         }
 
-        /// <summary>Fields that hold an object's id as a plain value, not a lookup: the trust transaction's ReversalOf.</summary>
-        private static readonly HashSet<string> PlainIdFields = new HashSet<string> { "35:4903" };
-
-        /// <summary>
-        /// What a field ("objectType:itemType") shows: the name of the object a lookup value names, else the value itself.
-        /// </summary>
-        public string DisplayValue(string value, string fieldId = null)
+        /// <summary>What a field shows: the name of the object a lookup value names, else the value itself.</summary>
+        public string DisplayValue(string value)
         {
-            if (!PlainIdFields.Contains(fieldId ?? "") && Guid.TryParse(value ?? "", out var id))
+            if (Guid.TryParse(value ?? "", out var id))
             {
                 var obj = GetObject(id);
                 if (obj != null) return obj.Name;

@@ -76,7 +76,7 @@ namespace CBServer
                 return (null, null);
             }
             var data = itemType == 7 ? current.Id.ToString() : GetFieldValue(current.Id, itemType);
-            return (data, DisplayValue(data, current.ObjectType + ":" + itemType));
+            return (data, DisplayValue(data));
         }
 
         /// <summary>Item type of the field read by a field id (the first of a chain).</summary>

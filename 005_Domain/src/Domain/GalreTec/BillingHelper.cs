@@ -258,7 +258,7 @@ namespace Domain.GalreTec
                 Model.RelatedTransactionId = NorleNiaBase.ParseGuid(Data.GetDataValue(3540), ref Found);
                 Model.RelatedTransactionName = NorleNiaBase.ParseString(Data.GetDisplayValue(3540));
                 Model.Voided = NorleNiaBase.ParseBoolean(Data.GetDisplayValue(3541), false);
-                Model.ReversalOf = NorleNiaBase.ParseGuid(Data.GetDisplayValue(4903), ref Found);
+                Model.ReversalOf = NorleNiaBase.ParseGuid(Data.GetDataValue(4903), ref Found);
                 Model.TrustAccountId = NorleNiaBase.ParseInteger(Data.GetDisplayValue(3549), -1);
                 Model.PostedInvoice = NorleNiaBase.ParseGuid(Data.GetDataValue(3533), ref Found);
                 Model.DepositId = NorleNiaBase.ParseGuid(Data.GetDataValue(3573));
