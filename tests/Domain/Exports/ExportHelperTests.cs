@@ -50,7 +50,7 @@ namespace Tests.Domain.Exports
         public void CustomGrid_WritesTheColumnsAndRowsInEachFormat(string format, string expectedContentType)
         {
             var helper = format == "txt" ? new ExportHelper(_client, new ChromeRiverExportStrategy()) : new ExportHelper(_client, format == "csv");
-            var rows = new IExportDataRow[] { Matter("Coyote | Acme", "1234.5", "2024-03-05"), Matter("Road Runner", "80", "2024-04-01") };
+            var rows = new IExportDataRow[] { Matter("Coyote | Acme", "1234.5", "2024-03-05"), Matter("Road Runner", "80", "2024-04-01"), Matter("Peña", "0", "2024-04-02") };
             var stream = new MemoryStream();
 
             helper.CreateCustomGridExport(ref stream, "Matters", Matters(), rows, "Open matters", new DateTime(2024, 5, 1, 9, 30, 0), out string contentType, out string fileExt);
@@ -63,6 +63,7 @@ namespace Tests.Domain.Exports
             Assert.Equal(new[] { "Name", "Fees Billed", "Opened", "#", "Currency" }, lines[header]);
             Assert.Equal(new[] { format == "txt" ? "Coyote - Acme" : "Coyote | Acme", "1,234.50", "3/5/2024", "1", "USD" }, lines[header + 1]);
             Assert.Equal(new[] { "Road Runner", "80.00", "4/1/2024", "2", "USD" }, lines[header + 2]);
+            Assert.Equal("Peña", lines[header + 3][0]);
             if (format == "xlsx")
             {
                 var sheet = ExportReading.Sheet(stream);

@@ -11,7 +11,7 @@ namespace Domain.GalreTec
         public void ConcludeWorkbook(ref MemoryStream memoryStream, ref ExcelEngine excelEngine,
             ref IWorkbook workbook, ref IWorksheet worksheet)
         {            
-            worksheet.SaveAs(memoryStream, ",", System.Text.Encoding.ASCII);            
+            worksheet.SaveAs(memoryStream, ",", System.Text.Encoding.UTF8);            
             workbook.Close();
             excelEngine.Dispose();
         }

@@ -389,7 +389,7 @@ namespace Domain.GalreTec
         {
             if (_getCSV)
             {
-                worksheet.SaveAs(memoryStream, ",", System.Text.Encoding.ASCII);
+                worksheet.SaveAs(memoryStream, ",", System.Text.Encoding.UTF8);
             }
             else
             {
