@@ -421,6 +421,11 @@ namespace Domain.GalreTec
                         AddAmountCellToRow(ref rangCurrencyColspan, acctInfo.Balance, acctInfo.BalanceString, boldFont, format: num);
                     }
                     currRow++;
+
+                    if (acctInfo.ChildItems != null && acctInfo.ChildItems.Count > 0)
+                    {
+                        this.populateAccountsWithHierarchy(ref worksheet, ref currRow, acctInfo.ChildItems, 2, numCols, boldFont, showCurrSymbol);
+                    }
                 }
                 else if (matchingLines.Count > 0)
                 {
