@@ -103,7 +103,8 @@ namespace Tests.Domain.Ledes
             Assert.Equal(new[] { "20240304|JP|2.50|300.0000|750.0000", "20240305|JP|1.00|300.0000|270.0000" },
                 xml.Descendants("fee").Select(f => string.Join("|", f.Element("charge_date").Value, f.Element("tk_id").Value, f.Element("units").Value, f.Element("rate").Value, f.Element("base_amount").Value)));
             Assert.Equal("Copies|25.0000", string.Join("|", xml.Descendants("expense").Select(e => e.Element("charge_desc").Value + "|" + e.Element("total_amount").Value)));
-            Assert.Equal("PT", xml.Descendants("tksum").First().Element("tk_level").Value);
+            // the timekeeper summary counts the fees only, not the copies' 100 units
+            Assert.Equal("PT|3.50|1020.0000", string.Join(";", xml.Descendants("tksum").Select(t => t.Element("tk_level").Value + "|" + t.Element("tk_hours").Value + "|" + t.Element("tk_cost").Value)));
             Assert.Equal(50m, decimal.Parse(first("inv_generic_discount")));
             Assert.Equal(1074.60m, decimal.Parse(first("inv_total_net_due")));
         }

@@ -517,7 +517,7 @@ namespace Domain.GalreTec
 			{
 				return list;
 			}
-			foreach (var item in InvoiceData.LineItems)
+			foreach (var item in InvoiceData.LineItems.Where(x => x.ClassName.ToLower() == "time"))
 			{
                 var isVendor = item.VendorId != Guid.Empty;
 				var tkSum = new ledesxmlClientInvoiceMatterTksum
@@ -645,7 +645,19 @@ namespace Domain.GalreTec
 		private void VerifyData(EBillResult result, ledesxml ledfes2000)
 		{
 			VerifyFirmInformation(result, ledfes2000.firm);
-			VerifyClientInformation(result, ledfes2000.client.FirstOrDefault());
+			if (ledfes2000.client.Length > 1)
+			{
+				var invoices = MultiInvoiceData.Where(x => !NorleNiaBase.CollectionIsNullOrEmpty(x.LineItems)).ToList();
+				for (var i = 0; i < ledfes2000.client.Length; i++)
+				{
+					InvoiceData = invoices[i];
+					VerifyClientInformation(result, ledfes2000.client[i]);
+				}
+			}
+			else
+			{
+				VerifyClientInformation(result, ledfes2000.client.FirstOrDefault());
+			}
 		}
 
 		private void VerifyFirmInformation(EBillResult result, ledesxmlFirm firm)
