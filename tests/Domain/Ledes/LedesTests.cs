@@ -182,8 +182,8 @@ namespace Tests.Domain.Ledes
             Assert.EndsWith("1094101" + "First Chicago Bank".PadRight(23) + "Smith & Jones LLP".PadRight(31), lines[0]);
             Assert.StartsWith("5200Smith & Jones LL" + new string(' ', 20) + "24-6753122PPD", lines[1]);
             Assert.EndsWith("1071000010000001", lines[1]);
-            Assert.Equal("622111000025" + "123456789".PadRight(17) + "0000123456" + "V-100".PadRight(15) + "Paper Supply Co".PadRight(22) + "  0".PadRight(18), lines[2]);
-            Assert.Equal("622021000021987654321098765430000009950" + new string(' ', 15) + "Speedy Couriers".PadRight(22) + "  0".PadRight(18), lines[3]);
+            Assert.Equal("622111000025" + "123456789".PadRight(17) + "0000123456" + "V-100".PadRight(15) + "Paper Supply Co".PadRight(22) + "  0" + "071000010000001", lines[2]);
+            Assert.Equal("622021000021987654321098765430000009950" + new string(' ', 15) + "Speedy Couriers".PadRight(22) + "  0" + "071000010000002", lines[3]);
             Assert.Equal("82000000020013200004000000000000000000133406" + "24-6753122" + new string(' ', 25) + "071000010000001", lines[4]);
             Assert.Equal("9000001000001000000020013200004000000000000000000133406" + new string(' ', 39), lines[5]);
             Assert.All(lines.Skip(6), line => Assert.Equal(new string('9', 94), line));

@@ -115,7 +115,7 @@ namespace Domain.GalreTec
                 }
 
                 str += "  0";
-                str = str.PadRight(str.Length+15,' ');
+                str += (accountModel.RoutingNumber ?? "").PadLeft(8).Substring(0, 8) + (numberRecords - 1).ToString().PadLeft(7, '0');
                 sb.AppendLine(str);
                 numberRecords++;
             }
