@@ -112,7 +112,7 @@ namespace Domain.GalreTec
         public BasicObject GetJobById(JobParams param)
         {
             Guid jobId = NorleNia.ParseGuid(param.id);
-            return GetListOfJobs(ref param, jobId)[0];
+            return GetListOfJobs(ref param, jobId).FirstOrDefault();
         }
 
         public Job[] GetJobsFromBasicObject(List<BasicObject> basicObjects)
@@ -217,9 +217,9 @@ namespace Domain.GalreTec
             {
                 returnPath = returnPath.Replace(query, "");
             }
-            if (!string.IsNullOrEmpty(custFilename))
+            if (!string.IsNullOrEmpty(custFilename) && returnPath.EndsWith(custFilename, StringComparison.Ordinal))
             {
-                returnPath = returnPath.Replace(custFilename, "");
+                returnPath = returnPath.Substring(0, returnPath.Length - custFilename.Length);
             }
             return returnPath;
         }
