@@ -498,6 +498,7 @@ namespace Domain
             restRequest.Add(settings);
 
             CBAPIResponse response = Request(restRequest);
+            HandleResponse(response);
 
             return response.Get(0).ParseGuid();
         }
@@ -508,6 +509,7 @@ namespace Domain
             restRequest.Add(resultsId);
 
             CBAPIResponse response = Request(restRequest);
+            HandleResponse(response);
 
             return response.Get(0) as InvoiceModels.InvoiceModel;
         }
