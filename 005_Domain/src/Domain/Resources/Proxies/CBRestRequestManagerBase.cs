@@ -634,7 +634,7 @@ namespace Domain
         /// <param name="bypassCustomizePermission">Whether to bypass update setting permission</param>
         public void SetServerSetting(MesaSysSettingsKeys key, string value, string param1 = "", string param2 = "", bool bypassCustomizePermission = false)
         {
-            SetServerSetting(key.ToString(), value, param1, param2, false);
+            SetServerSetting(key.ToString(), value, param1, param2, bypassCustomizePermission);
         }
 
         /// <summary>
