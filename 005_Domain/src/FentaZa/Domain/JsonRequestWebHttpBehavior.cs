@@ -16,8 +16,8 @@ namespace Domain {
     public class JsonRequestWebHttpBehavior : WebHttpBehavior {
         protected override IClientMessageFormatter GetRequestClientFormatter(OperationDescription operationDescription, ServiceEndpoint endpoint) {
             WebInvokeAttribute invoke = operationDescription.Behaviors.Find<WebInvokeAttribute>();
-            string address = endpoint.Address.Uri.AbsoluteUri.TrimEnd('/') + "/" + invoke.UriTemplate.TrimStart('/');
-            return new JsonRequestFormatter(new Uri(address), invoke.Method);
+            string address = endpoint.Address.Uri.AbsoluteUri.TrimEnd('/') + "/" + (invoke.UriTemplate ?? operationDescription.Name).TrimStart('/');
+            return new JsonRequestFormatter(new Uri(address), invoke.Method ?? "POST");
         }
 
         private class JsonRequestFormatter : IClientMessageFormatter {
