@@ -897,7 +897,7 @@ namespace Domain.GalreTec
 
             // Set up a Stripe Charge Object.
             StripeChargeCreateOptions stripeCharge = new StripeChargeCreateOptions();
-            stripeCharge.Amount = (int) (details.TotalChargeAmount * 100m);
+            stripeCharge.Amount = (int) ((details.TotalChargeAmount + details.TotalConvenienceFeeWithTax) * 100m);
             stripeCharge.Currency = "usd";
             stripeCharge.Description = details.ChargeDescription;
             stripeCharge.SourceTokenOrExistingSourceId = payment.Token;
