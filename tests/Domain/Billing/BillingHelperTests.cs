@@ -58,6 +58,7 @@ namespace Tests.Domain.Billing
             Put(30, "INV-8", new Dictionary<int, string> { { 3001, "8" }, { 3002, "2024-04-01" }, { 1000151, matter.ToString() }, { 3053, "100" }, { 3054, "100" } });
             Put(32, "late", new Dictionary<int, string> { { 2, "1" }, { 3230, invoice.ToString() }, { 3252, "2024-02-20" }, { 3251, "300" } });
             Put(32, "early", new Dictionary<int, string> { { 2, "1" }, { 3230, invoice.ToString() }, { 3252, "2024-02-10" }, { 3251, "100" } });
+            Put(32, "unbilled", new Dictionary<int, string> { { 2, "1" }, { 3252, "2024-03-10" }, { 3251, "40" } }, matter);
             var helper = NewHelper();
 
             InvoiceModel model = helper.GetInvoiceModel(new InvoiceViewModel { ParentId = invoice, ParentType = 30 });
@@ -70,6 +71,9 @@ namespace Tests.Domain.Billing
             Assert.Equal("Ann Smith", model.BillToInfo.BillToContactName);
             Assert.Equal("1 Main St", model.BillToInfo.Address1);
             Assert.Equal(new[] { "early", "late" }, model.LineItems.Select(l => _store.GetObject(Guid.Parse(l.ID)).Name));
+            // a new bill for the matter starts with the matter's unbilled entries
+            InvoiceModel newBill = helper.GetInvoiceModel(new InvoiceViewModel { ParentParentId = matter, LineItemType = 32 });
+            Assert.Equal(new[] { "unbilled" }, newBill.LineItems.Select(l => _store.GetObject(Guid.Parse(l.ID)).Name));
             Assert.Equal(new[] { "7", "8" }, statement.invoices.Select(i => i.InvoiceNumber));
             Assert.Equal(350m, statement.balanceTotal);
             Assert.Empty(noBills.invoices);

@@ -251,7 +251,7 @@ namespace Domain.GalreTec
 
             if (invoiceModel.LineItems.CollectionIsNullOrEmpty())
             {
-                invoiceModel.SetLineItems(new List<LineItemModel>(), false);
+                invoiceModel.SetLineItems(sortLineItems(timesheetLineItems), false);
             }
 
 
@@ -526,7 +526,7 @@ namespace Domain.GalreTec
                 requestFieldInformation.AddRange(
             additionalFieldsIds.Select(id =>
                 {
-                    var caseAltSplit = invoiceSettings.CaseAlternateDisplayFieldId.Split(',')[0].Split(':');
+                    var caseAltSplit = id.Split(':');
                     var primaryObjectType = caseAltSplit[0].ParseInteger();
                     var fieldIdForAlt = caseAltSplit[1].ParseInteger();
                     return new CBKeyValuePair(primaryObjectType.ToString(), fieldIdForAlt.ToString());
