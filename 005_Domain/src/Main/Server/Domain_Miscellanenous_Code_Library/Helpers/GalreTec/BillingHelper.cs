@@ -361,6 +361,10 @@ namespace Domain.GalreTec
 
             // Save the check object with thee generated line items...
             WriteCheck(checkInfo, out errorMessage, out checkGuid, out transactionId, out savedVendorBillPaymentId, onlyValidate, true, false);
+            if (!string.IsNullOrEmpty(errorMessage))
+            {
+                throw new Exception(errorMessage);
+            }
 
             // Update the old line items... We do not need the created void check to be in UIL
             var originalLineItemFieldsToChange = new CBKeyValuePairCollection();
@@ -380,7 +384,7 @@ namespace Domain.GalreTec
 
                 foreach (var originalToChange in originalInvoicedLineItems)
                 {
-                    Task.Run(() => _requestManager.SaveObject(new Guid(originalToChange.ID), 32, originalLineItemFieldsToChange.ToArray(), onlyValidate));
+                    _requestManager.SaveObject(new Guid(originalToChange.ID), 32, originalLineItemFieldsToChange.ToArray(), onlyValidate);
                 }
             }
 
