@@ -73,6 +73,28 @@ namespace Tests.Domain.Exports
         }
 
         [Fact]
+        public void GeneralLedger_PutsASubAccountsLinesUnderTheSameHeadings()
+        {
+            var report = new GeneralLedgerReport();
+            report.AccountOpeningBal.Add(new AccountOpeningBal { AccountId = 1, AccountName = "Operating", Balance = 100 });
+            report.AccountOpeningBal.Add(new AccountOpeningBal { AccountId = 2, AccountName = "Petty Cash", ParentAccountId = 1, Balance = 10 });
+            var deposit = new AccountReportWithSubAccountsLineItem { AccountId = 1, TransactionType = "Deposit", TransactionDate = "1/5/2024", Amount = 50 };
+            deposit.ChildLines.Add(new AccountReportWithSubAccountsLineItem { AccountId = 2, TransactionType = "Transfer", TransactionDate = "1/6/2024", RefNumber = "T-7", Amount = 5 });
+            report.Items.Add(deposit);
+            var stream = new MemoryStream();
+
+            _export.CreateGLReportExport(ref stream, report, "1/1/2024", "1/31/2024", false, out string contentType, out string fileExt, true);
+
+            var sheet = ExportReading.Sheet(stream);
+            Assert.Equal(10, sheet.Row("Beginning Balance", from: sheet.Row("Petty Cash").RowNumber()).Number(8));
+            var transfer = sheet.Row("Transfer");
+            Assert.Equal("T-7", transfer.Cell(4).GetString());
+            Assert.Equal(new double[] { 5, 15 }, new[] { transfer.Number(7), transfer.Number(8) });
+            var totals = sheet.Row("Total Petty Cash");
+            Assert.Equal(new double[] { 5, 15 }, new[] { totals.Number(7), totals.Number(8) });
+        }
+
+        [Fact]
         public void BalanceSheet_TotalsEachSectionAndBothSides()
         {
             var receivable = Account("Accounts Receivable", 2000);
@@ -211,6 +233,7 @@ namespace Tests.Domain.Exports
             Assert.Equal(new[] { 1200, 1000, 200, 1.2, 900, 1000, -100, 0.9 }, Enumerable.Range(2, 8).Select(c => row.Number(c)));
             var totals = sheet.Row("Total Income");
             Assert.Equal(new[] { 2100, 2000, 100, 1.05 }, Enumerable.Range(2, 4).Select(c => totals.Number(c)));
+
         }
 
         [Fact]

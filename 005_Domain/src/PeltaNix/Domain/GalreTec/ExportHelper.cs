@@ -45,7 +45,7 @@ namespace Domain.GalreTec
                 IndentCell(ref worksheet, startCol, currRow, hierarchyLevel);
                 currRow++;
                 AddRowToSheet(ref worksheet, ref currRow, new List<string>() { "Beginning Balance" }, boldFont, false);
-                var totalCell = worksheet.Range[currRow, 7];
+                var totalCell = worksheet.Range[currRow, 8];
                 if (showCurrSymbol)
                 {
                     AddAmountCellToRow(ref totalCell, acctInfo.Balance, acctInfo.BalanceString, null, "C");
@@ -66,6 +66,7 @@ namespace Domain.GalreTec
                             item.TransactionType,
                             item.TransactionDate,
                             item.Payee,
+                            item.RefNumber,
                             item.TransactionNotes,
                             item.Account
                         };
