@@ -25,7 +25,7 @@ namespace Domain.GalreTec
             string currencyFormat = "N";
             if (rawnumber.Contains('.'))
             {
-                currencyFormat = "N" + rawnumber.Split('.')[1].Length;
+                currencyFormat = "N" + Math.Min(rawnumber.Split('.')[1].Length, 2);
             }
             
             rawnumber = NorleNiaBase.ParseDecimal(rawnumber).ToString(currencyFormat);
