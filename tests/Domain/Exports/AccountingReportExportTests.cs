@@ -234,6 +234,12 @@ namespace Tests.Domain.Exports
             var totals = sheet.Row("Total Income");
             Assert.Equal(new[] { 2100, 2000, 100, 1.05 }, Enumerable.Range(2, 4).Select(c => totals.Number(c)));
 
+            // a sheet name leaves out what Excel does not allow in one; the title keeps the budget's whole name
+            stream = new MemoryStream();
+            _export.CreateGLBudgetVsActualExport(ref stream, report, "1/1/2024", "2/29/2024", Interval.Monthly, "2024: Firm plan", out contentType, out fileExt);
+            sheet = ExportReading.Sheet(stream);
+            Assert.Equal("Budget Vs Actuals-2024 Firm pla", sheet.Name);
+            Assert.Equal("Budget Vs Actuals-2024: Firm plan-P&L", sheet.Cell(1, 1).GetString());
         }
 
         [Fact]

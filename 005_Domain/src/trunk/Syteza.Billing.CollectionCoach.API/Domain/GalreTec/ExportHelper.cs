@@ -116,7 +116,8 @@ namespace Domain.GalreTec
             int totalCols = report.GLActualVsBudgetHeaders.Count() * 8 * 3;
 
             //Prepare for file export.
-            worksheet.Name = "Budget Vs Actuals-" + budgetName + "-P&L";
+            string sheetTitle = "Budget Vs Actuals-" + budgetName + "-P&L";
+            worksheet.Name = GetSheetName(sheetTitle);
             PrepareDownloadDetails(out contentType, out fileExt);
 
             if ((!_getCSV))
@@ -127,7 +128,7 @@ namespace Domain.GalreTec
             }
 
             //Add the Sheet Title and date range to the Excel Sheet
-            PrintMergedLineAndAdvance(ref worksheet, ref row, worksheet.Name, totalCols, titleFont);
+            PrintMergedLineAndAdvance(ref worksheet, ref row, sheetTitle, totalCols, titleFont);
 
             string dateRange = $"From {startDate} to {endDate}";
             MergeCellsInRow(ref worksheet, ref row, dateRange, 1, totalCols, boldFont, false, false);

@@ -358,6 +358,15 @@ namespace Domain.GalreTec
 
         #region GL Budget
         /// <summary>
+        /// A worksheet name for a title: without the characters that Excel does not allow in one, and at most 31 characters long
+        /// </summary>
+        private static string GetSheetName(string title)
+        {
+            string sheetName = new string(title.Where(c => "\\/?*[]:".IndexOf(c) < 0).ToArray());
+            return (sheetName.Length > 31 ? sheetName.Substring(0, 31) : sheetName).TrimEnd('\'');
+        }
+
+        /// <summary>
         /// Create an Excel/CSV export of the Budget Vs Actuals Report
         /// </summary>
         /// <param name="memoryStream">A memory stream to add the export to</param>
@@ -382,7 +391,8 @@ namespace Domain.GalreTec
             int currRow = 1;
 
             var reportLength = (report.GLActualVsBudgetHeaders.Count() * 12);
-            worksheet.Name = "Budget Vs Actuals-" + budgetName + "-P&L";
+            string sheetTitle = "Budget Vs Actuals-" + budgetName + "-P&L";
+            worksheet.Name = GetSheetName(sheetTitle);
 
             PrepareDownloadDetails(out contentType, out fileExt);
 
@@ -392,7 +402,7 @@ namespace Domain.GalreTec
                 boldFont = GetBoldFont(ref workbook);
             }
 
-            PrintMergedLineAndAdvance(ref worksheet, ref currRow, worksheet.Name, reportLength, titleFont);
+            PrintMergedLineAndAdvance(ref worksheet, ref currRow, sheetTitle, reportLength, titleFont);
 
             string dateText = string.Format("From {0} to {1}", startDate, endDate);
             MergeCellsInRow(ref worksheet, ref currRow, dateText, 1, reportLength, boldFont);
