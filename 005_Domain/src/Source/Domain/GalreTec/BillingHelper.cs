@@ -281,6 +281,10 @@ namespace Domain.GalreTec
             bool converted;
             bool hasPayments;
             CheckFlatRateConversion(invoiceId, out converted, out hasPayments);
+            if (hasPayments)
+            {
+                return "Invoice has payments and cannot be reverted now. Please refresh the page.";
+            }
             if (converted)
             {
                 CBKeyValuePairCollection fieldValues = new CBKeyValuePairCollection();
