@@ -153,7 +153,7 @@ namespace Domain.GalreTec
                             // assign client data to list of client elements
                             clientList.Add(client);
                         }
-                        taxList.AddRange(GetTaxInformation(ledes.firm));
+                        taxList.AddRange(GetTaxInformation(ledes.firm).Where(t => !taxList.Any(x => x.tx_id == t.tx_id)).ToList());
                     }
                 }
 
