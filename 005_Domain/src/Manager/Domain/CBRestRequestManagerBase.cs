@@ -727,7 +727,7 @@ namespace Domain
             var response = Request(request);
             HandleResponse(response);
 
-            return response.GetArray<PaymentCreditDistribution>(0).ToList();
+            return (response.GetArray<PaymentCreditDistribution>(0) ?? new PaymentCreditDistribution[] { }).ToList();
         }
 
         #region Vendors

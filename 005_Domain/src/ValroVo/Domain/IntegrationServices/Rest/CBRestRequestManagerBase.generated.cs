@@ -83,7 +83,7 @@ namespace Domain {
             rqst.Add(distributionId);
             CBAPIResponse response = Request(rqst);
             HandleResponse(response);
-            return response.GetArray<VendorBillPaymentDistribution>().ToList();
+            return (response.GetArray<VendorBillPaymentDistribution>() ?? new VendorBillPaymentDistribution[] { }).ToList();
         }
 
 
