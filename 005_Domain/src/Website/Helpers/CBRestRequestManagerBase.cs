@@ -117,7 +117,7 @@ namespace Domain
 
     public System.Data.DataSet MesaObjectGetRelatedObjectByRelationships(string objectIds, string relationshipTypes)
     {
-      var request = GetRequest(new RequestMethod { MethodName = "Get_MesaObjectGetCompleteObject" });
+      var request = GetRequest(new RequestMethod { MethodName = "Get_MesaObjectGetRelatedObjectByRelationships" });
       request.Add(objectIds);
       request.Add(relationshipTypes);
       var response = Request(request);
@@ -187,7 +187,7 @@ namespace Domain
     }
     public bool IsAuthorized(Guid objectId, int objectType, int allowRights)
     {
-      var request = GetRequest(new RequestMethod { MethodName = "Get_GetObjectFindBulk" });
+      var request = GetRequest(new RequestMethod { MethodName = "Get_IsAuthorized" });
       request.Add(objectId);
       request.Add(objectType);
       request.Add(allowRights);
@@ -229,7 +229,7 @@ namespace Domain
 
     public NameGuidType GetNameGuidType(Guid objectid)
     {
-      var method = GetRequest(new RequestMethod { MethodName = "Get_EmailAttachmentDownload" });
+      var method = GetRequest(new RequestMethod { MethodName = "Get_GetNameGuidType" });
       method.Add(objectid);
       var response = Request(method);
       HandleResponse(response);
