@@ -478,7 +478,7 @@ namespace Domain.GalreTec
             IFont titleFont = null;
             IFont boldFont = null;
             int row = 1;
-            int metricDetailCount = report.Metrics[0].Details.Count();
+            int metricDetailCount = report.Metrics.Count() > 0 ? report.Metrics[0].Details.Count() : 0;
 
             //Prepare for export
             worksheet.Name = "Matter Metrics";
