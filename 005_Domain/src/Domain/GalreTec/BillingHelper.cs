@@ -1,548 +1,591 @@
 using MesaUtilities;
-using MesaUtilities.InvoiceModels;
-using MesaUtilities.VendorModels;
+using Models;
 using System;
 using System.Collections.Generic;
+using System.Globalization;
+using MesaUtilities.InvoiceModels;
+using Invoice = MesaUtilities.InvoiceDetailsField;
+using System.Data;
+using MesaUtilities.VendorModels;
 using System.Linq;
-using System.Reflection;
-using System.Reflection.Emit;
-using System.ServiceModel;
-using System.Web;
-using System.Web.Hosting;
-using Newtonsoft.Json;
-using RestSharp;
 
 namespace Domain.GalreTec
 {
     public partial class BillingHelper : IBillingHelper
     {
-        #region Bills
-
-        public VendorBillModel GetVendorBillModel(VendorBillViewModel vendorBillViewModel)
+        private readonly ICBRequestManager _requestManager;
+        private TimeSpan _totalTime;
+        private BillingHelperSettings _settings;
+        private int _billableObjectType;
+        public BillingHelper(ICBRequestManager requestManager, CBInfo cbSettings = null)
         {
-            DateTime timeStamp = DateTime.Now;
+            _requestManager = requestManager;
+            InitBillingHelper(cbSettings);
+        }
+        #region Properties
+        public BillingHelperSettings Settings { get { return _settings; } }
+        public int BillableObjectType { get { return _billableObjectType; } }
+        #endregion
 
-            List<GridColumn> AdditionalFields;
-            List<GridColumn> AdditionalLineFields;
+        #region Public methods
 
-            GetAdditionalFields(_settings.VendorGridSettings, out AdditionalFields, out AdditionalLineFields);
+        /// <summary>
+        /// Gets time and expense entry information.
+        /// </summary>
+        /// <param name="userId">User guid</param>
+        /// <param name="productId">Product guid</param>
+        /// <param name="objectId">Object guid</param>
+        /// <param name="entryDate">Time entry's date</param>
+        public TimeExpenseAdditionalInfo GetBillingRateByUserAndObject(Guid userId, Guid productId = new Guid(), Guid objectId = new Guid(), string entryDate = "")
+        {
+            return _requestManager.GetTimeExpenseAddlInfo(userId, productId, objectId, entryDate);
+        }
+        #endregion
 
-            var result = _requestManager.GetVendorBillModelDetails(vendorBillViewModel.ParentId, AdditionalFields.ToArray(), AdditionalLineFields.ToArray(), _settings.MainSettings.InvoiceSettings.GroupPayments);
+        #region Private methods
 
-            VendorBillModel Model = result;
-            Model.VendorBillGridSettings = _settings.VendorGridSettings;
+        /// <summary>
+        /// Initializes configuration for the billing helper object.
+        /// </summary>
+        /// <param name="cbSettings">Object with control settings.</param>
+        private void InitBillingHelper(CBInfo cbSettings)
+        {
+            _settings = new BillingHelperSettings { MainSettings = _requestManager.GetServerSettings<AllBillingSettings>() };
 
-            var tempLines = new List<LineItemModel>();
-            var vendorSettings = _settings.MainSettings.VendorSettings;
-            // get bill related information
-            if (vendorBillViewModel.ParentId != Guid.Empty)
+            if (cbSettings != null)
             {
-                if (AdditionalLineFields.Count > 0)
-                    AdditionalFields.AddRange(AdditionalLineFields);
+                _settings.InvoiceGridSettings = cbSettings.InvoiceSettings.InvoiceGridSettings;
+                _settings.TransactioHistoryGridSettings = cbSettings.InvoiceSettings.TransactionHistoryGridSettings;
+                _settings.OpenItemsGridSettings = cbSettings.InvoiceSettings.OpenItemsGridSettings;
+                _settings.StatementOfAccountGridSettings = cbSettings.InvoiceSettings.StatementOfAccountGridSettings;
+                _settings.VendorGridSettings = cbSettings.VendorBillSettings.VendorBillGridSettings;
+            }
 
-                var fieldIds = new List<int> { 5601, 5602, 5655, 5695, 5697 };
-                var billRequest = new ObjectListRequest
+            CBKeyValuePair[] billableObj = _requestManager.GetBillableObject(false);
+            if (!billableObj.CollectionIsNullOrEmpty())
+            {
+                _billableObjectType = NorleNiaBase.ParseInteger(billableObj[0].Key,0);
+            }
+        }
+        #endregion
+
+        #region Time and Expense
+
+        /// <summary>
+        /// Saves time and expense to database
+        /// </summary>
+        public CBObjectData SaveTimeExpenseToDb(TimeExpense timeExpenseEntry)
+        {
+            if (timeExpenseEntry.IsFlatRate) { timeExpenseEntry.Quantity = 1; }
+
+            string vendorBillId = string.Empty;
+            if (timeExpenseEntry.VendorBillGuid != Guid.Empty)
+            {
+                timeExpenseEntry.CreditCardAccountId = 0;
+                timeExpenseEntry.Payee = string.Empty;
+                vendorBillId = timeExpenseEntry.VendorBillGuid.ToString();
+            }
+            else
+            {
+                timeExpenseEntry.VendorId = Guid.Empty;
+                timeExpenseEntry.IsVendorExpense = false;
+            }
+
+            // setup our collection
+            var fieldValues = new CBKeyValuePairCollection { new CBKeyValuePair { Key = NorleNiaBase.GetFieldId((int)CBTableEnum.BillingEntry, (int)BillingEntry.Type), Value = timeExpenseEntry.TimeExpenseType.ToString() },
+                new CBKeyValuePair { Key = NorleNiaBase.GetFieldId((int)CBTableEnum.BillingEntry, (int)BillingEntry.EntryDate), Value = timeExpenseEntry.EntryDate } };
+            string timekeeper = string.Empty;
+            string vendorId = string.Empty;
+            if (!timeExpenseEntry.IsVendorExpense)
+            {
+                timekeeper = timeExpenseEntry.User.ToString();
+            }
+            else
+            {
+                vendorId = timeExpenseEntry.VendorId.ToString();
+            }
+
+            fieldValues.Add(new CBKeyValuePair { Key = NorleNiaBase.GetFieldId((int)CBTableEnum.BillingEntry, (int)BillingEntry.TimeKeeper), Value = timekeeper });
+            fieldValues.Add(new CBKeyValuePair { Key = NorleNiaBase.GetFieldId((int)CBTableEnum.BillingEntry, (int)BillingEntry.VendorId), Value = vendorId });
+
+            if (timeExpenseEntry.Invoice != Guid.Empty && !timeExpenseEntry.IsSplitBillingEntry)
+                fieldValues.Add(new CBKeyValuePair { Key = NorleNiaBase.GetFieldId((int)CBTableEnum.BillingEntry, (int)BillingEntry.Invoice), Value = timeExpenseEntry.Invoice.ToString() });
+
+            if (timeExpenseEntry.AccountId != 0)
+                fieldValues.Add(new CBKeyValuePair { Key = NorleNiaBase.GetFieldId((int)CBTableEnum.BillingEntry, (int)BillingEntry.AccountFk), Value = timeExpenseEntry.AccountId.ToString() });
+
+            string product = "";
+            if (timeExpenseEntry.SelectedProduct != null && timeExpenseEntry.SelectedProduct.ObjectId != Guid.Empty)
+            {
+                product = timeExpenseEntry.SelectedProduct.ObjectId.ToString();
+            }
+            fieldValues.Add(new CBKeyValuePair { Key = NorleNiaBase.GetFieldId((int)CBTableEnum.BillingEntry, (int)BillingEntry.Product), Value = product });
+
+            string secondaryProduct = "";
+            if (timeExpenseEntry.SelectedSecondaryProduct != null && timeExpenseEntry.SelectedSecondaryProduct.ObjectId != Guid.Empty)
+            {
+                secondaryProduct = timeExpenseEntry.SelectedSecondaryProduct.ObjectId.ToString();
+            }
+            fieldValues.Add(new CBKeyValuePair { Key = NorleNiaBase.GetFieldId((int)CBTableEnum.BillingEntry, (int)BillingEntry.SecondaryProduct), Value = secondaryProduct });
+
+            string productLocation = "";
+            if (timeExpenseEntry.SelectedLocationProduct != null && timeExpenseEntry.SelectedLocationProduct.LocationId != Guid.Empty)
+            {
+                productLocation = timeExpenseEntry.SelectedLocationProduct.LocationId.ToString();
+            }
+            fieldValues.Add(new CBKeyValuePair { Key = NorleNiaBase.GetFieldId((int)CBTableEnum.BillingEntry, (int)BillingEntry.ProductLocation), Value = productLocation });
+
+            string productName = "";
+            if (timeExpenseEntry.SelectedProduct != null && timeExpenseEntry.SelectedProduct.Name != "")
+            {
+                productName = timeExpenseEntry.SelectedProduct.Name;
+            }
+            fieldValues.Add(new CBKeyValuePair { Key = NorleNiaBase.GetFieldId((int)CBTableEnum.BillingEntry, (int)BillingEntry.ProductName), Value = productName });
+            fieldValues.Add(new CBKeyValuePair { Key = NorleNiaBase.GetFieldId((int)CBTableEnum.BillingEntry, (int)BillingEntry.Description), Value = timeExpenseEntry.Description });
+            fieldValues.Add(new CBKeyValuePair { Key = NorleNiaBase.GetFieldId((int)CBTableEnum.BillingEntry, (int)BillingEntry.NonBillable), Value = timeExpenseEntry.NonBillable.ToString() });
+            fieldValues.Add(new CBKeyValuePair { Key = NorleNiaBase.GetFieldId((int)CBTableEnum.BillingEntry, (int)BillingEntry.HideFromInvoice), Value = timeExpenseEntry.HideFromInvoice.ToString() });
+
+            // Document GuidID
+            string documentId = string.Empty;
+            bool sendWithBill = false;
+            if (timeExpenseEntry.Document != null && timeExpenseEntry.Document.GuidId != Guid.Empty)
+            {
+                documentId = timeExpenseEntry.Document.GuidId.ToString();
+                if (timeExpenseEntry.SendWithBill)
                 {
-                    ObjectIds = new List<Guid>{ vendorBillViewModel.ParentId },
-                    ObjectType = vendorBillViewModel.ParentType,
-                    Fields = fieldIds,
-                    FieldIds = new List<string>()
+                    sendWithBill = timeExpenseEntry.SendWithBill;
+                }
+            }
+            fieldValues.Add(new CBKeyValuePair { Key = NorleNiaBase.GetFieldId((int)CBTableEnum.BillingEntry, (int)BillingEntry.DocumentId), Value = documentId });
+            fieldValues.Add(new CBKeyValuePair { Key = NorleNiaBase.GetFieldId((int)CBTableEnum.BillingEntry, (int)BillingEntry.SendWithBill), Value = sendWithBill.ToString() });
+
+            // If user doesn't have full billing permission and hide rates is enabled, don't let http send them.
+            // the rates will be calculated on the server if they were not set to 0 here
+            if (_requestManager.GetPerUserPermission("Billing", "CanManageBilling") && _settings.MainSettings.HideRates)
+            {
+                _settings.MainSettings.HideRates = false;
+            }
+
+            if (timeExpenseEntry.TimeExpenseType != (int)TimeExpenseType.Time || !_settings.MainSettings.HideRates)
+            {
+                fieldValues.Add(new CBKeyValuePair { Key = NorleNiaBase.GetFieldId((int)CBTableEnum.BillingEntry, (int)BillingEntry.Rate), Value = (timeExpenseEntry.Rate).ToString("F8", CultureInfo.InvariantCulture) });
+                fieldValues.Add(new CBKeyValuePair { Key = NorleNiaBase.GetFieldId((int)CBTableEnum.BillingEntry, (int)BillingEntry.ActualRate), Value = (timeExpenseEntry.ActualRate).ToString("F8", CultureInfo.InvariantCulture) });
+            }
+            fieldValues.Add(new CBKeyValuePair { Key = NorleNiaBase.GetFieldId((int)CBTableEnum.BillingEntry, (int)BillingEntry.IsFlatRate), Value = timeExpenseEntry.IsFlatRate.ToString(CultureInfo.InvariantCulture) });
+            fieldValues.Add(new CBKeyValuePair { Key = NorleNiaBase.GetFieldId((int)CBTableEnum.BillingEntry, (int)BillingEntry.Quantity), Value = timeExpenseEntry.Quantity.ToString(CultureInfo.InvariantCulture) });
+            fieldValues.Add(new CBKeyValuePair { Key = NorleNiaBase.GetFieldId((int)CBTableEnum.BillingEntry, (int)BillingEntry.CreditQuantity), Value = timeExpenseEntry.CreditQuantity.ToString(CultureInfo.InvariantCulture) });
+
+            if (timeExpenseEntry.ID == Guid.Empty)
+            {
+                if (timeExpenseEntry.ActualQuantityChanged || timeExpenseEntry.RawQuantity == 0)
+                {
+                    fieldValues.Add(new CBKeyValuePair { Key = NorleNiaBase.GetFieldId((int)CBTableEnum.BillingEntry, (int)BillingEntry.RawQuantity), Value = timeExpenseEntry.ActualQuantity.ToString("#.#####", CultureInfo.InvariantCulture) });
+                }
+                else if (timeExpenseEntry.RawQuantity != 0)
+                {
+                    fieldValues.Add(new CBKeyValuePair { Key = NorleNiaBase.GetFieldId((int)CBTableEnum.BillingEntry, (int)BillingEntry.RawQuantity), Value = timeExpenseEntry.RawQuantity.ToString("#.#####", CultureInfo.InvariantCulture) });
+                }
+            }
+            else if (timeExpenseEntry.ActualQuantityChanged)
+            {
+                fieldValues.Add(new CBKeyValuePair { Key = NorleNiaBase.GetFieldId((int)CBTableEnum.BillingEntry, (int)BillingEntry.RawQuantity), Value = timeExpenseEntry.ActualQuantity.ToString("#.#####", CultureInfo.InvariantCulture) });
+            }
+            fieldValues.Add(new CBKeyValuePair { Key = NorleNiaBase.GetFieldId((int)CBTableEnum.BillingEntry, (int)BillingEntry.ActualQuantity), Value = timeExpenseEntry.ActualQuantity.ToString(CultureInfo.InvariantCulture) });
+            fieldValues.Add(new CBKeyValuePair { Key = NorleNiaBase.GetFieldId((int)CBTableEnum.BillingEntry, (int)BillingEntry.Notes), Value = timeExpenseEntry.Notes });
+            fieldValues.Add(new CBKeyValuePair { Key = NorleNiaBase.GetFieldId((int)CBTableEnum.BillingEntry, (int)BillingEntry.Taxable), Value = timeExpenseEntry.Taxable.ToString() });
+
+            string creditCardId = string.Empty;
+            if (timeExpenseEntry.CreditCardAccountId != 0)
+            {
+                creditCardId = timeExpenseEntry.CreditCardAccountId.ToString();
+            }
+            fieldValues.Add(new CBKeyValuePair { Key = NorleNiaBase.GetFieldId((int)CBTableEnum.BillingEntry, (int)BillingEntry.CreditCardId), Value = creditCardId });
+            fieldValues.Add(new CBKeyValuePair { Key = NorleNiaBase.GetFieldId((int)CBTableEnum.BillingEntry, (int)BillingEntry.VendorBillGuid), Value = vendorBillId });
+            fieldValues.Add(new CBKeyValuePair { Key = NorleNiaBase.GetFieldId((int)CBTableEnum.BillingEntry, (int)BillingEntry.Payee), Value = timeExpenseEntry.Payee });
+
+            if (_settings.MainSettings.LineItemFields.StaffCategory > -1)
+                fieldValues.Add(new CBKeyValuePair { Key = NorleNiaBase.GetFieldId((int)CBTableEnum.BillingEntry, _settings.MainSettings.LineItemFields.StaffCategory), Value = timeExpenseEntry.StaffCategory });
+            if (_settings.MainSettings.LineItemFields.Client > -1)
+                fieldValues.Add(new CBKeyValuePair { Key = NorleNiaBase.GetFieldId((int)CBTableEnum.BillingEntry, _settings.MainSettings.LineItemFields.Client), Value = timeExpenseEntry.Client.ToString() });
+            if (_settings.MainSettings.LineItemFields.Company > -1)
+                fieldValues.Add(new CBKeyValuePair { Key = NorleNiaBase.GetFieldId((int)CBTableEnum.BillingEntry, _settings.MainSettings.LineItemFields.Company), Value = timeExpenseEntry.Company.ToString() });
+
+
+            if (timeExpenseEntry.BillableEventLinkedObject != Guid.Empty)
+                fieldValues.Add(new CBKeyValuePair { Key = NorleNiaBase.GetFieldId((int)CBTableEnum.BillingEntry, (int)BillingEntry.BillableEventLinkedObject), Value = timeExpenseEntry.BillableEventLinkedObject.ToString() });
+
+            return _requestManager.SaveTimeExpense(timeExpenseEntry.ID, fieldValues, timeExpenseEntry.LinkedObject, timeExpenseEntry.StartTimer,
+                                                             timeExpenseEntry.RateType, timeExpenseEntry.SourceRateTableId,
+                                                             timeExpenseEntry.PlaidTransactionId, (timeExpenseEntry.TimeExpenseType == (int)TimeExpenseType.Time),
+                                                             timeExpenseEntry.HasTimekeeperChanged);
+        }
+        #endregion
+
+        #region Flat Rate
+        /// <summary>
+        /// Converts invoice to flat rate by updating the invoice.
+        /// </summary>
+        /// <param name="invoiceId">Source invoice guid id.</param>
+        /// <param name="expenseTotal">Total amount for the invoice.</param>
+        /// <param name="flatFee">Flat fee amount.</param>
+        /// <param name="summaryChecked">True if summary is check for the invoice, else false.</param>
+        /// <param name="notes">Invoice notes.</param>
+        public string ConvertInvoiceToFlatRate(Guid invoiceId, decimal expenseTotal, decimal flatFee, bool summaryChecked, string notes)
+        {
+            bool converted;
+            bool hasPayments;
+            CheckFlatRateConversion(invoiceId, out converted, out hasPayments);
+            if (!hasPayments)
+            {
+                CBKeyValuePairCollection fieldValues = new CBKeyValuePairCollection();
+                fieldValues = new CBKeyValuePairCollection
+                {
+                    new CBKeyValuePair
+                    {
+                        Key = NorleNiaBase.GetFieldId((int)CBTableEnum.Invoice, (int)Invoice.IsFlatRate),
+                        Value = "true"
+                    },
+                    new CBKeyValuePair
+                    {
+                        Key = NorleNiaBase.GetFieldId((int)CBTableEnum.Invoice, (int)Invoice.ShowSummary),
+                        Value = summaryChecked.ToString()
+                    },
+                    new CBKeyValuePair
+                    {
+                        Key = NorleNiaBase.GetFieldId((int)CBTableEnum.Invoice, (int)Invoice.FlatRateFee),
+                        Value = flatFee.ToString(CultureInfo.InvariantCulture)
+                    },
+                    new CBKeyValuePair
+                    {
+                        Key = NorleNiaBase.GetFieldId((int)CBTableEnum.Invoice, (int)Invoice.Notes),
+                        Value = notes
+                    }
                 };
 
-                var lineAdditionalFields = new List<int>();
-                if (!string.IsNullOrEmpty(vendorSettings.AdditionalFields))
-                {
-                    lineAdditionalFields = vendorSettings.AdditionalFields.Split(',').Select(n => Convert.ToInt32(n)).ToList();
-                    billRequest.Fields.AddRange(lineAdditionalFields);
-                }
+                CBObjectInfo cbInfo = new CBObjectInfo { ObjectId = NorleNiaBase.ParseString(invoiceId), ObjectType = (int)CBTableEnum.Invoice };
 
-                string[] lineAdditionalFieldIds = null;
-                if (!string.IsNullOrEmpty(vendorSettings.AdditionalFieldIds))
+                _requestManager.SaveObject(cbInfo, fieldValues, false);
+                return "";
+            }
+            else
+            {
+                return "Invoice has payments and cannot be converted now. Please refresh the page.";
+            }
+        }
+        /// <summary>
+        /// Reverts invoice from a flat rate when possible; invoice flat rate revert is not allowed if it includes a payment(s).
+        /// </summary>
+        /// <param name="invoiceId">Source invoice guid id.</param>
+        public string RevertInvoiceFromFlatRateNew(Guid invoiceId)
+        {
+            bool converted;
+            bool hasPayments;
+            CheckFlatRateConversion(invoiceId, out converted, out hasPayments);
+            if (hasPayments)
+            {
+                return "Invoice has payments and cannot be reverted now. Please refresh the page.";
+            }
+            if (converted)
+            {
+                CBKeyValuePairCollection fieldValues = new CBKeyValuePairCollection();
+                fieldValues = new CBKeyValuePairCollection
                 {
-                    lineAdditionalFieldIds = vendorSettings.AdditionalFieldIds.Split(';');
-                    billRequest.FieldIds.AddRange(lineAdditionalFieldIds);
-                }
-
-
-                ObjectListResult billResult = _requestManager.ObjectListRequest(billRequest);
-                WritePerformance("Getting Vendor Bill Fields", ref timeStamp);
-                if (billResult != null && !NorleNiaBase.CollectionIsNullOrEmpty(billResult.Objects))
-                {
-                    var billObject = billResult.Objects[0];
-                    Model.BillNumber = NorleNiaBase.ParseString(billObject.GetDataValue(5601));
-                    Model.IssueDate = NorleNiaBase.ParseDate(billObject.GetDataValue(5602)).Date.ToShortDateString();
-                    Model.VendorId = NorleNiaBase.ParseGuid(billObject.GetDataValue(5655));
-                    Model.VendorName = billObject.GetDisplayValue(5655);
-                    Model.TaxItem = NorleNiaBase.ParseGuid(billObject.GetDataValue(5697));
-                    
-                    Model.AdditionalFields = new List<BasicField>();
-                    foreach (var fieldInt in lineAdditionalFields)
+                    new CBKeyValuePair
                     {
-                        Model.AdditionalFields.Add(billObject.GetField(fieldInt));
+                        Key = NorleNiaBase.GetFieldId((int)CBTableEnum.Invoice, (int)Invoice.IsFlatRate),
+                        Value = "false"
+                    },
+                    new CBKeyValuePair
+                    {
+                        Key = NorleNiaBase.GetFieldId((int)CBTableEnum.Invoice, (int)Invoice.ShowSummary),
+                        Value = string.Empty
+                    },
+                    new CBKeyValuePair
+                    {
+                        Key = NorleNiaBase.GetFieldId((int)CBTableEnum.Invoice, (int)Invoice.FlatRateFee),
+                        Value = string.Empty
+                    },
+                    new CBKeyValuePair
+                    {
+                        Key = NorleNiaBase.GetFieldId((int)CBTableEnum.Invoice, (int)Invoice.Notes),
+                        Value = string.Empty
                     }
-                    if (!NorleNiaBase.CollectionIsNullOrEmpty(lineAdditionalFieldIds))
-                    {
-                        foreach (var fieldGuid in lineAdditionalFieldIds)
-                        {
-                            Model.AdditionalFields.Add(billObject.GetField(fieldGuid));
-                        }
-                    }
-                    WritePerformance("Filling VendorBill Model", ref timeStamp);
-
-                }
-            }
-
-            Model.LineItemConfig = new LineItemConfig() {
-                Class = 2,
-                Description = 1211,
-                IsTaxable = 3203,
-                IsFlatRate = 3257,
-                Price = 3202,
-                ActualPrice = 3270,
-                ProductId = 3231,
-                LocationId = 3298,
-                Quantity = 3201,
-                ActualQuantity = 3269,
-                Date = 3252,
-                Total = 3251,
-                IsNonBillable = 3255,
-                HideFromInvoice = 3256,
-                LinkedObjectId = _settings.MainSettings.TimeSheetSettings.BillingEntryBillableObjectItemType,
-                AccountId = 3280,
-                CategoryId = 3299,
-                DocumentId = 3217,
-                SendWithBill = 3218
-            };
-            
-
-            if (!NorleNiaBase.CollectionIsNullOrEmpty(Model.LineItems))
-            {
-                tempLines.AddRange(Model.LineItems);
-                Model.LineItems = tempLines.OrderBy(x => x.Date).ToList();
-            }
-
-            if (NorleNiaBase.CollectionIsNullOrEmpty(Model.LineItems))
-            {
-                Model.LineItems = new List<LineItemModel>();
-            }
-
-            ShowTotalPerformance();
-            return Model;
-
-        }
-
-        #endregion Bills
-
-        #region BillEntries
-
-        public List<LineItemModel> GetHistoryBillLineItems(BillHistoryEntryFilter filter)
-        {
-            if (filter != null)
-            {
-                int startIndex = 1, pageSize = 500;
-                List<LineItemModel> lineItems = new List<LineItemModel>();
-
-                List<GridColumn> AdditionalFields;
-                List<GridColumn> AdditionalLineFields;
-
-                GetAdditionalFields(_settings.InvoiceGridSettings, out AdditionalFields, out AdditionalLineFields);
-
-                while (startIndex < pageSize)
-                {
-                    var tempLines = _requestManager.Get_GetHistoryBillEntries(filter, AdditionalFields.ToArray(), AdditionalLineFields.ToArray(), ref startIndex, ref pageSize);
-                    lineItems.AddRange(tempLines);
-                }
-
-                lineItems = sortLineItems(lineItems);
-
-                return lineItems;
-            }
-
-            return new List<LineItemModel>();
-        }
-
-
-        public void GetHistoryBillSummary(ref InvoiceModel model, BillHistoryEntryFilter filterData)
-        {
-            if (filterData.ShowTimeKeeperSummary)
-            {
-                model.setStaffSummary(false);
-            }
-
-            if (filterData.ShowExpenseSummary)
-            {
-                model.setExpenseSummary();
-            }
-
-            if (filterData.ShowPhaseSummary)
-            {
-                model.setPhaseTableSummary();
-            }
-        }
-
-        public List<LineItemModel> GetVendorBillLineItems(Guid invoiceId, DateTime? startDate, DateTime? endDate, Guid? filterVendor, Guid? filterMatter, int start, int take, out int totalRows)
-        {
-            totalRows = 0;
-
-            if (invoiceId == Guid.Empty)
-                return new List<LineItemModel>();
-
-            List<GridColumn> AdditionalFields;
-            List<GridColumn> AdditionalLineFields;
-
-            GetAdditionalFields(_settings.VendorGridSettings, out AdditionalFields, out AdditionalLineFields);
-
-            var vendorBill = _requestManager.GetVendorBillLineItems(invoiceId, startDate, endDate, filterVendor, filterMatter, AdditionalFields.ToArray(), AdditionalLineFields.ToArray(), start, take);
-            totalRows = vendorBill.TotalLineItemCount;
-
-            return vendorBill.LineItems.OrderBy(x => x.Date).ToList();
-        }
-
-        public List<LineItemModel> GetUnbilledVendorLineItems(Guid? invoiceId, DateTime? startDate, DateTime? endDate, Guid? filterVendor, Guid? filterMatter, int start, int take, out int totalRows)
-        {
-            List<GridColumn> AdditionalFields;
-            List<GridColumn> AdditionalLineFields;
-            
-            GetAdditionalFields(_settings.VendorGridSettings, out AdditionalFields, out AdditionalLineFields);
-
-            totalRows = 0;
-            var vendorBill = _requestManager.GetUnbilledVendorLineItems(invoiceId, startDate, endDate, filterVendor, filterMatter, AdditionalFields.ToArray(), AdditionalLineFields.ToArray(), start, take);
-            totalRows = vendorBill.TotalLineItemCount;
-
-            return vendorBill.LineItems.OrderBy(x => x.Date).ToList();
-        }
-
-        #endregion BillEntries
-
-        #region Trust
-
-        public AccountTransaction GetTrustTransaction(Guid transactionId)
-        {
-            var Model = new AccountTransaction();
-
-            var Found = false;
-
-            var plutoFields = new List<int>
-            {
-                3501, 3502, 3503, 3504, 3506, 3507, 3508, 3520, 3530, 3534, 3548,
-                3539, 3540, 3541, 3549, 3533, 3509, 3573, 3521, 3522, 3505, 4903
-            };
-
-            var res = _requestManager.ObjectListRequest(new ObjectListRequest
-            {
-                ObjectIds = new List<Guid> { transactionId },
-                ObjectType = 35,
-                Fields = plutoFields
-            });
-
-            if (res != null && !NorleNiaBase.CollectionIsNullOrEmpty(res.Objects))
-            {
-                var Data = res.Objects[0];
-                Model.TransactionId = Data.ObjectId;
-                Model.PostedDate = NorleNiaBase.ParseDate(Data.GetDataValue(3501));
-                Model.CreditAmount = NorleNiaBase.ParseDecimal(Data.GetDataValue(3502), decimal.Zero);
-                Model.DebitAmount = NorleNiaBase.ParseDecimal(Data.GetDataValue(3503), decimal.Zero);
-                Model.MethodType = NorleNiaBase.ParseString(Data.GetDataValue(3504));
-                Model.TransactionType = NorleNiaBase.ParseString(Data.GetDataValue(3506));
-                Model.Description = NorleNiaBase.ParseString(Data.GetDataValue(3507));
-                Model.PayTo = NorleNiaBase.ParseString(Data.GetDataValue(3508));
-
-                Model.MatterId = NorleNiaBase.ParseGuid(Data.GetDataValue(3520), ref Found);
-                Model.MatterName = NorleNiaBase.ParseString(Data.GetDisplayValue(3520));
-                Model.InvoiceId = NorleNiaBase.ParseGuid(Data.GetDataValue(3530), ref Found);
-                Model.InvoiceName = NorleNiaBase.ParseString(Data.GetDisplayValue(3530));
-                Model.ContactId = NorleNiaBase.ParseGuid(Data.GetDataValue(3534), ref Found);
-                Model.ContactName = NorleNiaBase.ParseString(Data.GetDisplayValue(3534));
-                Model.TrustCheckGuid = NorleNiaBase.ParseGuid(Data.GetDataValue(3509), ref Found);
-                Model.PaymentId = NorleNiaBase.ParseGuid(Data.GetDataValue(3548), ref Found);
-                Model.RelatedTransactionId = NorleNiaBase.ParseGuid(Data.GetDataValue(3540), ref Found);
-                Model.RelatedTransactionName = NorleNiaBase.ParseString(Data.GetDisplayValue(3540));
-                Model.Voided = NorleNiaBase.ParseBoolean(Data.GetDisplayValue(3541), false);
-                Model.ReversalOf = NorleNiaBase.ParseGuid(Data.GetDataValue(4903), ref Found);
-                Model.TrustAccountId = NorleNiaBase.ParseInteger(Data.GetDisplayValue(3549), -1);
-                Model.PostedInvoice = NorleNiaBase.ParseGuid(Data.GetDataValue(3533), ref Found);
-                Model.DepositId = NorleNiaBase.ParseGuid(Data.GetDataValue(3573));
-
-                var BankAccountId = 0;
-                BankAccountId = NorleNiaBase.ParseInteger(Data.GetDataValue(3521), 0);
-                if (BankAccountId != 0)
-                {
-                    Model.BankAccountId = BankAccountId;
-                    Model.BankAccountName = _requestManager.GetAccountName(BankAccountId);
-                }
-
-                var LiabilityAccountId = 0;
-                LiabilityAccountId = NorleNiaBase.ParseInteger(Data.GetDataValue(3522), 0);
-                if (LiabilityAccountId != 0)
-                {
-                    Model.LiabilityAccountId = LiabilityAccountId;
-                    Model.LiabilityAccountName = _requestManager.GetAccountName(LiabilityAccountId);
-                }
-            }
-
-            Model.TrustAccountName = String.Empty;
-            Model.IsRetainerTrustAccount = false;
-
-            if (Model.TrustAccountId != -1)
-            {
-                List<TrustAccount> trustAccounts = new List<TrustAccount>();
-                trustAccounts = _requestManager.GetTrustAccounts(Guid.Empty, Model.TrustAccountId, true, null);
-                if (!NorleNiaBase.CollectionIsNullOrEmpty(trustAccounts))
-                {
-                    Model.TrustAccountName = trustAccounts.ElementAt(0).Name;
-                    Model.IsRetainerTrustAccount = trustAccounts.ElementAt(0).IsRetainer;
-                }
-            }
-
-            if (Model.TrustCheckGuid.HasValue && Model.TrustCheckGuid.Value != Guid.Empty)
-            {
-                Model.TrustCheckName = NorleNiaBase.ParseString(_requestManager.GetFieldValue(Model.TrustCheckGuid.Value, 61, 6103));
-                Model.TrustCheckToBePrinted = NorleNiaBase.ParseBoolean(_requestManager.GetFieldValue(Model.TrustCheckGuid.Value, 61, 6112), false);
-            }
-
-            return Model;
-        }
-
-        #endregion Trust
-
-        #region performance logging
-
-        private void WritePerformance(string label, ref DateTime lastTimeStamp)
-        {
-            var Span = DateTime.Now - lastTimeStamp;
-            WritePerfMsg(label, Span);
-            lastTimeStamp = DateTime.Now;
-            _totalTime += Span;
-        }
-
-        private void WritePerfMsg(string label, TimeSpan span)
-        {
-            var msg = GetSpanString(span);
-            if (!String.IsNullOrEmpty(label))
-            {
-                var timelog = string.Format("{0} - {1}", label, msg);
-            }
-        }
-
-        private void ShowTotalPerformance()
-        {
-            var label = "Total Time Taken";
-            WritePerfMsg(label, _totalTime);
-            _totalTime = new TimeSpan();
-        }
-
-        private string GetSpanString(TimeSpan span)
-        {
-            var msg = string.Empty;
-            if (span.Minutes > 0)
-            {
-                msg += String.Format("{0:N0} min ", span.Minutes);
-            }
-            if (span.Seconds > 0)
-            {
-                msg += String.Format("{0:N0} sec ", span.Seconds);
-            }
-            if (span.Milliseconds > 0)
-            {
-                msg += String.Format("{0:N4} ms ", span.Milliseconds);
-            }
-            return msg;
-        }
-
-        #endregion performance logging
-
-        #region Generic
-
-        private List<LineItemModel> GetUnInvoicedLineItemsLinkedToObject(int LineItemType, Guid ObjectId, DateTime? DateRange_Start = null, DateTime? DateRange_End = null)
-        {
-            var lineItems = new List<LineItemModel>();
-
-            var Filter = _requestManager.FilterItemList(LineItemType, ObjectId);
-
-            var lineItemRequest = new ObjectListRequest
-            {
-                ResultsId = Filter.ResultsId,
-                ObjectType = LineItemType,
-                StartIndex = 1,
-                PageSize = Filter.RowCount,
-                Fields = new List<int>
-                {
-                    1211,
-                    3203,
-                    3257,
-                    3202,
-                    3231,
-                    3298,
-                    3201,
-                    3230,
-                    3252,
-                    3253,
-                    3255,
-                    3265,
-                    3266,
-                    3256,
-                    3269,
-                    3251,
-                    3274,
-
-                    //Linked Object Field
-                    _settings.MainSettings.TimeSheetSettings.BillingEntryBillableObjectItemType
-                },
-                PropertyFields = new List<ObjectField> { ObjectField.EmailAddress }
-            };
-
-            var lineItemsResult = _requestManager.ObjectListRequest(lineItemRequest);
-
-            if (lineItemsResult != null && !NorleNiaBase.CollectionIsNullOrEmpty(lineItemsResult.Objects))
-            {
-                LineItemModel lineItem;
-                var invalidTypeLines = false;
-                foreach (var item in lineItemsResult.Objects)
-                {
-                    invalidTypeLines = false;
-                    lineItem = GetLineItem(item, null);
-
-                    if (lineItem != null && lineItem.InvoiceId == Guid.Empty)
-                    {
-                        if (lineItem.Date != DateTime.MinValue && DateRange_Start != null && DateRange_End != null)
-                        {
-                            if (lineItem.Date.Ticks >= DateRange_Start.Value.Ticks &&
-                                    lineItem.Date.Ticks <= DateRange_End.Value.Ticks)
-                            {
-                                invalidTypeLines = true;
-                            }
-                        }
-                        else
-                        {
-                            invalidTypeLines = true;
-                        }
-
-                        var timerCondition = lineItem.HasActiveTimer();
-
-                        if (invalidTypeLines && timerCondition)
-                        {
-                            invalidTypeLines = false;
-                        }
-                    }
-                    if (invalidTypeLines)
-                    {
-                        lineItem.Class = NorleNiaBase.ParseInteger(item.GetDataValue(2), -1);
-                        lineItems.Add(lineItem);
-
-                    }
-                }
-            }
-
-            _requestManager.ClearResultSet(Filter.ResultsId);
-
-            return lineItems;
-        }
-
-        private LineItemModel GetLineItem(BasicObject lineItemData, List<GridColumn> additionalFields)
-        {
-            if (lineItemData == null)
-                return null;
-
-            var linkedFieldType = _settings.MainSettings.EntryBillableLookup;
-
-            var lineItem = new LineItemModel
-            {
-                ID = lineItemData.ObjectId.ToString(),
-                LinkedObjectId = NorleNiaBase.ParseGuid(lineItemData.GetDataValue(linkedFieldType)),
-                LinkedObjectName = lineItemData.GetDisplayValue(linkedFieldType),
-                Description = lineItemData.GetDisplayValue(1211),
-                IsTaxable = NorleNiaBase.ParseBoolean(lineItemData.GetDisplayValue(3203), false),
-                IsFlatRate = NorleNiaBase.ParseBoolean(lineItemData.GetDisplayValue(3257), false),
-                Price = NorleNiaBase.ParseDecimal(lineItemData.GetDisplayValue(3202), decimal.Zero),
-                Quantity = NorleNiaBase.ParseDecimal(lineItemData.GetDisplayValue(3201), decimal.Zero),
-                InvoiceId = NorleNiaBase.ParseGuid(lineItemData.GetDataValue(3230)),
-                User = NorleNiaBase.ParseGuid(lineItemData.GetDataValue(3253)),
-                Username = lineItemData.GetDisplayValue(3253),
-                Date = NorleNiaBase.ParseDate(lineItemData.GetDataValue(3252)),
-                IsNonBillable = NorleNiaBase.ParseBoolean(lineItemData.GetDataValue(3255), false),
-                StartTime = NorleNiaBase.ParseDate(lineItemData.GetDataValue(3265)),
-                EndTime = NorleNiaBase.ParseDate(lineItemData.GetDataValue(3266)),
-                HideFromInvoice = NorleNiaBase.ParseBoolean(lineItemData.GetDataValue(3256), false),
-                ActualQuantity = NorleNiaBase.ParseDecimal(lineItemData.GetDataValue(3269), decimal.Zero),
-                Total = NorleNiaBase.ParseDecimal(lineItemData.GetDataValue(3251), decimal.Zero),
-                ActualTotal = NorleNiaBase.ParseDecimal(lineItemData.GetDataValue(3274), decimal.Zero),
-            };
-
-            var productField = lineItemData.GetField(3231);
-            if (productField != null)
-            {
-                lineItem.ProductId = NorleNiaBase.ParseGuid(productField.DataValue);
-                lineItem.ProductName = productField.DisplayValue;
-            }
-
-            if (NorleNiaBase.CollectionIsNullOrEmpty(additionalFields))
-                return lineItem;
-
-            lineItem.AdditionalFields = new List<BasicField>();
-
-            foreach (var field in additionalFields)
-            {
-                var temp = new BasicField();
-                if (field.ItemType > 0)
-                {
-                    temp = new BasicField
-                    {
-                        DataValue = lineItemData.GetDataValue(field.ItemType),
-                        DisplayValue = lineItemData.GetDisplayValue(field.ItemType),
-                        FieldId = field.ItemType.ToString()
-                    };
-                }
-                else if (!string.IsNullOrEmpty(field.FieldId))
-                {
-                    temp = new BasicField
-                    {
-                        DataValue = lineItemData.GetDataValue(field.FieldId),
-                        DisplayValue = lineItemData.GetDisplayValue(field.FieldId),
-                        FieldId = field.FieldId.ToString()
-                    };
-                }
-
-                if (field.Format != null && field.DataType != null)
-                {
-                    temp.DisplayValue = lineItem.GetFieldValue(temp.DisplayValue, field.DataType, field.Format);
-                }
-                lineItem.AdditionalFields.Add(temp);
-            }
-
-            return lineItem;
-        }
-
-        #endregion Generic
-
-        public List<ProductModel> GetProducts(int productType = -1, int expenseType = -1, int category = -1)
-        {
-            int count = 0;
-            var products = _requestManager.GetBillingProducts(out count, productType, expenseType, category);
-            return products.OrderBy(x => x.Name).ToList();
-        }
-
-        private ProductModel GetProduct(BasicObject productData)
-        {
-            if (productData != null)
-            {
-                return new ProductModel
-                {
-                    ProductType = NorleNiaBase.ParseInteger(productData.GetDataValue(2), -1),
-                    Description = productData.GetDisplayValue(1211),
-                    IsTaxable = NorleNiaBase.ParseBoolean(productData.GetDisplayValue(3103), false),
-                    Name = productData.Name,
-                    ObjectId = productData.ObjectId,
-                    Price = NorleNiaBase.ParseDecimal(productData.GetDisplayValue(3102), decimal.Zero)
                 };
+
+                CBObjectInfo cbInfo = new CBObjectInfo { ObjectId = NorleNiaBase.ParseString(invoiceId), ObjectType = (int)CBTableEnum.Invoice };
+
+                _requestManager.SaveObject(cbInfo, fieldValues, false);
+                return "";
             }
-            return null;
+            else
+            {
+                return "Invoice was already reverted. Please refresh the page.";
+            }
+        }
+        /// <summary>
+        /// Checks if an invoice is already converted to a flat rate.
+        /// </summary>
+        /// <param name="invoiceID">Source invoice guid id.</param>
+        /// <param name="converted">Output value true if invoice is already in flat rate, else false.</param>
+        /// <param name="hasPayments">Output value true when the invoice has payment, else false.</param>
+        public void CheckFlatRateConversion(Guid invoiceID, out bool converted, out bool hasPayments)
+        {
+            object rateConversion = _requestManager.GetFieldValue(invoiceID, (int)CBTableEnum.Invoice, (int)Invoice.IsFlatRate);
+            converted = NorleNiaBase.ParseBoolean(rateConversion);
+
+            hasPayments = CheckInvoiceHasPaymentOrCredits(invoiceID);
+        }
+        /// <summary>
+        /// Checks if the invoice has payment.
+        /// </summary>
+        /// <param name="invoiceID">Source invoice guid id.</param>
+        /// <returns>Returns true when invoice has payment.</returns>
+        public bool CheckInvoiceHasPaymentOrCredits(Guid invoiceID)
+        {
+            decimal payment = NorleNiaBase.ParseDecimal(_requestManager.GetFieldValue(invoiceID, (int)CBTableEnum.Invoice, (int)Invoice.Payments), 0);
+            decimal credits =
+                NorleNiaBase.ParseDecimal(_requestManager.GetFieldValue(invoiceID, (int)CBTableEnum.Invoice, (int)Invoice.Credits), 0);
+            return payment + credits > 0 ? true : false;
         }
 
-        //Start BILLING PROCESSOR IMPLEMENTATION
-
-        public Guid SavePaymentCredit(PaymentCredit pcObject, ref string errorMsg, bool unlockUnallocation = false, bool fromPaymentProcessor = false)
+        public bool CheckInvoiceHasPayments(Guid invoiceID)
         {
-            return _requestManager.SavePaymentCredit(pcObject, unlockUnallocation, fromPaymentProcessor, out errorMsg);
+            decimal payment = NorleNiaBase.ParseDecimal(_requestManager.GetFieldValue(invoiceID, (int)CBTableEnum.Invoice, (int)Invoice.Payments), 0);
+            return payment > 0 ? true : false;
+        }
+
+        /// <summary>
+        /// Checks if an invoice contains any applied payments or refunded payments
+        /// </summary>
+        /// <param name="invoiceId">Guid of invoice to check</param>
+        /// <returns>True if an applied or refunded payment is on the invoice, else false</returns>
+        public bool CheckInvoiceHasAppliedOrRefund(Guid invoiceId)
+        {
+            if (_requestManager.GetPaymentsUnallocated(invoiceId).Any(unalloc => unalloc.IsRefunded || (unalloc.Amount != unalloc.Balance)))
+            {
+                return true;
+            }
+            return false;
+        }
+
+        /// <summary>
+        /// Checks if a vendor bill contains any applied payments or refunded payments
+        /// </summary>
+        /// <param name="vendorBillId">Guid of vendor bill to check</param>
+        /// <returns>True if an applied or refunded payment is on the invoice, else false</returns>
+        public bool CheckVendorBillHasAppliedOrRefund(Guid vendorBillId)
+        {
+            if (_requestManager.GetVendorBillPaymentsUnallocated(vendorBillId).Any(unalloc => unalloc.IsRefunded || (unalloc.Amount != unalloc.Balance)))
+            {
+                return true;
+            }
+            return false;
+        }
+
+        /// <summary>
+        /// Checks if an invoice is already converted to a flat rate and if the invoice has non-zero fee.
+        /// </summary>
+        /// <param name="invoiceID">Source invoice guid id.</param>
+        /// <param name="converted">Output value true if invoice is already in flat rate, else false.</param>
+        /// <param name="feeTotal">Output value true when fee for adjustment is non zero, else false.</param>
+        public void CheckFeeTotal(Guid invoiceID, out bool converted, out bool feeTotal)
+        {
+            object rateConversion = _requestManager.GetFieldValue(invoiceID, (int)CBTableEnum.Invoice, (int)Invoice.IsFlatRate);
+            converted = NorleNiaBase.ParseBoolean(rateConversion);
+
+            decimal totalFees = NorleNiaBase.ParseDecimal(_requestManager.GetFieldValue(invoiceID, (int)CBTableEnum.Invoice, (int)Invoice.Fees), 0);
+            if (totalFees > 0)
+            {
+                feeTotal = true;
+            }
+            else
+            {
+                feeTotal = false;
+            }
+        }
+
+        /// <summary>
+        /// Checks if the invoice is posted.
+        /// </summary>
+        /// <param name="invoiceId">Source invoice guid id.</param>
+        public bool CheckInvoicePosted(Guid invoiceId)
+        {
+            return NorleNiaBase.ParseBoolean(_requestManager.GetFieldValue(invoiceId, (int)CBTableEnum.Invoice, (int)Invoice.Posted));
+        }
+
+        /// <summary>
+        /// Checks if the consolidated bill is posted.
+        /// </summary>
+        /// <param name="billId">Source consolidated bill guid id.</param>
+        public bool CheckConsolidatedBillPosted(Guid billId)
+        {
+            return NorleNiaBase.ParseBoolean(_requestManager.GetFieldValue(billId, (int)CBTableEnum.ConsolidatedBill, (int)ConsolidatedBill.Posted));
+        }
+
+        /// <summary>
+        /// Checks if the consolidated bill has payments or credits.
+        /// </summary>
+        /// <param name="billId">Source consolidated bill guid id.</param>
+        public bool CheckConsolidatedBillHasPaymentOrCredits(Guid billId)
+        {
+            decimal payment = NorleNiaBase.ParseDecimal(_requestManager.GetFieldValue(billId, (int)CBTableEnum.ConsolidatedBill, (int)ConsolidatedBill.Payments), 0);
+            decimal credits =
+                NorleNiaBase.ParseDecimal(_requestManager.GetFieldValue(billId, (int)CBTableEnum.ConsolidatedBill, (int)ConsolidatedBill.Credits), 0);
+            return payment + credits > 0 ? true : false;
+        }
+
+        /// <summary>
+        /// Checks if the consolidated bill has a non-zero balance.
+        /// </summary>
+        /// <param name="billId">Source consolidated bill guid id.</param>
+        public bool CheckConsolidatedBillHasBalance(Guid billId)
+        {
+            bool hasBalance = false;
+            if (NorleNiaBase.ParseDecimal(_requestManager.GetFieldValue(billId, (int)CBTableEnum.ConsolidatedBill, (int)ConsolidatedBill.Balance), -1) != 0)
+            {
+                hasBalance = true;
+            }
+            return hasBalance;
+        }
+
+        /// <summary>
+        /// Checks if the invoice has a non-zero balance.
+        /// </summary>
+        /// <param name="invoiceId">Source invoice guid id.</param>
+        public bool CheckInvoiceHasBalance(Guid invoiceId)
+        {
+            bool hasBalance = false;
+            if (NorleNiaBase.ParseDecimal(_requestManager.GetFieldValue(invoiceId, (int)CBTableEnum.Invoice, (int)Invoice.Balance), -1) != 0)
+            {
+                hasBalance = true;
+            }
+            return hasBalance;
+        }
+
+        /// <summary>
+        /// Checks if the entry is paid in full.
+        /// </summary>
+        /// <param name="entryGuid">Entry guid id.</param>
+        public bool CheckPaidInFull(Guid entryGuid)
+        {
+            return _requestManager.GetPaidInFullStatus(entryGuid);
+        }
+        #endregion
+
+        /// <summary>
+        /// Validates line items, throws an exception if required fields are missing
+        /// </summary>
+        public void ValidateLineItem(LineItemModel lineItem)
+        {
+            if (!lineItem.AccountId.HasValue)
+            {
+                if (!(NorleNiaBase.IsGuidValid(lineItem.LinkedObjectId) && NorleNiaBase.IsGuidValid(lineItem.ProductId)))
+                {
+                    throw new Exception("All Line Items must have either an Account, or a combination of a Matter and a Product.");
+                }
+            }
+            if (lineItem.AccountId.HasValue)
+            {
+                if ((NorleNiaBase.IsGuidValid(lineItem.LinkedObjectId) || NorleNiaBase.IsGuidValid(lineItem.ProductId)))
+                {
+                    throw new Exception("Line Items cannot have both an Account and a Matter or Product.");
+                }
+            }
+            if (NorleNiaBase.IsGuidValid(lineItem.ProductId))
+            {
+                var refs = _requestManager.GetBillingProduct(lineItem.ProductId);
+
+                if (!NorleNiaBase.IsGuidValid(refs.ObjectId))
+                {
+                    throw new Exception("One or more Line Items have Products that do not exist anymore.");
+                }
+            }
+        }
+
+        /// <summary>
+        /// Updates the Linked Object of a BillingEntry.
+        /// </summary>
+        public void UpdateLinkedObject(Guid objectId, Guid linkedObjectId, int linkedType = -1)
+        {
+            if (linkedType <= 0)
+            {
+                linkedType = _billableObjectType;
+            }
+
+            _requestManager.UpdateLinkedObject(objectId, linkedObjectId, linkedType);
+        }
+
+        /// <summary>
+        /// Gets a list of all line item fields that should be saved to the server, including field values
+        /// </summary>
+        public CBKeyValuePairCollection GetChangedLineItemFields(Guid? invoiceId, Guid? vendorBillId, Guid? checkGuid, LineItemModel lineItem)
+        {
+            int matterObjectType = _billableObjectType;
+            int timeEntryType = _settings.MainSettings.TimeSheetSettings.BillingEntryBillableObjectItemType;
+            var returnValue = new CBKeyValuePairCollection();
+
+            // Add invoice, vendor bill and check fields
+            returnValue.Add(new CBKeyValuePair { Key = NorleNiaBase.GetFieldId((int)CBTableEnum.BillingEntry, (int)BillingEntry.Invoice), Value = invoiceId.ToString() });
+            returnValue.Add(new CBKeyValuePair { Key = NorleNiaBase.GetFieldId((int)CBTableEnum.BillingEntry, (int)BillingEntry.VendorBillGuid), Value = vendorBillId.ToString() });
+            returnValue.Add(new CBKeyValuePair { Key = NorleNiaBase.GetFieldId((int)CBTableEnum.BillingEntry, (int)BillingEntry.CheckGuid), Value = checkGuid.ToString() });
+
+            returnValue.AddRange((from gridField in lineItem.GridFields
+                                  where gridField.ValueChanged
+                                  select new { gridField, fieldValue = gridField.ItemType == (int)BillingEntry.Rate || gridField.ItemType == (int)BillingEntry.ActualRate ? Convert.ToDecimal(gridField.Value).ToString("F8", CultureInfo.InvariantCulture) : gridField.Value }).Select(a => new CBKeyValuePair
+                                  {
+                                      Key = NorleNiaBase.GetFieldId((int)CBTableEnum.BillingEntry, a.gridField.ItemType),
+                                      Value = a.fieldValue
+                                  }));
+
+            return returnValue;
+        }
+
+        /// <summary>
+        /// Saves a single LineItem to the server
+        /// </summary>
+        public CBObjectData SaveLineItem(Guid? invoiceId, LineItemModel lineItem, Guid? pausedCalcResultId = null, Guid? vendorBillId = null, Guid? checkGuid = null, bool onlyValidate = false)
+        {
+            ValidateLineItem(lineItem);
+
+            if (invoiceId != null && invoiceId.Value == Guid.Empty)
+            {
+                invoiceId = null;
+            }
+
+            if (vendorBillId != null && vendorBillId.Value == Guid.Empty)
+            {
+                vendorBillId = null;
+            }
+
+            if (checkGuid != null && checkGuid.Value == Guid.Empty)
+            {
+                checkGuid = null;
+            }
+
+
+            // necessary data object
+            var objectData = new CBObjectInfo { ObjectId = lineItem.ID, ObjectType = (int)CBTableEnum.BillingEntry, ParentId = invoiceId.ToString() };
+
+            Guid lineItemGuid = NorleNiaBase.ParseGuid(lineItem.ID);
+
+            // setup our collection
+            var saveFields = GetChangedLineItemFields(invoiceId, vendorBillId, checkGuid, lineItem);
+
+            var serverReturn = _requestManager.SaveObject(objectData, saveFields, false, pausedCalculationResultsId: pausedCalcResultId,
+                onlyValidate: onlyValidate);
+
+            if (!onlyValidate && serverReturn != null)
+            {
+                Guid gId = NorleNiaBase.ParseGuid(serverReturn.ID);
+                if (lineItem.Class == (int)TimeExpenseType.Time)
+                {
+                    _requestManager.UpdateTimeEntryRateSource(gId, lineItem.RateType, lineItem.SourceRateTableId);
+                }
+
+                UpdateLinkedObject(gId, lineItem.LinkedObjectId);
+            }
+
+            return serverReturn;
         }
     }
 

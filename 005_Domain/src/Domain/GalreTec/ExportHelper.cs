@@ -1,615 +1,623 @@
 using MesaUtilities;
+using Syncfusion.XlsIO;
 using System;
 using System.Collections.Generic;
-using System.Linq;
-using System.IO;
-using Syncfusion.XlsIO;
 using System.Drawing;
+using System.IO;
+using System.Linq;
 
 namespace Domain.GalreTec
 {
     public partial class ExportHelper : IExportHelper
     {
-        public void CreateMatterMetricReportExport(
-            ref MemoryStream memoryStream,
-            MatterMetricReportResponse data,
-            MatterMetricReportColumn[] columns,
-            List<MatterMetricPeriod> periods,
-            List<string> columnGroups,
-            bool displayProjectedFeesCol,
-            int objectType,
-            MatterMetricSettings settings,
-            int currentDateRangeValue,
-            int currentYear,
-            out string contentType,
-            out string fileExt)
+        private readonly ICBRequestManager _requestManager;
+        private readonly bool _getCSV;
+        private const string ExcelFileExt = "xlsx";
+        private const string CSVFileExt = "csv";
+        private const string PlainTextFileExt = "txt";
+        private const string ExcelContentType = "application/vnd.openxmlformats-officedocument.spreadsheetml.sheet";
+        private const string CSVContentType = "text/csv";
+        private const string PlainTextContentType = "text/plain";
+        private const string num = "N2";
+        private IExportStrategy _exportStrategy;
+
+        public ExportHelper(ICBRequestManager requestManager, bool getCSV = false)
         {
-            ExcelEngine excelEngine = new ExcelEngine();
-            IApplication application = excelEngine.Excel;
-            application.DefaultVersion = ExcelVersion.Excel2010;
-            IWorkbook workbook = application.Workbooks.Create();
-            IWorksheet worksheet = workbook.Worksheets[0];
-            IFont boldTitleFont = null;
-            IFont boldFont = null;
+           System.Threading.Thread.CurrentThread.CurrentCulture = System.Globalization.CultureInfo.CurrentCulture;
+            System.Threading.Thread.CurrentThread.CurrentUICulture = System.Globalization.CultureInfo.CurrentCulture;
 
-            // Export details
-            int currRow = 1;
-            int numCols = columns.Count();
-            worksheet.Name = "Matter Metrics Report";
-            PrepareDownloadDetails(out contentType, out fileExt);
-
-            // Create the formats for the cells
-            if (!_getCSV)
-            {
-                boldTitleFont = GetTitleFont(ref workbook);
-                boldFont = GetBoldFont(ref workbook);
-            }
-
-            // Page Title
-            PrintMergedLineAndAdvance(ref worksheet, ref currRow, worksheet.Name, numCols, boldTitleFont);
-
-            // Date Range
-            string dateRangeString = periods[0].PeriodName;
-            if (periods.Count > 1)
-                dateRangeString = dateRangeString + " to " + periods[periods.Count - 1].PeriodName;
-            AddRowToSheet(ref worksheet, ref currRow, new List<string> { dateRangeString });
-            currRow++;
-
-            // Blank line
-            PrintMergedLineAndAdvance(ref worksheet, ref currRow, "", 5, null);
-            currRow++;
-
-            List<string> headerRow = Enumerable.Repeat("", columns.Length).ToList();
-            List<string> headerRow2 = Enumerable.Repeat("", columns.Length).ToList();
-            List<string> headerRow3 = Enumerable.Repeat("", columns.Length).ToList();
-
-            int startingColumn = 1;
-            if (objectType == (int)MatterMetricObjectType.Matter)
-                startingColumn = 4;
-
-            AddRowToSheet(ref worksheet, ref currRow, headerRow, boldFont);
-            currRow++;
-            AddRowToSheet(ref worksheet, ref currRow, headerRow2, boldFont);
-            currRow++;
-            AddRowToSheet(ref worksheet, ref currRow, headerRow3, boldFont);
-
-            if (objectType == (int)MatterMetricObjectType.Matter)
-            {
-                worksheet.Range[currRow - 2, 1, currRow, 1].Merge();
-                worksheet.Range[currRow - 2, 1].Text = "Matter";
-                worksheet.Range[currRow - 2, 2, currRow, 2].Merge();
-                worksheet.Range[currRow - 2, 2].Text = "Client";
-                worksheet.Range[currRow - 2, 3, currRow, 3].Merge();
-                worksheet.Range[currRow - 2, 3].Text = settings.MatterUserLookupLabel;
-                worksheet.Range[currRow - 2, 4, currRow, 4].Merge();
-                worksheet.Range[currRow - 2, 4].Text = "Practice Area";
-            }
-            else if (objectType == (int)MatterMetricObjectType.Timekeeper)
-            {
-                worksheet.Range[currRow - 2, 1, currRow, 1].Merge();
-                worksheet.Range[currRow - 2, 1].Text = "Timekeeper";
-            }
-
-            // If displayed, add the projected fees column header
-            if (displayProjectedFeesCol)
-            {
-                worksheet.Range[currRow - 2, columns.Length, currRow, columns.Length].Merge();
-                worksheet.Range[currRow - 2, columns.Length].Text = settings.MatterProjectedFeesFieldLabel;
-            }
-
-            for (int i = 0; i < periods.Count; i++)
-            {
-                int numMetricColumns = 1;
-                if (periods[i].Year < currentYear || (periods[i].Year == currentYear && periods[i].Value <= currentDateRangeValue))
-                    numMetricColumns = 2;
-
-                int startingMergeCol = startingColumn + 1;
-                int endingMergeCol = startingMergeCol + (columnGroups.Count * numMetricColumns) - 1;
-
-                worksheet.Range[currRow - 2, startingMergeCol, currRow - 2, endingMergeCol].Merge();
-                worksheet.Range[currRow - 2, startingMergeCol].Text = periods[i].PeriodName;
-
-                for (int colIdx = 0; colIdx < columnGroups.Count; colIdx++)
-                {
-                    int start = startingMergeCol + (colIdx * numMetricColumns);
-                    int end = start + numMetricColumns - 1;
-                    worksheet.Range[currRow - 1, start, currRow - 1, end].Merge();
-                    worksheet.Range[currRow - 1, start].Text = columnGroups[colIdx];
-
-                    worksheet.Range[currRow, end].Text = "Budget";
-                    if (start != end)
-                        worksheet.Range[currRow, start].Text = "Actual";
-                }
-
-                startingColumn = endingMergeCol;
-            }
-
-            if (!_getCSV)
-            {
-                worksheet.Range[currRow - 2, 1, currRow, columns.Count()].CellStyle.Color = Color.LightGray;
-                worksheet.Range[currRow - 2, 1, currRow, columns.Count()].HorizontalAlignment = ExcelHAlign.HAlignCenter;
-            }
-
-            IRange headerBorders = worksheet.Range[currRow - 2, 1, currRow, columns.Count()];
-            headerBorders.CellStyle.Borders[ExcelBordersIndex.EdgeBottom].LineStyle = ExcelLineStyle.Thin;
-            headerBorders.CellStyle.Borders[ExcelBordersIndex.EdgeLeft].LineStyle = ExcelLineStyle.Thin;
-            headerBorders.CellStyle.Borders[ExcelBordersIndex.EdgeTop].LineStyle = ExcelLineStyle.Thin;
-            headerBorders.CellStyle.Borders[ExcelBordersIndex.EdgeRight].LineStyle = ExcelLineStyle.Thin;
-            currRow++;
-
-            foreach (var row in data.Rows.Select(r => r.Data.Select(c => c.DisplayValue).ToList()).ToList())
-            {
-                AddRowToSheet(ref worksheet, ref currRow, row);
-                currRow++;
-            }
-
-            List<string> totalsRow = Enumerable.Repeat("", columns.Length).ToList();
-            totalsRow[0] = "Totals";
-
-            for (int i = 1; i < columns.Length; i++)
-            {
-                if (columns[i].Format == "N" || columns[i].Format == "C2")
-                {
-                    totalsRow[i] = data.Rows.Select(r => r.Data[i]).Sum(c => c.DataValue).ToString(columns[i].Format);
-                }
-            }
-
-            // Total Row
-            AddRowToSheet(ref worksheet, ref currRow, totalsRow, boldFont);
-            currRow++;
-            IRange topBorderRange = worksheet.Range[currRow, 1, currRow, columns.Count()];
-            ApplyTopBorder(ref topBorderRange);
-
-            ConcludeWorkbook(ref memoryStream, ref excelEngine, ref workbook, ref worksheet);
+            this._requestManager = requestManager;
+            this._getCSV = getCSV;
+            this._exportStrategy = !getCSV ? ((IExportStrategy)new ExcelExportStrategy()) : ((IExportStrategy)new CsvExportStrategy());
         }
 
-        public void CreateTBReportExport(ref MemoryStream memoryStream, TrialBalanceReport report, int visibleColumns, string endDate, out string contentType, out string fileExt, bool showCurrSymbol)
+        public ExportHelper(ICBRequestManager requestManager, IExportStrategy exportStrategy)
+        {
+            System.Threading.Thread.CurrentThread.CurrentCulture = System.Globalization.CultureInfo.CurrentCulture;
+            System.Threading.Thread.CurrentThread.CurrentUICulture = System.Globalization.CultureInfo.CurrentCulture;
+
+            _requestManager = requestManager;
+            _exportStrategy = exportStrategy;
+            _getCSV = (exportStrategy is CsvExportStrategy) || (exportStrategy is ChromeRiverExportStrategy);
+        }
+
+        public static string ConvertDataTypeString(string colDataType, string colDataField)
+        {
+            if (string.IsNullOrEmpty(colDataType) && "NumberField".Equals(colDataField))
+            {
+                return "DECIMAL";
+            }
+            if (!string.IsNullOrEmpty(colDataType) && colDataType.ToLower() == "date")
+            {
+                return "DATE";
+            }
+            return "TEXT";
+        }
+
+        public void CreateCustomGridExport(ref MemoryStream memoryStream, string gridName, IExportSettings listSettings, IExportDataRow[] gridData, string filterCriteria, DateTime currentDate, out string contentType, out string fileExt)
         {
             ExcelEngine excelEngine = new ExcelEngine();
-            IApplication application = excelEngine.Excel;
-            application.DefaultVersion = ExcelVersion.Excel2010;
-            IWorkbook workbook = application.Workbooks.Create();
-            IWorksheet worksheet = workbook.Worksheets[0];
-            IFont boldTitleFont = null;
-            IFont boldFont = null;
+            IApplication excel = excelEngine.Excel;
+            excel.DefaultVersion = ExcelVersion.Excel2010;
+            IWorkbook workbook = excel.Workbooks.Create();
+            IWorksheet workSheet = workbook.Worksheets[0];
+            this.CreateCustomGridExportWorksheet(ref memoryStream, gridName, listSettings, gridData, filterCriteria, currentDate, ref excelEngine, ref workbook, ref workSheet, out contentType, out fileExt);
+            this._exportStrategy.ConcludeWorkbook(ref memoryStream, ref excelEngine, ref workbook, ref workSheet);
+        }
 
-            // Export details
-            int currRow = 1;
-            int numCols = 5;
-            worksheet.Name = "Trial Balance Report";
-            PrepareDownloadDetails(out contentType, out fileExt);
-            // Create the formats for the cells
-            if (!_getCSV)
+        public void CreateCustomGridExportWorksheet(ref MemoryStream memoryStream, string gridName, IExportSettings listSettings, IExportDataRow[] gridData, string filterCriteria, DateTime currentDate, ref ExcelEngine excelEngine, ref IWorkbook workbook, ref IWorksheet worksheet, out string contentType, out string fileExt)
+        {
+            IFont iFont = null;
+            IFont iFont2 = null;
+            int num = 1;
+            int num2 = 0;
+            this._exportStrategy.PrepareDownloadDetails(out contentType, out fileExt);
+            if (listSettings != null && !listSettings.GridColumns.CollectionIsNullOrEmpty<IExportColumn>())
             {
-                boldTitleFont = GetTitleFont(ref workbook);
-                boldFont = GetBoldFont(ref workbook);
+                num2 = listSettings.GridColumns.Length;
+                if (!this._getCSV)
+                {
+                    iFont = this.GetTitleFont(ref workbook);
+                    iFont2 = this.GetBoldFont(ref workbook);
+                }
+
+                worksheet.Name = gridName;
+                if (this._exportStrategy.DoesPrintTitle)
+                {
+                    PrintMergedLineAndAdvance(ref worksheet, ref num, gridName, num2, iFont);
+                    string text = "Run at " + currentDate.ToString(NorleNiaBase.GetDateFormatByCulture("f1"));
+                    MergeCellsInRow(ref worksheet, ref num, text, 1, num2, iFont2);
+                    if (filterCriteria.Length > 0)
+                    {
+                        num++;
+                        MergeCellsInRow(ref worksheet, ref num, filterCriteria, 1, num2, iFont2);
+                    }
+
+                    num += 2;
+                }
+
+                for (int i = 0; i < num2; i++)
+                {
+                    int column = i + 1;
+                    IExportColumn @field = listSettings.GridColumns[i];
+                    string text2 = (!string.IsNullOrEmpty(@field.CustomLabel)) ? @field.CustomLabel : @field.Label;
+                    worksheet.Range[num, column].Text = text2;
+                    if (!this._getCSV)
+                    {
+                        worksheet.Range[num, column].CellStyle.Font.Bold = iFont2.Bold;
+                        worksheet.Range[num, column].CellStyle.Font.Size = iFont2.Size;
+                        worksheet.Range[num, column].HorizontalAlignment = this.CustomGrid_GetAlignmentFromField(@field);
+                    }
+                }
+
+                num++;
+
+                if (gridData != null && !gridData.CollectionIsNullOrEmpty<IExportDataRow>())
+                {
+                    for (int j = 0; j < gridData.Length; j++)
+                    {
+
+                        IExportDataRow iExportDataRow = gridData[j];
+                        for (int k = 0; k < num2; k++)
+                        {
+
+                            int num3 = k + 1;
+                            IExportColumn curField = listSettings.GridColumns[k];
+
+                            if (iExportDataRow.Fields.Any((IExportDataCell x) => x.FieldId == curField.FieldId))
+                            {
+                                IExportDataCell exportDataCell = iExportDataRow.Fields.FirstOrDefault((IExportDataCell x) => x.FieldId == curField.FieldId);
+                                IRange range = worksheet.Range[num, num3];
+                                if (curField.DataType == "Date" || curField.DataType == "DateTime")
+                                {
+                                    string dateString = (!string.IsNullOrEmpty(exportDataCell.DataValue)) ? exportDataCell.DataValue : exportDataCell.DisplayValue;
+                                    AddDateCellToRow(ref range, dateString, curField.FormatString);
+                                }
+                                else if (curField.DataType == "Numeric")
+                                {
+                                    string num4 = (!string.IsNullOrEmpty(exportDataCell.DataValue)) ? exportDataCell.DataValue : exportDataCell.DisplayValue;
+                                    AddAmountCellToRow(ref range, num4, exportDataCell.DisplayValue, null, curField.FormatString);
+                                }
+                                else
+                                {
+                                    range.Text = this._exportStrategy.ProcessFinalValue(exportDataCell.DisplayValue.Trim());
+                                }
+
+                                if (!this._getCSV)
+                                {
+                                    range.HorizontalAlignment = this.CustomGrid_GetAlignmentFromField(curField);
+                                }
+                            }
+                            else if (curField.IsStaticValue)
+                            {
+                                worksheet.Range[num, num3].Text = curField.StaticString;
+                            }
+                            else if (curField.IsLineNumber)
+                            {
+                                worksheet.Range[num, num3].Text = $"{j + 1}";
+                            }
+                        }
+                        num++;
+                    }
+                }
             }
+        }
 
-            // Page Title
-            PrintMergedLineAndAdvance(ref worksheet, ref currRow, worksheet.Name, numCols, boldTitleFont);
+        public void CreateCustomGridTabsExport(ref MemoryStream memoryStream, List<CBCustomizeListModel> listSettings, List<BasicObject[]> gridData, out string contentType, out string fileExt, string userName = null, bool isConflictCheck = false, string searchCriteriaString = null)
+        {
+            var excelEngine = new ExcelEngine();
+            var app = excelEngine.Excel;
+            app.DefaultVersion = ExcelVersion.Excel2010;
+            IWorkbook workbook = listSettings.Any()
+                ? app.Workbooks.Create(listSettings.Select(l => l.GridName).ToArray())
+                : app.Workbooks.Create(new string[] {"Results"});
 
-            // Date Range
-            string dateRangeString = String.Format("As of {0}", endDate);
-            MergeCellsInRow(ref worksheet, ref currRow, dateRangeString, 1, numCols, boldFont);
-            currRow++;
-
-            // Column Headers
-            AddRowToSheet(ref worksheet, ref currRow, new List<string>() { "Account No", "Account Name", "Category", "Debit", "Credit" }, boldFont);
-            // the style needs to be set before sum and total are calculated...must do it now
-            if (!_getCSV)
+            this.PrepareDownloadDetails(out contentType, out fileExt);
+            var titleFont = this.GetTitleFont(ref workbook);
+            var boldFont = this.GetBoldFont(ref workbook);
+            var searchSourceString = isConflictCheck ? " from Conflict Check" : " from Global Search";
+            if (listSettings.Any())
             {
-                worksheet.Range[currRow, 1, currRow, numCols].CellStyle.Color = Color.LightGray;
-            }
-            currRow++;
-
-            for (int report_index = 0; report_index < report.LineItems.Count; report_index++)
-            {
-                TrialBalanceReportLines inv_a = report.LineItems[report_index];
-                TBReport_AddLineItems(ref worksheet, ref currRow, inv_a, boldFont, showCurrSymbol);
-            }
-            // add the total
-            List<string> totalsRow = new List<string>() { "Total" };
-            AddRowToSheet(ref worksheet, ref currRow, totalsRow, boldFont);
-            IRange rangCurrencyCol = worksheet.Range[currRow, numCols - 1];
-            if (showCurrSymbol)
-            {
-                AddAmountCellToRow(ref rangCurrencyCol, report.TotalDebitBalance, "", boldFont, format: "C");
+                for (var i = 0; i < listSettings.Count; i++)
+                {
+                    var worksheet = workbook.Worksheets[i];
+                    var setting = listSettings[i];
+                    var data = gridData[i];
+                    FillCustomGridWorksheet(ref worksheet, setting, data, titleFont, boldFont, userName, searchSourceString, searchCriteriaString);
+                }
             }
             else
             {
-                AddAmountCellToRow(ref rangCurrencyCol, report.TotalDebitBalance, "", boldFont, format: num);
+                var worksheet = workbook.Worksheets[0];
+                
+                MakeNoResultsCustomGridWorksheet(ref worksheet, titleFont, boldFont, userName, searchSourceString, searchCriteriaString);
             }
 
-            //Credit Column
-            rangCurrencyCol = worksheet.Range[currRow, numCols];
-            if (showCurrSymbol)
-            {
-                AddAmountCellToRow(ref rangCurrencyCol, report.TotalCreditBalance, "", boldFont, format: "C");
-            }
-            else
-            {
-                AddAmountCellToRow(ref rangCurrencyCol, report.TotalCreditBalance, "", boldFont, format: num);
-            }
-            IRange topmostRange = worksheet.Range[currRow, 1, currRow, numCols];
-            if (!_getCSV)
-            {
-                ApplyTopBorder(ref topmostRange);
-            }
-
-            // Done
-            currRow++;
-            ConcludeWorkbook(ref memoryStream, ref excelEngine, ref workbook, ref worksheet);
+              workbook.SaveAs(memoryStream);
+            workbook.Close();
+            excelEngine.Dispose();
         }
 
-        private void TBReport_AddLineItems(ref IWorksheet worksheet,
-            ref int currRow,
-            TrialBalanceReportLines lineItem,
-            IFont boldFont = null,
-            bool showCurrSymbol = true)
+        private void MakeNoResultsCustomGridWorksheet(ref IWorksheet worksheet, IFont titleFont, IFont boldFont, string userName = null, string searchSourceString = null, string searchCriteriaString = null)
         {
-            List<string> excelRow = new List<string>()
+            var currentRow = 1;
+            var columnCount = 1;
+         
+            var gridName = "Results";
+            if (!string.IsNullOrEmpty(searchSourceString)) gridName += searchSourceString;
+            PrintMergedLineAndAdvance(ref worksheet, ref currentRow, gridName, columnCount, titleFont);
+
+            var runTimeText = $"Run at {DateTime.Now.ToString("MMM dd, yyyy HH:mm:ss")}";
+            if (!string.IsNullOrEmpty(userName)) runTimeText += " by " + userName;
+            MergeCellsInRow(ref worksheet, ref currentRow, runTimeText, 1, columnCount, boldFont);
+            currentRow++;
+            if (!string.IsNullOrEmpty(searchCriteriaString))
             {
-                lineItem.TorlaroAccountNumber, lineItem.AccountName, lineItem.Category
+                MergeCellsInRow(ref worksheet, ref currentRow, searchCriteriaString, 1, columnCount, boldFont);
+                currentRow++;
+            }
+
+            currentRow++;
+
+            MergeCellsInRow(ref worksheet, ref currentRow, "No results found", 1, 1);
+            worksheet.UsedRange.AutofitColumns();
+            worksheet.UsedRange.AutofitRows();
+        }
+
+        private void FillCustomGridWorksheet(ref IWorksheet worksheet, IExportSettings listSettings, IExportDataRow[] gridData, IFont titleFont, IFont boldFont, string userName = null, string searchSourceString = null, string searchCriteriaString = null)
+        {
+            var currentRow = 1;
+
+            var columnCount = 0;
+            if (listSettings != null && !listSettings.GridColumns.CollectionIsNullOrEmpty())
+            {
+                columnCount = listSettings.GridColumns.Length;
+                worksheet.Name = listSettings.GridName;
+                var gridName = listSettings.GridName;
+                if (!string.IsNullOrEmpty(searchSourceString)) gridName += searchSourceString;
+                PrintMergedLineAndAdvance(ref worksheet, ref currentRow, gridName, columnCount, titleFont);
+
+                var runTimeText =
+                    $"Run at {DateTime.Now.ToString(NorleNiaBase.GetDateFormatByCulture("f1"))}";
+                if (!string.IsNullOrEmpty(userName)) runTimeText += " by " + userName;
+                MergeCellsInRow(ref worksheet, ref currentRow, runTimeText, 1, columnCount, boldFont);
+                currentRow++;
+                if (!string.IsNullOrEmpty(searchCriteriaString))
+                {
+                    MergeCellsInRow(ref worksheet, ref currentRow, searchCriteriaString, 1, columnCount, boldFont);
+                    currentRow++;
+                }
+
+                currentRow++;
+
+                for (var i = 0; i < columnCount; i++)
+                {
+                    var column = i + 1;
+                    var field = listSettings.GridColumns[i];
+                    var gridHeader = !string.IsNullOrEmpty(field.CustomLabel) ? field.CustomLabel : field.Label;
+                    worksheet.Range[currentRow, column].Text = gridHeader;
+
+                    if (!_getCSV)
+                    {
+                        worksheet.Range[currentRow, column].CellStyle.Font.Bold = boldFont.Bold;
+                        worksheet.Range[currentRow, column].CellStyle.Font.Size = boldFont.Size;
+                        worksheet.Range[currentRow, column].HorizontalAlignment =
+                            CustomGrid_GetAlignmentFromField(field);
+                    }
+                }
+
+                currentRow++;
+                if (gridData != null && !gridData.CollectionIsNullOrEmpty())
+                {
+                  
+
+                    for (var i = 0; i < gridData.Length; i++)
+                    {
+                      
+                        var row = gridData[i];
+                        for (var j = 0; j < columnCount; j++)
+                        {
+                           
+                            var column = j + 1;
+                        
+                            var curField = listSettings.GridColumns[j];
+
+                            if (row.Fields.Where(x => x.FieldId == curField.FieldId).Any())
+                            {
+                                var cell = row.Fields.Where(x => x.FieldId == curField.FieldId).FirstOrDefault();
+                              
+                                var cellRange = worksheet.Range[currentRow, column];
+
+                                if (curField.DataType == "Date" || curField.DataType == "DateTime")
+                                {
+                                    var dateString = !string.IsNullOrEmpty(cell.DataValue) ? cell.DataValue : cell.DisplayValue;
+                                 
+                                    AddDateCellToRow(ref cellRange, dateString, curField.FormatString);
+                                }
+                                else if (curField.DataType == "Numeric")
+                                {
+                                    var numValue = !string.IsNullOrEmpty(cell.DataValue) ? cell.DataValue : cell.DisplayValue;
+                                   
+                                    AddAmountCellToRow(ref cellRange, numValue, cell.DisplayValue, null, curField.FormatString);
+                                }
+                                else
+                                {
+                                    cellRange.Text = _exportStrategy.ProcessFinalValue(cell.DisplayValue);
+                                }
+
+                                if (!_getCSV)
+                                {
+                                    cellRange.HorizontalAlignment = CustomGrid_GetAlignmentFromField(curField);
+                                }
+                            }
+                            else if (curField.IsStaticValue)
+                            {
+                                worksheet.Range[currentRow, column].Text = curField.StaticString;
+                            }
+                            else if (curField.IsLineNumber)
+                            {
+                                worksheet.Range[currentRow, column].Text =
+                                    $"{i + 1}";
+                            }
+                        }
+
+                        currentRow++;
+                    }
+                }
+            }
+
+            worksheet.UsedRange.AutofitColumns();
+            worksheet.UsedRange.AutofitRows();
+        }
+
+        private ExcelHAlign CustomGrid_GetAlignmentFromField(IExportColumn field)
+        {
+            if (field != null)
+            {
+                switch (field.Alignment)
+                {
+                    case MesaUtilities.HorizontalAlignment.Center:
+                        return ExcelHAlign.HAlignCenter;
+                    case MesaUtilities.HorizontalAlignment.Right:
+                        return ExcelHAlign.HAlignRight;
+                }
+            }
+            return ExcelHAlign.HAlignLeft;
+        }
+
+        public void CreateAPReportDetailExport(ref MemoryStream memoryStream, APReportDetail report, string asOfDate, out string contentType, out string fileExt, bool showCurrSymbol)
+        {
+            ExcelEngine excelEngine = new ExcelEngine();
+            IApplication excel = excelEngine.Excel;
+            excel.DefaultVersion = ExcelVersion.Excel2010;
+            IWorkbook workbook = excel.Workbooks.Create();
+            IWorksheet workSheet = workbook.Worksheets[0];
+            IFont titleFont = null;
+            IFont boldFont = null;
+            int startingRow = 1;
+            int columnCount = 8;
+            workSheet.Name = "Accounts Payable Detail Report";
+            this.PrepareDownloadDetails(out contentType, out fileExt);
+            if (!this._getCSV)
+            {
+                titleFont = this.GetTitleFont(ref workbook);
+                boldFont = this.GetBoldFont(ref workbook);
+            }
+            PrintMergedLineAndAdvance(ref workSheet, ref startingRow, workSheet.Name, columnCount, titleFont);
+            string text = $"As of Date {asOfDate}";
+            MergeCellsInRow(ref workSheet, ref startingRow, text, 1, columnCount, boldFont);
+            startingRow++;
+            AddRowToSheet(ref workSheet, ref startingRow, new List<string>
+            {
+                "DATE",
+                "TYPE",
+                "NUM",
+                "VENDOR",
+                "DUE DATE",
+                "PAST DUE",
+                "AMOUNT",
+                "OPEN BALANCE"
+            }, boldFont, false);
+            if (!this._getCSV)
+            {
+                workSheet.Range[startingRow, 1, startingRow, columnCount].CellStyle.Color = System.Drawing.Color.LightGray;
+            }
+            startingRow++;
+            foreach (APReportSection section in report.AgedSections)
+            {
+                string sectionName = section.SectionName;
+                startingRow++;
+                MergeCellsInRow(ref workSheet, ref startingRow, sectionName, 1, 4);
+                if (!this._getCSV)
+                {
+                    workSheet.Range[startingRow, 1, startingRow, columnCount].CellStyle.Color = System.Drawing.Color.LightBlue;
+                }
+                startingRow++;
+                for (int i = 0; i < section.LineItems.Count; i++)
+                {
+                    APReportLineItem lineItem = section.LineItems[i];
+                    APDetailReport_AddLineItems(ref workSheet, ref startingRow, sectionName, lineItem, 2, boldFont, showCurrSymbol);
+                }
+                int hierarcyLevel = 2;
+                List<string> list = new List<string>
+                {
+                    "Total " + section.SectionName,
+                    "",
+                    "",
+                    "",
+                    "",
+                    ""
+                };
+                AddRowToSheet(ref workSheet, ref startingRow, list, boldFont, false);
+                IndentCell(ref workSheet, hierarcyLevel, startingRow, 2);
+                IRange range = workSheet.Range[startingRow, list.Count + 1];
+                if (showCurrSymbol)
+                {
+                    AddAmountCellToRow(ref range, section.SectionTotal.Amount, section.SectionTotal.Amount.ToString("C2"), boldFont, "C");
+                }
+                else
+                {
+                    AddAmountCellToRow(ref range, section.SectionTotal.Amount, section.SectionTotal.Amount.ToString(), boldFont, "N2");
+                }
+                range = workSheet.Range[startingRow, list.Count + 2];
+                if (showCurrSymbol)
+                {
+                    AddAmountCellToRow(ref range, section.SectionTotal.Total, section.SectionTotal.Total.ToString("C2"), boldFont, "C");
+                }
+                else
+                {
+                    AddAmountCellToRow(ref range, section.SectionTotal.Total, section.SectionTotal.Total.ToString(), boldFont, "N2");
+                }
+                if (!this._getCSV)
+                {
+                    workSheet.Range[startingRow, 8].CellStyle.Font.Bold = boldFont.Bold;
+                    workSheet.Range[startingRow, 8].CellStyle.Font.Size = boldFont.Size;
+                }
+                startingRow++;
+            }
+            startingRow++;
+            List<string> list2 = new List<string>
+            {
+                "Total",
+                "",
+                "",
+                "",
+                "",
+                ""
             };
-            AddRowToSheet(ref worksheet, ref currRow, excelRow);
-            IRange rangCurrencyCol = worksheet.Range[currRow, excelRow.Count + 1];
+            AddRowToSheet(ref workSheet, ref startingRow, list2, boldFont, false);
+            IRange range2 = workSheet.Range[startingRow, list2.Count + 1];
             if (showCurrSymbol)
             {
-                AddAmountCellToRow(ref rangCurrencyCol, lineItem.DebitBalance, lineItem.DebitBalanceString, format: "C");
+                AddAmountCellToRow(ref range2, report.ReportTotals.Amount, report.ReportTotals.Amount.ToString("C2"), boldFont, "C");
             }
             else
             {
-                AddAmountCellToRow(ref rangCurrencyCol, lineItem.DebitBalance, lineItem.DebitBalanceString, format: num);
+                AddAmountCellToRow(ref range2, report.ReportTotals.Amount, report.ReportTotals.Amount.ToString(), boldFont, "N2");
             }
+            range2 = workSheet.Range[startingRow, list2.Count + 2];
+            if (showCurrSymbol)
+            {
+                AddAmountCellToRow(ref range2, report.ReportTotals.Total, report.ReportTotals.Total.ToString("C2"), boldFont, "C");
+            }
+            else
+            {
+                AddAmountCellToRow(ref range2, report.ReportTotals.Total, report.ReportTotals.Total.ToString(), boldFont, "N2");
+            }
+            IRange range3 = workSheet.Range[startingRow, 1, startingRow, columnCount];
+            this.ApplyTopBorder(ref range3);
+            if (!this._getCSV)
+            {
+                workSheet.Range[startingRow, 1, startingRow, columnCount].CellStyle.Color = System.Drawing.Color.LightGray;
+            }
+            startingRow++;
+            this.ConcludeWorkbook(ref memoryStream, ref excelEngine, ref workbook, ref workSheet);
+        }
 
-            rangCurrencyCol = worksheet.Range[currRow, excelRow.Count + 2];
+        private void APDetailReport_AddLineItems(ref IWorksheet worksheet, ref int currRow, string sectionName, APReportLineItem lineItem, int hierarchyLevel, IFont boldFont = null, bool showCurrSymbol = true)
+        {
+            int num = 2;
+            var lineItemData = new List<string>
+            {
+                lineItem.TransactionDate,
+                lineItem.TransactionType,
+                lineItem.TransactionName,
+                lineItem.VendorName,
+                lineItem.DueDate,
+                lineItem.PastDue.ToString()
+            };
+            AddRowToSheet(ref worksheet, ref currRow, lineItemData, null, false);
+            IndentCell(ref worksheet, num, currRow, hierarchyLevel);
+            IRange range = worksheet.Range[currRow, lineItemData.Count + 1];
             if (showCurrSymbol)
             {
-                AddAmountCellToRow(ref rangCurrencyCol, lineItem.CreditBalance, lineItem.CreditBalanceString, format: "C");
+                AddAmountCellToRow(ref range, lineItem.Amount, lineItem.Amount.ToString("C2"), null, "C");
             }
             else
             {
-                AddAmountCellToRow(ref rangCurrencyCol, lineItem.CreditBalance, lineItem.CreditBalanceString, format: num);
+                AddAmountCellToRow(ref range, lineItem.Amount, lineItem.Amount.ToString(), null, "N2");
+            }
+            range = worksheet.Range[currRow, lineItemData.Count + 2];
+            if (showCurrSymbol)
+            {
+                AddAmountCellToRow(ref range, lineItem.Total, lineItem.Total.ToString("C2"), null, "C");
+            }
+            else
+            {
+                AddAmountCellToRow(ref range, lineItem.Total, lineItem.Total.ToString(), null, "N2");
             }
             currRow++;
         }
 
-        public void CreateGLReportExport(ref MemoryStream memoryStream, GeneralLedgerReport report, string startDate, string endDate, bool showZeroBal, out string contentType, out string fileExt, bool showCurrSymbol)
+        public void CreatePLReportExport(ref MemoryStream memoryStream, ProfitLossReport report, string startDate, string endDate, out string contentType, out string fileExt, bool showCurrSymbol)
         {
             ExcelEngine excelEngine = new ExcelEngine();
-            IApplication application = excelEngine.Excel;
-            application.DefaultVersion = ExcelVersion.Excel2010;
-            IWorkbook workbook = application.Workbooks.Create();
-            IWorksheet worksheet = workbook.Worksheets[0];
-            IFont boldTitleFont = null;
+            IApplication excel = excelEngine.Excel;
+            excel.DefaultVersion = ExcelVersion.Excel2010;
+            IWorkbook workbook = excel.Workbooks.Create();
+            IWorksheet workSheet = workbook.Worksheets[0];
+            IFont titleFont = null;
             IFont boldFont = null;
-
-            // Export details
-            int currRow = 1;
-            int numCols = 8;
-            worksheet.Name = "General Ledger";
-            decimal grandTotal = default;
-
-            PrepareDownloadDetails(out contentType, out fileExt);
-            // Create the formats for the cells
-            if (!_getCSV)
+            int startingRow = 1;
+            int num = 3;
+            int num2 = 4;
+            workSheet.Name = "Profit Loss Report";
+            bool flag = false;
+            this.PrepareDownloadDetails(out contentType, out fileExt);
+            if (!this._getCSV)
             {
-                boldTitleFont = GetTitleFont(ref workbook);
-                boldFont = GetBoldFont(ref workbook);
+                titleFont = this.GetTitleFont(ref workbook);
+                boldFont = this.GetBoldFont(ref workbook);
             }
-            // Page Title
-            PrintMergedLineAndAdvance(ref worksheet, ref currRow, worksheet.Name, numCols, boldTitleFont);
-
-            // Date Range
-            string dateRangeString = String.Format("From {0} to {1}", startDate, endDate);
-            MergeCellsInRow(ref worksheet, ref currRow, dateRangeString, 1, numCols, boldFont);
-            currRow++;
-            // Column Headers
-            AddRowToSheet(ref worksheet, ref currRow, new List<string>() { "Type", "Date", "Payee", "Ref Number", "Memo", "Split", "Amount", "Balance" }, boldFont);
-            // the style needs to be set before sum and total are calculated...must do it now
-            if (!_getCSV)
+            PrintMergedLineAndAdvance(ref workSheet, ref startingRow, workSheet.Name, num2, titleFont);
+            string text = $"From {startDate} to {endDate}";
+            MergeCellsInRow(ref workSheet, ref startingRow, text, 1, num2, boldFont);
+            startingRow++;
+            bool flag2 = report.Sections.Any((ProfitLossSection x) => x.Order == 6);
+            foreach (ProfitLossSection section in report.Sections)
             {
-                worksheet.Range[currRow, 1, currRow, numCols].CellStyle.Color = Color.LightGray;
-            }
-            currRow++;
-
-            // need to list the accounts first..if there is a beginning balance it will be in
-            // this list.  There is no beginning balance so list account names
-            foreach (AccountOpeningBal acctInfo in report.AccountOpeningBal)
-            {
-                List<AccountReportWithSubAccountsLineItem> matchingLines = report.Items
-                   .Where(x => x.AccountId == acctInfo.AccountId)
-                   .ToList();
-                if ((matchingLines.Count == 0) && (acctInfo.Balance != 0) && (acctInfo.ParentAccountId <= 0))
+                string sectionName = section.Name;
+                this.InsertAccountReportSectionHeader(ref workSheet, ref startingRow, sectionName, boldFont, boldFont);
+                for (int i = 0; i < section.LineItems.Count; i++)
                 {
-                    decimal accountTotalAmt = default;
-                    // there are no activities for this date range but the acct needs to be
-                    // listed with all the totals by type of acct.
-                    AddRowToSheet(ref worksheet, ref currRow, new List<string>() { acctInfo.AccountName }, boldFont);
-                    currRow++;
-                    AddRowToSheet(ref worksheet, ref currRow, new List<string>() { "Beginning Balance" }, boldFont);
-
-                    //Display beginning balance after last item
-                    IRange rangCurrencyColspan = worksheet.Range[currRow, numCols];
-                    if (showCurrSymbol)
-                    {
-                        AddAmountCellToRow(ref rangCurrencyColspan, acctInfo.Balance, acctInfo.BalanceString, format: "C");
-                    }
-                    else
-                    {
-                        AddAmountCellToRow(ref rangCurrencyColspan, acctInfo.Balance, acctInfo.BalanceString, format: num);
-                    }
-                    int lineHierarchy = 1;
-                    IndentCell(ref worksheet, lineHierarchy, currRow, 2);
-                    currRow++;
-
-                    AddRowToSheet(ref worksheet, ref currRow, new List<string>() { "Totals" });
-                    //Display totals after last item
-                    rangCurrencyColspan = worksheet.Range[currRow, numCols - 1];
-                    if (showCurrSymbol)
-                    {
-                        AddAmountCellToRow(ref rangCurrencyColspan, accountTotalAmt, accountTotalAmt.ToString("C"), boldFont, "C");
-                    }
-                    else
-                    {
-                        AddAmountCellToRow(ref rangCurrencyColspan, accountTotalAmt, accountTotalAmt.ToString(), boldFont, num);
-                    }
-
-                    lineHierarchy = 1;
-                    IndentCell(ref worksheet, lineHierarchy, currRow, 2);
-                    rangCurrencyColspan = worksheet.Range[currRow, numCols];
-                    if (showCurrSymbol)
-                    {
-                        AddAmountCellToRow(ref rangCurrencyColspan, acctInfo.Balance, acctInfo.BalanceString, boldFont, format: "C");
-                    }
-                    else
-                    {
-                        AddAmountCellToRow(ref rangCurrencyColspan, acctInfo.Balance, acctInfo.BalanceString, boldFont, format: num);
-                    }
-                    currRow++;
-
-                    if (acctInfo.ChildItems != null && acctInfo.ChildItems.Count > 0)
-                    {
-                        this.populateAccountsWithHierarchy(ref worksheet, ref currRow, acctInfo.ChildItems, 2, numCols, boldFont, showCurrSymbol);
-                    }
+                    AccountReportWithSubAccountsLineItem lineItem = section.LineItems[i];
+                    this.PLReport_AddLineItems(ref workSheet, ref startingRow, sectionName, lineItem, 1, boldFont, showCurrSymbol);
                 }
-                else if ((matchingLines.Count == 0) && (acctInfo.Balance == 0) && showZeroBal && (acctInfo.ParentAccountId <= 0))
+
+                this.AddTotalRowAndAdvance(ref workSheet, ref startingRow, "Total: " + sectionName, section.SectionTotal, num, boldFont, true, false, showCurrSymbol);
+                if ((section.Order == 1 && !flag2) || section.Order == 6)
                 {
-                    decimal accountTotalAmt = default;
-                    // there are no activities for this date range but the acct needs to be
-                    // listed with all the totals by type of acct.
-                    AddRowToSheet(ref worksheet, ref currRow, new List<string>() { acctInfo.AccountName }, boldFont);
-                    currRow++;
-                    AddRowToSheet(ref worksheet, ref currRow, new List<string>() { "Beginning Balance" }, boldFont);
-
-                    //Display beginning balance after last item
-                    IRange rangCurrencyColspan = worksheet.Range[currRow, numCols];
-                    if (showCurrSymbol)
-                    {
-                        AddAmountCellToRow(ref rangCurrencyColspan, acctInfo.Balance, acctInfo.BalanceString, format: "C");
-                    }
-                    else
-                    {
-                        AddAmountCellToRow(ref rangCurrencyColspan, acctInfo.Balance, acctInfo.BalanceString, format: num);
-                    }
-
-                    int lineHierarchy = 1;
-                    IndentCell(ref worksheet, lineHierarchy, currRow, 2);
-                    currRow++;
-
-                    AddRowToSheet(ref worksheet, ref currRow, new List<string>() { "Totals" });
-                    //Display totals after last item
-                    rangCurrencyColspan = worksheet.Range[currRow, numCols - 1];
-                    if (showCurrSymbol)
-                    {
-                        AddAmountCellToRow(ref rangCurrencyColspan, accountTotalAmt, accountTotalAmt.ToString("C"), boldFont, "C");
-                    }
-                    else
-                    {
-                        AddAmountCellToRow(ref rangCurrencyColspan, accountTotalAmt, accountTotalAmt.ToString(), boldFont, num);
-                    }
-
-                    lineHierarchy = 1;
-                    IndentCell(ref worksheet, lineHierarchy, currRow, 2);
-                    rangCurrencyColspan = worksheet.Range[currRow, numCols];
-                    if (showCurrSymbol)
-                    {
-                        AddAmountCellToRow(ref rangCurrencyColspan, acctInfo.Balance, acctInfo.BalanceString, boldFont, format: "C");
-                    }
-                    else
-                    {
-                        AddAmountCellToRow(ref rangCurrencyColspan, acctInfo.Balance, acctInfo.BalanceString, boldFont, format: num);
-                    }
-                    currRow++;
-
-                    if (acctInfo.ChildItems != null && acctInfo.ChildItems.Count > 0)
-                    {
-                        this.populateAccountsWithHierarchy(ref worksheet, ref currRow, acctInfo.ChildItems, 2, numCols, boldFont, showCurrSymbol);
-                    }
+                    startingRow++;
+                    this.AddTotalRowAndAdvance(ref workSheet, ref startingRow, "Grand Total: Gross Profit", report.GrossProfit, num, boldFont, false, true, showCurrSymbol);
                 }
-                else if (matchingLines.Count > 0)
+                else if (section.Order == 3)
                 {
-                    grandTotal += matchingLines.Sum(x => x.TotalAmount);
-                    AddRowToSheet(ref worksheet, ref currRow, new List<string>() { acctInfo.AccountName }, boldFont);
-                    currRow++;
-                    AddRowToSheet(ref worksheet, ref currRow, new List<string>() { "Beginning Balance" }, boldFont);
-                    //Display beginning balance after last item
-                    IRange rangCurrencyColspan = worksheet.Range[currRow, numCols];
-                    if (showCurrSymbol)
-                    {
-                        AddAmountCellToRow(ref rangCurrencyColspan, acctInfo.Balance, acctInfo.BalanceString, format: "C");
-                    }
-                    else
-                    {
-                        AddAmountCellToRow(ref rangCurrencyColspan, acctInfo.Balance, acctInfo.BalanceString, format: num);
-                    }
-                    int lineHierarchy = 1;
-                    IndentCell(ref worksheet, lineHierarchy, currRow, 2);
-                    currRow++;
-
-                    GLReport_AddLineItems(ref worksheet, ref currRow, matchingLines, report.AccountOpeningBal, acctInfo.Balance, 1, numCols, boldFont, showCurrSymbol);
+                    startingRow++;
+                    this.AddTotalRowAndAdvance(ref workSheet, ref startingRow, "Grand Total: Net Operating Income", report.NetOperatingIncome, num, boldFont, false, true, showCurrSymbol);
+                }
+                else if (section.Order == 7 || section.Order == 8)
+                {
+                    flag = true;
                 }
             }
-
-            // Grand Total
-            AddRowToSheet(ref worksheet, ref currRow, new List<string>() { "Grand Total" });
-            IRange rangCurrency = worksheet.Range[currRow, numCols - 1];
-            if (showCurrSymbol)
+            if (flag)
             {
-                AddAmountCellToRow(ref rangCurrency, grandTotal, grandTotal.ToString("C"), boldFont, "C");
+                startingRow++;
+                this.AddTotalRowAndAdvance(ref workSheet, ref startingRow, "Grand Total: Net Income", report.NetIncome, num, boldFont, false, true, showCurrSymbol);
             }
-            else
-            {
-                AddAmountCellToRow(ref rangCurrency, grandTotal, grandTotal.ToString(), boldFont, num);
-            }
-            int hierarchyLevel = 1;
-            IndentCell(ref worksheet, hierarchyLevel, currRow, 2);
-
-            // Done
-            ConcludeWorkbook(ref memoryStream, ref excelEngine, ref workbook, ref worksheet);
+            startingRow++;
+            this.ConcludeWorkbook(ref memoryStream, ref excelEngine, ref workbook, ref workSheet);
         }
 
-        private void populateAccountsWithHierarchy(ref IWorksheet worksheet,
-            ref int currRow,
-            List<AccountOpeningBal> openingBal,
-            int hierarchyLevel,
-            int totalColumns,
-            IFont boldFont = null,
-            bool showCurrSymbol = true)
+        private void PLReport_AddLineItems(ref IWorksheet worksheet, ref int currRow, string sectionName, AccountReportWithSubAccountsLineItem lineItem, int hierarchyLevel, IFont boldFont = null, bool showCurrSymbol = true)
         {
-            foreach (AccountOpeningBal openingBalLine in openingBal)
+            int num = 2;
+            var lineItemData = new List<string>
             {
-                decimal accountTotalAmt = 0;
-                AddRowToSheet(ref worksheet, ref currRow, new List<string> { openingBalLine.AccountName }, boldFont);
-                IndentCell(ref worksheet, 1, currRow, hierarchyLevel);
-                currRow++;
-                AddRowToSheet(ref worksheet, ref currRow, new List<string>() { "Beginning Balance" }, boldFont);
-
-                //Display beginning balance after last item
-                IRange rangCurrencyColspan = worksheet.Range[currRow, totalColumns];
-                if (showCurrSymbol)
-                {
-                    AddAmountCellToRow(ref rangCurrencyColspan, openingBalLine.Balance, openingBalLine.BalanceString, format: "C");
-                }
-                else
-                {
-                    AddAmountCellToRow(ref rangCurrencyColspan, openingBalLine.Balance, openingBalLine.BalanceString, format: num);
-                }
-                IndentCell(ref worksheet, 1, currRow, 2);
-                currRow++;
-
-                AddRowToSheet(ref worksheet, ref currRow, new List<string>() { "Totals" });
-                //Display totals after last item
-                rangCurrencyColspan = worksheet.Range[currRow, totalColumns - 1];
-                if (showCurrSymbol)
-                {
-                    AddAmountCellToRow(ref rangCurrencyColspan, accountTotalAmt, accountTotalAmt.ToString("C"), boldFont, format: "C");
-                }
-                else
-                {
-                    AddAmountCellToRow(ref rangCurrencyColspan, accountTotalAmt, accountTotalAmt.ToString(), boldFont, format: num);
-                }
-
-                IndentCell(ref worksheet, 1, currRow, 2);
-                rangCurrencyColspan = worksheet.Range[currRow, totalColumns];
-                if (showCurrSymbol)
-                {
-                    AddAmountCellToRow(ref rangCurrencyColspan, openingBalLine.Balance, openingBalLine.BalanceString, boldFont, format: "C");
-                }
-                else
-                {
-                    AddAmountCellToRow(ref rangCurrencyColspan, openingBalLine.Balance, openingBalLine.BalanceString, boldFont, format: num);
-                }
-                currRow++;
-
-                if (openingBalLine.ChildItems != null && openingBalLine.ChildItems.Count > 0)
-                {
-                    this.populateAccountsWithHierarchy(ref worksheet, ref currRow, openingBalLine.ChildItems, hierarchyLevel + 1, totalColumns, boldFont, showCurrSymbol);
-                }
-            }
-        }
-
-        private void GLReport_AddLineItems(ref IWorksheet worksheet, ref int currRow, List<AccountReportWithSubAccountsLineItem> lineItems,
-            List<AccountOpeningBal> openingBalInfo, decimal acctOpeningBal, int hierarchyLevel, int totalColumns, IFont boldFont = null, bool showCurrSymbol = true)
-        {
-            decimal itemLineTotal = default;
-            List<AccountReportWithSubAccountsLineItem> childItems = new List<AccountReportWithSubAccountsLineItem>();
-            IRange rangCurrencyColspan;
-            foreach (AccountReportWithSubAccountsLineItem item in lineItems)
-            {
-                acctOpeningBal = acctOpeningBal + item.Amount;
-                itemLineTotal = acctOpeningBal;
-                // Item Lines
-                if (item.TransactionDate != DateTime.MinValue.ToShortDateString())
-                {
-                    int hierarchyLvl = 1;
-                    List<string> itemLine = new List<string>()
-                    {
-                        item.TransactionType, item.TransactionDate, item.Payee, item.RefNumber, item.TransactionNotes, item.Account
-                    };
-                    AddRowToSheet(ref worksheet, ref currRow, itemLine);
-                    IndentCell(ref worksheet, hierarchyLvl, currRow, 2);
-
-                    //Amount column
-                    rangCurrencyColspan = worksheet.Range[currRow, itemLine.Count + 1];
-                    if (showCurrSymbol)
-                    {
-                        AddAmountCellToRow(ref rangCurrencyColspan, item.Amount, item.AmountString, format: "C");
-                    }
-                    else
-                    {
-                        AddAmountCellToRow(ref rangCurrencyColspan, item.Amount, item.AmountString, format: num);
-                    }
-                    rangCurrencyColspan = worksheet.Range[currRow, itemLine.Count + 2];
-                    if (showCurrSymbol)
-                    {
-                        AddAmountCellToRow(ref rangCurrencyColspan, itemLineTotal, itemLineTotal.ToString("C"), format: "C");
-                    }
-                    else
-                    {
-                        AddAmountCellToRow(ref rangCurrencyColspan, itemLineTotal, itemLineTotal.ToString(), format: num);
-                    }
-                    currRow++;
-                }
-
-                if (!item.ChildLines.CollectionIsNullOrEmpty())
-                {
-                    childItems.AddRange(item.ChildLines);
-                }
-            }
-
-            // Account Totals
-            AddRowToSheet(ref worksheet, ref currRow, new List<string>() { "Totals" });
-            //Display totals after last item
-            rangCurrencyColspan = worksheet.Range[currRow, totalColumns - 1];
+                sectionName,
+                lineItem.AccountName,
+                lineItem.ParentAccountName
+            };
+            AddRowToSheet(ref worksheet, ref currRow, lineItemData, null, false);
+            IndentCell(ref worksheet, num, currRow, hierarchyLevel);
+            IRange range = worksheet.Range[currRow, lineItemData.Count + 1];
             if (showCurrSymbol)
             {
-                AddAmountCellToRow(ref rangCurrencyColspan, lineItems.Sum(x => x.Amount), lineItems.Sum(x => x.Amount).ToString("C"), boldFont, format: "C");
+                AddAmountCellToRow(ref range, lineItem.Amount, lineItem.AmountString, null, "C");
             }
             else
             {
-                AddAmountCellToRow(ref rangCurrencyColspan, lineItems.Sum(x => x.Amount), lineItems.Sum(x => x.Amount).ToString(), boldFont, format: num);
-            }
-            IndentCell(ref worksheet, 1, currRow, 2);
-            //Display balance for the row
-            rangCurrencyColspan = worksheet.Range[currRow, totalColumns];
-            if (showCurrSymbol)
-            {
-                AddAmountCellToRow(ref rangCurrencyColspan, itemLineTotal, itemLineTotal.ToString("C"), boldFont, format: "C");
-            }
-            else
-            {
-                AddAmountCellToRow(ref rangCurrencyColspan, itemLineTotal, itemLineTotal.ToString("N"), boldFont, format: num);
+                AddAmountCellToRow(ref range, lineItem.Amount, lineItem.AmountString, null, "N2");
             }
             currRow++;
-
-            if (childItems != null && childItems.Count > 0)
+            if (!lineItem.ChildLines.CollectionIsNullOrEmpty())
             {
                 hierarchyLevel++;
-
-                this.GLReport_AddChildLineItems(ref worksheet, ref currRow, childItems, openingBalInfo, hierarchyLevel, boldFont, showCurrSymbol);
+                for (int i = 0; i < lineItem.ChildLines.Count; i++)
+                {
+                    AccountReportWithSubAccountsLineItem lineItem2 = lineItem.ChildLines[i];
+                    PLReport_AddLineItems(ref worksheet, ref currRow, sectionName, lineItem2, hierarchyLevel, boldFont, showCurrSymbol);
+                }
+                var totalLineData = new List<string>
+                {
+                    "",
+                    "Total: " + lineItem.AccountName,
+                    ""
+                };
+                AddRowToSheet(ref worksheet, ref currRow, totalLineData, boldFont, false);
+                range = worksheet.Range[currRow, totalLineData.Count + 1];
+                if (showCurrSymbol)
+                {
+                    AddAmountCellToRow(ref range, lineItem.TotalAmount, "", boldFont, "C");
+                }
+                else
+                {
+                    AddAmountCellToRow(ref range, lineItem.TotalAmount, "", boldFont, "N2");
+                }
+                hierarchyLevel--;
+                IndentCell(ref worksheet, num, currRow, hierarchyLevel);
+                currRow++;
             }
-            currRow++;
         }
     }
 }
