@@ -81,7 +81,7 @@ namespace Tests.Domain.Billing
             Assert.Equal((contact.ToString(), "Reversal of Disburse Funds"), (trustVoided.Payee.Key, _store.GetObject(trustVoided.TrustTransactionId.Value).Values[3506]));
         }
 
-        // the vendor was read from a field (5655) that was not asked for (slip mended)
+        // the vendor is read from a field (5655) that the request asks for
         [Fact]
         public void VendorBillModel_ReadsTheBillItsVendorAndItsLineItemsByDate()
         {

@@ -97,7 +97,7 @@ namespace Tests.Domain.Payments
             Assert.Equal(PaymentProcessor.None, payrixWithoutKeys.ActiveProcessor);
         }
 
-        // A LawPay firm: its settings are read without the required fields (they were looked into though never read: slip mended).
+        // A LawPay firm: its settings are read without the required fields, which are not asked for.
         [Fact]
         public async Task ConvenienceFee_IsTheMattersRateOfThePaymentRoundedDown_WithItsTaxRoundedUp_AndNoneUpToTheMinimum()
         {
@@ -215,7 +215,7 @@ namespace Tests.Domain.Payments
             Assert.Equal(100m, (decimal)tracking["TransactionAmount"]);
         }
 
-        // The consolidated bill's balance was read from its total, which was not asked for (slip mended).
+        // The consolidated bill's balance is read from the balance field that is asked for, not from its total.
         [Fact]
         public async Task ConsolidatedBill_PaidOnItsOwn_SharesThePaymentAmongItsBills()
         {
@@ -233,7 +233,7 @@ namespace Tests.Domain.Payments
             Assert.Equal(30m, Balance(second));
         }
 
-        // The payment was sent to QuickBooks under an empty id, so it was never linked (slip mended).
+        // The payment goes to QuickBooks under its saved id, so that it is linked.
         [Fact]
         public async Task ConsolidatedBill_PaidTypeFirst_PaysItsBillsTaxBeforeTheirFees_AndThePaymentGoesToQuickBooks()
         {
@@ -256,7 +256,7 @@ namespace Tests.Domain.Payments
             Assert.Equal("4620816365", payment.Values[3091]);
         }
 
-        // The convenience fee's own payment was sent to QuickBooks under an empty id too (slip mended).
+        // The convenience fee's own payment goes to QuickBooks under its saved id too.
         [Fact]
         public async Task ConvenienceFee_OfATrustCharge_IsAPaymentOfItsOwn_ThatGoesToQuickBooks()
         {
@@ -276,7 +276,7 @@ namespace Tests.Domain.Payments
             Assert.Equal("4620816365", fee.Values[3091]);
         }
 
-        // The LawPay trust accounts were checked whatever the processor (slip mended): a Stripe firm's trust account counts.
+        // The LawPay trust accounts are checked only for LawPay: a Stripe firm's trust account counts.
         [Fact]
         public async Task OverpaymentsToTrust_GoToTheDefaultTrustAccount_NotWhenTheBillReplenishesARetainer()
         {
