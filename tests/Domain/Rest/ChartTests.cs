@@ -51,7 +51,7 @@ namespace Tests.Domain.Rest
         }
 
         [Fact]
-        public void ChartModelDatesAreGroupedByMonthAndMeasuresSummed()
+        public async Task ChartModelDatesAreGroupedByMonthAndMeasuresSummed()
         {
             var date = "1001:1052";
             var amount = "1001:3010";
@@ -73,7 +73,9 @@ namespace Tests.Domain.Rest
 
             // with no date to group by there is no month to step through: the chart is made, it does not loop for ever
             chart.Data = new List<BasicObject> { Matter(date, amount, "", "100") };
-            Assert.True(Task.Run(() => new FusionChartsProcessor().PrepareChartModel(chart, "Matters")).Wait(TimeSpan.FromSeconds(30)));
+            var made = Task.Run(() => new FusionChartsProcessor().PrepareChartModel(chart, "Matters"));
+            Assert.Same(made, await Task.WhenAny(made, Task.Delay(TimeSpan.FromSeconds(30))));
+            await made;
         }
 
         private static BasicObject Matter(string dateField, string amountField, string date, string amount)
