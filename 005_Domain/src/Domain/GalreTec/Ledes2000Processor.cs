@@ -282,12 +282,12 @@ namespace Domain.GalreTec
 		protected override EBillResult GenerateEBill()
 		{
 			var result = new EBillResult();
-			var ledfes2000 = new ledesxml();
-			ledfes2000.firm = GetFirmInformation();
+			var ledes2000 = new ledesxml();
+			ledes2000.firm = GetFirmInformation();
 			var clients = new List<ledesxmlClient>();
 			if (InvoiceData != null && !NorleNiaBase.CollectionIsNullOrEmpty(InvoiceData.LineItems))
 			{
-				clients.Add(GetClientInformation(ledfes2000.firm));
+				clients.Add(GetClientInformation(ledes2000.firm));
 			}
 			else if (MultiInvoiceData != null)
 			{
@@ -296,15 +296,15 @@ namespace Domain.GalreTec
 					if (!NorleNiaBase.CollectionIsNullOrEmpty(invoice.LineItems))
 					{
 						InvoiceData = invoice;
-					clients.Add(GetClientInformation(ledfes2000.firm));
+					clients.Add(GetClientInformation(ledes2000.firm));
 					}
 				}
 			}
 
-			ledfes2000.client = clients.ToArray();
+			ledes2000.client = clients.ToArray();
 
 			// set errors before validation
-			VerifyData(result, ledfes2000);
+			VerifyData(result, ledes2000);
 
             // Check for errors
             if (result.Errors.Any())
@@ -321,7 +321,7 @@ namespace Domain.GalreTec
 				using (var stringWriter = new StringWriter())
 				{
 					var serializer = new XmlSerializer(typeof(ledesxml));
-					serializer.Serialize(stringWriter, ledfes2000);
+					serializer.Serialize(stringWriter, ledes2000);
                     result.FileData = stringWriter.ToString().Replace("encoding=\"utf-16\"", "encoding=\"utf-8\"");
                     result.FileData = result.FileData.Replace(" xmlns:xsi=\"http://www.w3.org/2001/XMLSchema-instance\"", "");
                     result.FileData = result.FileData.Replace(" xmlns:xsd=\"http://www.w3.org/2001/XMLSchema\"", "");
@@ -642,21 +642,21 @@ namespace Domain.GalreTec
 			return list;
 		}
 
-		private void VerifyData(EBillResult result, ledesxml ledfes2000)
+		private void VerifyData(EBillResult result, ledesxml ledes2000)
 		{
-			VerifyFirmInformation(result, ledfes2000.firm);
-			if (ledfes2000.client.Length > 1)
+			VerifyFirmInformation(result, ledes2000.firm);
+			if (ledes2000.client.Length > 1)
 			{
 				var invoices = MultiInvoiceData.Where(x => !NorleNiaBase.CollectionIsNullOrEmpty(x.LineItems)).ToList();
-				for (var i = 0; i < ledfes2000.client.Length; i++)
+				for (var i = 0; i < ledes2000.client.Length; i++)
 				{
 					InvoiceData = invoices[i];
-					VerifyClientInformation(result, ledfes2000.client[i]);
+					VerifyClientInformation(result, ledes2000.client[i]);
 				}
 			}
 			else
 			{
-				VerifyClientInformation(result, ledfes2000.client.FirstOrDefault());
+				VerifyClientInformation(result, ledes2000.client.FirstOrDefault());
 			}
 		}
 
