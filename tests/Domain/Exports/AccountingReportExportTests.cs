@@ -198,6 +198,7 @@ namespace Tests.Domain.Exports
                 {
                     new StatementIncomeSection(StatementIncomeSectionNames.Revenue, new List<AccountReportWithSubAccountsLineItem> { Account("Fees", 2000, 1600, 5000, 4000) }),
                     new StatementIncomeSection(StatementIncomeSectionNames.Expenses, new List<AccountReportWithSubAccountsLineItem> { Account("Rent", 500, 400, 1500, 1200) }),
+                    new StatementIncomeSection(StatementIncomeSectionNames.OtherRevenue, new List<AccountReportWithSubAccountsLineItem> { Account("Interest", 0, 0, 300, 200) }),
                 }
             };
             var stream = new MemoryStream();
@@ -207,8 +208,10 @@ namespace Tests.Domain.Exports
             var sheet = ExportReading.Sheet(stream);
             var revenue = sheet.Row("Total:Revenue");
             Assert.Equal(new[] { 2000, 1600, 400, 0.25, 5000, 4000, 1000, 0.25 }, Enumerable.Range(4, 8).Select(c => revenue.Number(c)));
+            var netOperatingIncome = sheet.Row("Grand Total: Net Operating Income");
+            Assert.Equal(new double[] { 1500, 1200, 300, 3500, 2800, 700 }, new[] { 4, 5, 6, 8, 9, 10 }.Select(c => netOperatingIncome.Number(c)));
             var netIncome = sheet.Row("Grand Total: Net Income");
-            Assert.Equal(new double[] { 1500, 1200, 300, 3500, 2800, 700 }, new[] { 4, 5, 6, 8, 9, 10 }.Select(c => netIncome.Number(c)));
+            Assert.Equal(new double[] { 1500, 1200, 300, 3800, 3000, 800 }, new[] { 4, 5, 6, 8, 9, 10 }.Select(c => netIncome.Number(c)));
         }
 
         [Fact]

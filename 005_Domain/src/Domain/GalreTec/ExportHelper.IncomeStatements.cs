@@ -549,19 +549,19 @@ namespace Domain.GalreTec
                     values = new List<string> { "Grand Total: Net Operating Income" };
                     AddRowToSheet(ref worksheet, ref currRow, values, boldFont, false);
                     cell = worksheet.Range[currRow, startCol++];
-                    AddAmountCellToRow(ref cell, report.NetIncomeYTD, "", boldFont, "C");
+                    AddAmountCellToRow(ref cell, report.NetOperatingIncomeYTD, "", boldFont, "C");
 
                     cell = worksheet.Range[currRow, startCol++];
-                    AddAmountCellToRow(ref cell, report.NetComparisonIncomeYTD, "", boldFont, "C");
+                    AddAmountCellToRow(ref cell, report.NetOperatingComparisonIncomeYTD, "", boldFont, "C");
 
                     cell = worksheet.Range[currRow, startCol++];
-                    AddAmountCellToRow(ref cell, report.NetIncomeDiffYTD, "", boldFont, "C");
+                    AddAmountCellToRow(ref cell, report.NetOperatingIncomeDiffYTD, "", boldFont, "C");
 
                     cell = worksheet.Range[currRow, startCol++];
                     decimal sectionYTDVariancePercent1 = 0;
-                    if (report.NetComparisonIncomeYTD != 0)
-                        sectionYTDVariancePercent1 = (report.NetIncomeDiffYTD / report.NetComparisonIncomeYTD) * 100;
-                    AddAmountCellToRow(ref cell, sectionYTDVariancePercent1, sectionVariancePercent1.ToString(), boldFont, "P");
+                    if (report.NetOperatingComparisonIncomeYTD != 0)
+                        sectionYTDVariancePercent1 = (report.NetOperatingIncomeDiffYTD / report.NetOperatingComparisonIncomeYTD) * 100;
+                    AddAmountCellToRow(ref cell, sectionYTDVariancePercent1, sectionYTDVariancePercent1.ToString(), boldFont, "P");
 
                     totalRange = worksheet.Range[currRow, 1, currRow, columns];
                     if (!_getCSV)
