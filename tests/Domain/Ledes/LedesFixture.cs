@@ -84,11 +84,12 @@ namespace Tests.Domain.Ledes
                 var isXml = format == EBillFormats.LEDESXML2000 || format == EBillFormats.LEDESXML20 || format == EBillFormats.LEDESXML20ZIP;
                 SetEBillSetting((int)format + 1, format, isXml ? xml : lines);
             }
-            // validation cases: the invoice number from an empty field, descriptions of at most 10 characters; an XML file without invoice number
+            // validation cases: the invoice number from an empty field, descriptions of at most 10 characters; XML files without invoice number
             var faulty = new List<EbillSettingsValue>(lines) { S("INVOICE_NUMBER", "30:3999"), new EbillSettingsValue { Key = "LINE_ITEM_DESCRIPTION", MaxLength = 10 } };
             faulty.RemoveAt(0);
             SetEBillSetting(20, EBillFormats.LEDES1998B, faulty);
             SetEBillSetting(21, EBillFormats.LEDESXML2000, xml.FindAll(v => v.Key != "INVOICE_NUMBER"));
+            SetEBillSetting(22, EBillFormats.LEDESXML20, xml.FindAll(v => v.Key != "INVOICE_NUMBER"));
 
             // vendor bill payments from the operating account (routing 071000013) to two vendors, and to one without bank details
             s.SetRecord("MesaUtilities.AccountModel", 5, new AccountModel { AccountName = "Operating", RoutingNumber = "071000013", FinancialInstitution = "First Chicago Bank" });

@@ -165,6 +165,11 @@ namespace Tests.Domain.Ledes
             Assert.False(xml.IsValid);
             Assert.Equal("inv_id", xml.Errors.Single().Key);
             Assert.NotNull(EbillProcessor.GenerateEBill(client, 21, _fixture.Invoice, true).FileData);
+            // in a batch, each invoice's errors name that invoice, not the last one
+            var progressFile = Path.GetTempFileName();
+            var batch = EbillProcessor.GetProcessor(client, 22).GenerateEBill(new List<Guid> { _fixture.Invoice, _fixture.SecondInvoice }, progressFile);
+            File.Delete(progressFile);
+            Assert.Equal(new[] { _fixture.Invoice, _fixture.SecondInvoice }, batch.Errors.Where(e => e.Key == "invoice.inv_id").Select(e => e.InvoiceId));
 
             Assert.StartsWith("No e-billing processor", EbillProcessor.GenerateEBill(client, (int)EBillFormats.LSS + 1, _fixture.Invoice).GeneralErrorMessage);
         }

@@ -16,6 +16,8 @@ namespace Domain.GalreTec
     {
         private ICBRequestManager _requestManager;
         private int _file_item_nbr;
+        // the invoice each client and invoice element of a batch was made from, so that their errors name it
+        private readonly Dictionary<object, InvoiceModel> _invoiceModels = new Dictionary<object, InvoiceModel>();
 
         /// <summary>
         /// The ledes version id.
@@ -140,6 +142,7 @@ namespace Domain.GalreTec
                     {
                         InvoiceData = invoiceModel;
                         var invoice = GetInvoiceInformation(ledes.firm);
+                        _invoiceModels[invoice] = invoiceModel;
                         var client_id = GetInvoiceValueBySettingKey("CLIENT_ID");
                         var invoicesByClient = clientInvoiceDictionary.FirstOrDefault(x => x.Key == client_id);
                         if (invoicesByClient.Key != null) // existing client -> add invoice to existing client invoice list
@@ -149,6 +152,7 @@ namespace Domain.GalreTec
                         else // new client -> create new client and add the invoice to the list
                         {
                             var client = GetClientInformation(ledes.firm);
+                            _invoiceModels[client] = invoiceModel;
                             clientInvoiceDictionary.Add(client_id, new List<invoice> { invoice });
                             // assign client data to list of client elements
                             clientList.Add(client);
@@ -934,6 +938,14 @@ namespace Domain.GalreTec
         }
 
         /// <summary>
+        /// The invoice a client or invoice element of a batch was made from; else the current invoice
+        /// </summary>
+        private InvoiceModel InvoiceModelOf(object ledesElement)
+        {
+            return _invoiceModels.TryGetValue(ledesElement, out var invoiceModel) ? invoiceModel : InvoiceData;
+        }
+
+        /// <summary>
         /// Verifies the client information
         /// </summary>
         /// <param name="result">The result</param>
@@ -944,6 +956,7 @@ namespace Domain.GalreTec
             {
                 foreach (var client in firm.client)
                 {
+                    InvoiceData = InvoiceModelOf(client);
                     //Client Id
                     if (string.IsNullOrEmpty(client.cl_lf_id))
                     {
@@ -1016,6 +1029,7 @@ namespace Domain.GalreTec
             {
                 foreach (var invoice in client.invoice)
                 {
+                    InvoiceData = InvoiceModelOf(invoice);
                     //Invoice Id
                     if (string.IsNullOrEmpty(invoice.inv_id))
                     {
