@@ -450,16 +450,16 @@ namespace MesaUtilities
             set => this.cl_emailField = value;
         }
 
-        public string cl_contact_fname
-        {
-            get => this.cl_contact_fnameField;
-            set => this.cl_contact_fnameField = value;
-        }
-
         public string cl_contact_lname
         {
             get => this.cl_contact_lnameField;
             set => this.cl_contact_lnameField = value;
+        }
+
+        public string cl_contact_fname
+        {
+            get => this.cl_contact_fnameField;
+            set => this.cl_contact_fnameField = value;
         }
 
         public string cl_tax_id

@@ -100,6 +100,7 @@ namespace Tests.Domain.Ledes
             Assert.Equal("1001|2024-03-31|2024-03-04|2024-03-06", string.Join("|", first("inv_id"), first("inv_date"), first("inv_start_date"), first("inv_end_date")));
             Assert.Equal("M-0001|Acme v. Roadrunner|Jane|Partner|Wile|Coyote", string.Join("|", first("lf_matter_id"), first("matter_name"),
                 first("lf_managing_contact_fname"), first("lf_managing_contact_lname"), first("cl_contact_fname"), first("cl_contact_lname")));
+            Assert.Equal(new[] { "cl_contact_lname", "cl_contact_fname" }, xml.Descendants("client").Elements().Select(e => e.Name.LocalName).Where(n => n.StartsWith("cl_contact")));
             Assert.Equal(new[] { "20240304|JP|2.50|300.0000|750.0000", "20240305|JP|1.00|300.0000|270.0000" },
                 xml.Descendants("fee").Select(f => string.Join("|", f.Element("charge_date").Value, f.Element("tk_id").Value, f.Element("units").Value, f.Element("rate").Value, f.Element("base_amount").Value)));
             Assert.Equal("Copies|25.0000", string.Join("|", xml.Descendants("expense").Select(e => e.Element("charge_desc").Value + "|" + e.Element("total_amount").Value)));
