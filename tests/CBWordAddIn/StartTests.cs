@@ -30,6 +30,8 @@ namespace Tests.WordAddIn
             _fixture.NewDocument();
             CBRibbon ribbon = _fixture.Ribbon;
             Assert.Same(ribbon, Globals.Ribbons.CBRibbon1);
+            // the add-in's dialogs are owned by Word's window
+            Assert.Equal(new IntPtr(_fixture.Word.ActiveWindow.Hwnd), WordWindow.Window.Handle);
             Globals.ThisAddIn.SetDocumentCbProperty("CBStartEditDateTime", DateMethods.ToIsoString(DateTime.Now.AddSeconds(-65)));
 
             // the ribbon's timer runs, ticking each second; a tick is raised here as the timer raises it

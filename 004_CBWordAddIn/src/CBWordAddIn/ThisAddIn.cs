@@ -10,7 +10,14 @@ namespace CBWordAddIn {
 
     private void ThisAddIn_Startup(object sender, EventArgs e) {
       ZenreZo.AddInGlobals.ThisAddIn = this;
-      ZenreZo.WordWindow.Window = Control.FromHandle(new IntPtr(this.Application.ActiveWindow.Hwnd));
+      ZenreZo.WordWindow.Window = new WordWindowHandle { Handle = new IntPtr(this.Application.ActiveWindow.Hwnd) };
+    }
+
+    /// <summary>
+    /// Word's window, the owner of the add-in's dialogs (Word made it, so it is no Windows Forms control)
+    /// </summary>
+    private class WordWindowHandle : IWin32Window {
+      public IntPtr Handle { get; set; }
     }
 
     private void ThisAddIn_Shutdown(object sender, EventArgs e) {
