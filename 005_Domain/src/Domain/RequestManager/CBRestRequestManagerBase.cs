@@ -371,8 +371,8 @@ namespace Domain
             }
         }
 
-        // the secret shared with the server for the web admin login; sent as its SHA1 hash
-        private const string LEGACY_LOGIN_SECRET = "CBWebAdminLegacyLogin";
+        // the secret shared with the server for the web admin login, from the LegacyLoginSecret app setting; sent as its SHA1 hash
+        private static readonly string LEGACY_LOGIN_SECRET = NorleNiaBase.GetSafeAppSetting("LegacyLoginSecret");
         private string _encryptedLegacyLoginSecret;
 
         public string EncryptedLegacyLoginSecret
