@@ -110,6 +110,7 @@ namespace Domain.GalreTec
         {
             EBillResult result = new EBillResult();
             _file_item_nbr = 0;
+            _invoiceModels.Clear();
             ledesxmlebilling203 ledes = new ledesxmlebilling203();
             ledes.firm = GetFirmInformation();
             List<client> clientList = new List<client>();
